@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class CheckPoint : MonoBehaviour
+{
+	public string eventName;
+	public int layerChecker;
+	public GameMode enableInMode;
+	public Transform connectTo;
+	private Transform thisTransform;
+	private int _layerChecker;
+	private float checkRadius;
+	
+	void Start()
+	{
+		if (Game.gameMode != enableInMode)
+		{
+			Destroy(this.gameObject);
+		}
+		thisTransform = transform;
+		checkRadius = ((SphereCollider)GetComponent<Collider>()).radius * 0.5f;
+		_layerChecker = (1 << layerChecker);
+	}
+	
+	void Update()
+	{
+		if (connectTo)
+		{
+			thisTransform.position = connectTo.position;
+		}
+	}
+	
+	void OnTriggerEnter(Collider trigger)
+	{
+        if (trigger.gameObject.layer != 12)
+            return;
+        EventManager.Invoke(eventName);
+        Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,735 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShopScreen_ML : BaseWithBottomBarGUI
+{
+	private const float scalestep = 0.025f;
+
+	public float distance = 0.085f;
+
+	public float scrollLenght;
+
+	public float scrollValue;
+
+	public float scrollSpeed;
+
+	public float caruselSize;
+
+	public Vector2 gunIconSize;
+
+	public Rect tapRect;
+
+	public Transform center;
+
+	public GUIText ammo;
+
+	public GUIText accuracy;
+
+	public GUITexture buyButton;
+
+	public GUITexture ramka2;
+
+	public GUITexture characterbut;
+
+	public GUITexture toinapp;
+
+	public GUITexture preview;
+
+	public GUITexture back1;
+
+	public GUITexture back2;
+
+	public GUITexture toshop;
+
+	public GUITexture bar1;
+
+	public GUITexture bar2;
+
+	public GUITexture fog;
+
+	public GUITexture fog2;
+
+	public GUITexture customize;
+
+	public GUITexture onebuyButton;
+
+	public GUITexture fill1;
+
+	public GUITexture fill2;
+
+	public GUITexture bars;
+
+	public GUITexture xpfill;
+
+	public GUIText damageText;
+
+	public GUIText firerateText;
+
+	public GUIText rateNum;
+
+	public GUIText damageNum;
+
+	public GUIText accuracyNum;
+
+	public GUIText purchaseText;
+
+	public SysFontText nameText;
+
+	public SysFontText firerateTextS;
+
+	public SysFontText damageTextS;
+
+	public SysFontText ammoS;
+
+	public SysFontText ammoNum;
+
+	public SysFontText costText;
+
+	public SysFontText costDig;
+
+	public SysFontText moneyText;
+
+	public Image m_toMaxTip;
+
+	private Darkness darkness;
+
+	public Texture buybutTexture;
+
+	public Texture lockbuybutTexture;
+
+	public Texture buyAmmoTexture;
+
+	public Texture lockTexture;
+
+	public Texture maxTexture;
+
+	public Material bigtextmatRed;
+
+	public Material bigtextmatBlue;
+
+	public Material bigtextmatWhite;
+
+	public Material bigsmalltextmatRed;
+
+	public Material bigsmalltextmatBlue;
+
+	public Material bigsmalltextmatWhite;
+
+	private Vector2 resolution;
+
+	private Vector2 percent;
+
+	private List<WeaponIcon> weapons;
+
+	private WeaponIcon selectedWeapon;
+
+	private int playerHasMoney;
+
+	private float ratio;
+
+	private float defsizebar1;
+
+	private float defsizebar2;
+
+	private float defxpfillsize;
+
+	public Color blueColor;
+
+	public Font jpfont;
+
+	public Font kofont;
+
+	public Font twfont;
+
+	public Texture2D status_jp;
+
+	public Texture2D status_ko;
+
+	public Texture2D status_ru;
+
+	public Texture2D status_tw;
+
+	public Texture2D buyjp;
+
+	public Texture2D buyko;
+
+	public Texture2D buytw;
+
+	public Texture2D buyru;
+
+	public Texture2D buylockedjp;
+
+	public Texture2D buylockedko;
+
+	public Texture2D buylockedtw;
+
+	public Texture2D buylockedru;
+
+	public Texture2D buyjpAmmo;
+
+	public Texture2D buykoAmmo;
+
+	public Texture2D buytwAmmo;
+
+	public Texture2D buyruAmmo;
+
+	public Texture2D buylockedjpAmmo;
+
+	public Texture2D buylockedkoAmmo;
+
+	public Texture2D buylockedtwAmmo;
+
+	public Texture2D buylockedruAmmo;
+
+	private float a;
+
+	private WeaponIcon lastWeapon;
+
+	private bool backButtonDown;
+
+	private Vector2 lastPosition;
+
+	private void Start()
+	{
+		MusicPlay.getInstance().setAudioSourceVol("Main Camera", 1, 0);
+		scrollValue = EncryptedPlayerPrefs.GetFloat("scrollValue", 0f);
+		resolution = new Vector2((float)Screen.width, (float)Screen.height);
+		percent = new Vector2(resolution.x / 960f, resolution.y / 640f);
+		OnTouched();
+		ratio = (float)Screen.width / 480f;
+		int val = Mathf.RoundToInt((float)Screen.height * 0.05f + 2f);
+		if (Localizer.Instance.isjp)
+		{
+			statusForm.texture = status_jp;
+			buybutTexture = buyjp;
+			lockbuybutTexture = buylockedjp;
+			buyAmmoTexture = buyjpAmmo;
+		}
+		if (Localizer.Instance.isko)
+		{
+			statusForm.texture = status_ko;
+			buybutTexture = buyko;
+			lockbuybutTexture = buylockedko;
+			buyAmmoTexture = buykoAmmo;
+		}
+		if (Localizer.Instance.istw)
+		{
+			statusForm.texture = status_tw;
+			buybutTexture = buytw;
+			lockbuybutTexture = buylockedtw;
+			buyAmmoTexture = buytwAmmo;
+		}
+		if (Localizer.Instance.isrus)
+		{
+			statusForm.texture = status_ru;
+			buybutTexture = buyru;
+			lockbuybutTexture = buylockedru;
+			buyAmmoTexture = buyruAmmo;
+		}
+		ammo.font = jpfont;
+		ammo.material.color = blueColor;
+		accuracy.font = jpfont;
+		accuracy.material.color = blueColor;
+		rateNum.font = jpfont;
+		damageNum.font = jpfont;
+		accuracyNum.font = jpfont;
+		damageText.font = jpfont;
+		damageText.material.color = blueColor;
+		ammo.fontSize = val;
+		accuracy.fontSize = val;
+		rateNum.fontSize = val;
+		damageNum.fontSize = val;
+		accuracyNum.fontSize = val;
+		damageText.fontSize = val;
+		damageTextS.Text = Localizer.Instance.Damage();
+		firerateTextS.Text = Localizer.Instance.FireRate();
+		ammoS.Text = Localizer.Instance.Ammo();
+		if (ratio > 1.4f)
+		{
+			scrollSpeed *= 0.5f;
+			tapRect = new Rect(tapRect.left * ratio, tapRect.top * ratio, tapRect.width * ratio, tapRect.height * ratio);
+			if (Screen.height == 768)
+			{
+				ramka2.pixelInset = new Rect(ramka2.pixelInset.x, ramka2.pixelInset.y, ramka2.pixelInset.width + 12f, ramka2.pixelInset.height + 12f);
+				ramka2.transform.Translate(new Vector2(-15f * 0.001f, 0f));
+				preview.transform.Translate(new Vector2(-10f * 0.001f, 0f));
+				firerateText.transform.Translate(new Vector2(0f, -15f * 0.001f));
+				buyButton.transform.Translate(new Vector2(5f * 0.001f, 5f * 0.001f));
+				onebuyButton.transform.Translate(new Vector2(5f * 0.001f, 5f * 0.001f));
+				toinapp.transform.Translate(new Vector2(0f, 17f * 0.001f));
+			}
+		}
+		AdjustResolution(ramka2);
+		AdjustResolution(preview);
+		AdjustResolution(fill1);
+		AdjustResolution(fill2);
+		AdjustResolution(bars);
+		AdjustResolution(bar1);
+		AdjustResolution(bar2);
+		AdjustResolution(buyButton);
+		AdjustResolution(onebuyButton);
+		AdjustResolution(toinapp);
+		AdjustResolution(characterbut);
+		CalcBackgroundRect();
+		CalcBottomMenuRect();
+		CalcBottomMenuFogs();
+		CalcStatusFormRect();
+		CalcWeaponInfoRect();
+		gunIconSize *= ratio;
+		GenerateIcons();
+		darkness = Darkness.instance;
+		if (darkness != null)
+		{
+			Darkness.instance.FadeIn(null, 0f);
+		}
+		useGUILayout = false;
+		defsizebar1 = fill1.pixelInset.width;
+		defsizebar2 = fill2.pixelInset.width;
+		defxpfillsize = xpfill.pixelInset.width;
+		int num = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
+		int num2 = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
+		int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - num;
+		if (num2 != GameCalculator.level.Length)
+		{
+			int val2 = GameCalculator.level[num2];
+			float val3 = (float)exp / (float)val2;
+			SetFillBar(val3, xpfill, defxpfillsize);
+		}
+		InvokeRepeating("UpdateMoney", 0f, 0.5f);
+		Update();
+	}
+
+	private void AdjustResolution(GUITexture obj)
+	{
+		obj.pixelInset = new Rect(obj.pixelInset.x * ratio, obj.pixelInset.y * ratio, obj.pixelInset.width * ratio, obj.pixelInset.height * ratio);
+	}
+
+	private void GenerateIcons()
+	{
+		int num = 0;
+		weapons = new List<WeaponIcon>();
+		foreach (GameObject weaponPrefab in WeaponController.instance.weaponPrefabs)
+		{
+			IWeapon weapon = weaponPrefab.GetComponent(typeof(MonoBehaviour)) as IWeapon;
+			if (!(weapon.weaponID == WeaponController.instance.defaultWeapon.GetComponent<Weapon>().weaponID))
+			{
+				GameObject gameObject = new GameObject(weapon.weaponID);
+				WeaponIcon weaponIcon = new WeaponIcon();
+				weaponIcon.upgradeStats = WeaponController.LoadWeaponSettingsFor(weapon.weaponID);
+				weaponIcon.weapon = weapon;
+				weaponIcon._transform = gameObject.transform;
+				float val = scrollValue - (float)num * 0.025f;
+				Vector3 vector = new Vector3(val, val, 0f);
+				weaponIcon._transform.localScale = vector;
+				weaponIcon._transform.localScale = Vector3.zero;
+				GUITexture gUITexture = gameObject.AddComponent<GUITexture>();
+				weaponIcon.guiTexture = gUITexture;
+				gUITexture.pixelInset = new Rect((0f - gunIconSize.x) / 2f, (0f - gunIconSize.y) / 2f, gunIconSize.x, gunIconSize.y);
+				gUITexture.texture = weapon.icon;
+				weapons.Add(weaponIcon);
+				GameObject gameObject2 = new GameObject(weapon.weaponID + "lock");
+				weaponIcon.lockIcon = gameObject2.AddComponent<GUITexture>();
+				weaponIcon.lockIcon.texture = lockTexture;
+				weaponIcon.lockIcon.pixelInset = weaponIcon.guiTexture.pixelInset;
+				if (weaponIcon.isBought)
+				{
+					weaponIcon.lockIcon.enabled = false;
+				}
+				num++;
+			}
+		}
+	}
+
+	public void SetFillBar(float perc, GUITexture bar, float defsize)
+	{
+		perc = Mathf.Clamp01(perc);
+		bar.pixelInset = new Rect(bar.pixelInset.x, bar.pixelInset.y, defsize * perc, bar.pixelInset.height);
+	}
+
+	private void Buttons()
+	{
+		Vector2 vector = Vector2.zero;
+		int touchCount = Input.touchCount;
+		for (int i = 0; i < touchCount; i++)
+		{
+			Touch touch = Input.GetTouch(i);
+			if (touch.phase == TouchPhase.Began)
+			{
+				vector = touch.position;
+			}
+		}
+		if (selectedWeapon == null)
+		{
+			return;
+		}
+		bool flag = !selectedWeapon.isBought;
+		bool num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+		buyButton.texture = ((!flag) ? buyAmmoTexture : buylockedtw);
+		if (num)
+		{
+			m_toMaxTip.gameObject.SetActive(true);
+			onebuyButton.gameObject.SetActive(false);
+			buyButton.gameObject.SetActive(false);
+		}
+		else
+		{
+			m_toMaxTip.gameObject.SetActive(false);
+			onebuyButton.gameObject.SetActive(true);
+			buyButton.gameObject.SetActive(true);
+		}
+		if (CheckButtonTouch(buyButton, vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			if (num)
+			{
+				return;
+			}
+			if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+			{
+				playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
+				moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
+				EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
+				int num2 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				num2 += selectedWeapon.weapon.getAmmoPack;
+				num2 = Mathf.Clamp(num2, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num2);
+				Debug.Log("weaponId = " + selectedWeapon.weaponID);
+				string eventId = "itemName";
+				string text = "ammo_for_" + selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+			}
+			else if (!selectedWeapon.isBought && playerHasMoney >= selectedWeapon.price)
+			{
+				Umeng.GA.Buy("WEAPON-" + selectedWeapon.weaponID, 1, selectedWeapon.price);
+				selectedWeapon.isBought = true;
+				WeaponController.SetWeaponIsBaught(selectedWeapon.weaponID);
+				playerHasMoney -= selectedWeapon.price;
+				moneyText.Text = playerHasMoney.ToString();
+				EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
+				if (selectedWeapon.weapon.isPrimary)
+				{
+					WeaponController.EquipPrimary(selectedWeapon.weaponID);
+				}
+				else
+				{
+					WeaponController.EquipSecondary(selectedWeapon.weaponID);
+				}
+				Debug.Log("weaponId = " + selectedWeapon.weaponID);
+				int num3 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				num3 += selectedWeapon.weapon.getAmmoPack;
+				num3 = Mathf.Clamp(num3, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num3);
+				if (EncryptedPlayerPrefs.GetInt("uniqueBoughtWeapon", 0) == 0)
+				{
+					LogFlurryEvent("uniqueBoughtWeapon");
+				}
+				EncryptedPlayerPrefs.SetInt("uniqueBoughtWeapon", 1);
+				string eventId = "itemName";
+				string text = selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+				int num4 = EncryptedPlayerPrefs.GetInt("playerLevel");
+				int num5 = EncryptedPlayerPrefs.GetInt("playerMoney");
+				int num6 = EncryptedPlayerPrefs.GetInt("playerHasCards");
+				eventId = "playerLevel, playerCash, numAces";
+				text = num4 + ", " + num5 + ", " + num6;
+				if (selectedWeapon.weaponID == "Magnum")
+				{
+					LogFlurryEventWithParam("statsBought.Magnum", eventId, text);
+				}
+				if (selectedWeapon.weaponID == "Shotgun")
+				{
+					LogFlurryEventWithParam("statsBought.Shotgun", eventId, text);
+				}
+				if (selectedWeapon.weaponID == "TommyGun")
+				{
+					LogFlurryEventWithParam("statsBought.TommyGun", eventId, text);
+				}
+				if (selectedWeapon.weaponID == "RocketLauncher")
+				{
+					LogFlurryEventWithParam("statsBought.RocketLauncher", eventId, text);
+				}
+				if (selectedWeapon.weaponID == "Flamethrower")
+				{
+					LogFlurryEventWithParam("statsBought.Flamethrower", eventId, text);
+				}
+			}
+			else
+			{
+				darkness.FadeOut(GameManager.InAPScreen, 0f);
+				GetMoreScreen.m_showMoneyTip = true;
+			}
+		}
+		if (CheckButtonTouch(onebuyButton, vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			bool flag2 = true;
+			while (flag2)
+			{
+				if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+				{
+					playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
+					moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
+					EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
+					int num7 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+					num7 += selectedWeapon.weapon.getAmmoPack;
+					num7 = Mathf.Clamp(num7, 0, selectedWeapon.weapon.maxAmmoAmount);
+					WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num7);
+					Debug.Log("weaponId = " + selectedWeapon.weaponID);
+					num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+					flag2 = true;
+					string eventId = "itemName";
+					string text = "ammo_for_" + selectedWeapon.weaponID;
+					LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+				}
+				else
+				{
+					flag2 = false;
+					if (playerHasMoney < selectedWeapon.weapon.getAmmoPackPrice)
+					{
+						GetMoreScreen.m_showMoneyTip = true;
+						darkness.FadeOut(GameManager.InAPScreen, 0f);
+					}
+				}
+			}
+		}
+		if (CheckButtonTouch(characterbut, vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			darkness.FadeOut(GameManager.Levelling, 0f);
+		}
+		if (CheckButtonTouch(customize, vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			darkness.FadeOut(GameManager.Customize, 0f);
+		}
+		if (toinapp.HitTest(vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			GetMoreScreen.m_showMoneyTip = false;
+			darkness.FadeOut(GameManager.InAPScreen, 0f);
+		}
+		if (CheckButtonTouch(mapButton, vector))
+		{
+			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
+			darkness.FadeOut(GameManager.SelectLevel, 0f);
+		}
+	}
+
+	private void UpdateMoney()
+	{
+		playerHasMoney = EncryptedPlayerPrefs.GetInt("playerMoney");
+		moneyText.Text = playerHasMoney.ToString();
+	}
+
+	private void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			darkness.FadeOut(GameManager.SelectLevel, 1.5f);
+		}
+		Buttons();
+		TapControll();
+		float num = scrollLenght * 0.5f;
+		num *= 2f;
+		scrollValue = Mathf.Clamp(scrollValue, 0f, (float)(weapons.Count - 1) * distance);
+		int num2 = 0;
+		foreach (WeaponIcon weapon in weapons)
+		{
+			float num4 = Mathf.Clamp(distance * (float)num2 - scrollValue, 0f - num, num);
+			float num5 = center.position.y - num4 * caruselSize;
+			int num6 = ((num4 > 0.05f) ? (-num2) : num2);
+			float num7 = center.position.z + (float)num6 - 10f;
+			num7 = ((num2 > 5) ? (num7 + 10f) : ((num2 < 5) ? (num7 + 5f) : (num7 + 7f)));
+			Vector3 vector = new Vector3(center.position.x, num5, num7);
+			weapon._transform.position = vector;
+			float num8 = Mathf.SmoothStep(0f, -1f, Mathf.PingPong(num4, num));
+			if (num8 < -0.1f)
+			{
+				num8 = -0.1f;
+			}
+			Vector3 vector2 = new Vector3(num8, num8, 0f);
+			weapon._transform.localScale = vector2;
+			weapon.guiTexture.texture = weapon.weapon.icon;
+			vector.z += 0.02f;
+			weapon.lockIcon.transform.position = vector;
+			weapon.lockIcon.transform.localScale = vector2;
+			if (weapon.isBought)
+			{
+				weapon.lockIcon.enabled = false;
+			}
+			num2++;
+		}
+		int num9 = (int)((scrollValue + distance * 0.5f) / distance);
+		num9 = Mathf.Clamp(num9, 0, weapons.Count - 1);
+		IWeapon weapon2 = weapons[num9].weapon;
+		float num10 = (float)num9 * distance - distance * 0.5f;
+		EncryptedPlayerPrefs.SetFloat("scrollValue", num10);
+		selectedWeapon = weapons[num9];
+		if (lastWeapon != selectedWeapon)
+		{
+			nameText.Text = Localizer.Instance.WeaponName(weapon2.weaponID);
+		}
+		lastWeapon = selectedWeapon;
+		rateNum.text = weapon2.fireRate.ToString();
+		damageNum.text = weapon2.weaponDamage.ToString();
+		ammoNum.Text = ((weapon2.ammoAmount < 0) ? "---" : (WeaponController.GetWeaponAmmo(weapon2.weaponID) + "/" + weapon2.maxAmmoAmount));
+		if (!selectedWeapon.isBought)
+		{
+			costDig.Text = "$" + Mathfx.ConvertMoney(selectedWeapon.price.ToString());
+			if (playerHasMoney >= selectedWeapon.price)
+			{
+				costDig.FontColor = new Color(1f, 1f, 1f, 1f);
+			}
+			else
+			{
+				costDig.FontColor = new Color(1f, 0f, 0f, 1f);
+			}
+			costText.Text = Localizer.Instance.Cost();
+			bool enabled = (costText.enabled = true);
+			costDig.enabled = enabled;
+			purchaseText.enabled = false;
+		}
+		else if (selectedWeapon.weapon.ammoAmount < 0)
+		{
+			bool enabled2 = (costText.enabled = false);
+			costDig.enabled = enabled2;
+			purchaseText.enabled = true;
+			if (playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice)
+			{
+				purchaseText.color = new Color(1f, 1f, 1f, 1f);
+			}
+			else
+			{
+				purchaseText.color = new Color(1f, 0f, 0f, 1f);
+			}
+		}
+		else
+		{
+			bool enabled3 = (costText.enabled = true);
+			costDig.enabled = enabled3;
+			purchaseText.enabled = false;
+			costDig.Text = "$" + selectedWeapon.weapon.getAmmoPackPrice;
+			costText.Text = "+" + selectedWeapon.weapon.getAmmoPack + " " + Localizer.Instance.Ammo();
+			if (playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice)
+			{
+				costDig.FontColor = new Color(1f, 1f, 1f, 1f);
+			}
+			else
+			{
+				costDig.FontColor = new Color(1f, 0f, 0f, 1f);
+			}
+		}
+		preview.texture = selectedWeapon.guiTexture.texture;
+		float num11 = Mathf.Clamp01((float)selectedWeapon.weapon.fireRate / 8f);
+		SetFillBar(num11, fill1, defsizebar1);
+		num11 = Mathf.Clamp01((float)selectedWeapon.weapon.weaponDamage / 75f);
+		SetFillBar(num11, fill2, defsizebar2);
+		if (Input.touchCount == 0)
+		{
+			scrollValue = Mathf.Lerp(scrollValue, (float)num9 * distance, Time.deltaTime * 4f);
+		}
+	}
+
+	private bool CheckButtonTouch(GUITexture button, Vector3 touchPos)
+	{
+		if (!backButtonDown)
+		{
+			backButtonDown = button.HitTest(touchPos);
+			if (backButtonDown)
+			{
+				Invoke("OnTouched", 0.3f);
+				StartCoroutine(MainMenu.TapZoomIN(button));
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private void OnTouched()
+	{
+		backButtonDown = false;
+		MainMenu.hudTouched = false;
+	}
+
+	private void TapControll()
+	{
+		Debug.Log("shopscreen_ml TapControll");
+		if (Input.touchCount != 0)
+		{
+			Touch touch = Input.GetTouch(0);
+			if (tapRect.Contains(touch.position))
+			{
+				scrollValue += touch.deltaPosition.y * scrollSpeed;
+			}
+		}
+	}
+
+	private void CalcWeaponInfoRect()
+	{
+		ramka2.transform.position = new Vector3(0f, 0f, -2f);
+		float num = (float)Screen.height * 0.5f;
+		float num2 = (float)Screen.width * 0.635f;
+		float y = changer.pixelInset.y + changer.pixelInset.height + (((float)Screen.height - (changer.pixelInset.y + changer.pixelInset.height)) / 2f - num / 2f);
+		ramka2.pixelInset = new Rect((float)Screen.width * 0.045f, y, num2, num);
+		string name = ramka2.gameObject.name;
+		Debug.Log("name = " + name);
+		float num3 = ramka2.pixelInset.height * 0.8f * 0.28f;
+		ammo.transform.position = new Vector3(0f, 0f, 4f);
+		damageText.transform.position = new Vector3(0f, 0f, 4f);
+		firerateText.transform.position = new Vector3(0f, 0f, 4f);
+		ammo.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + num3 * 0.8f);
+		damageText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ammo.pixelOffset.y + num3);
+		firerateText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, damageText.pixelOffset.y + num3);
+		bar1.transform.localPosition = new Vector3(0f, 0f, 2f);
+		bar1.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, firerateText.pixelOffset.y - bar1.pixelInset.height / 2f, bar1.pixelInset.width, bar1.pixelInset.height);
+		fill1.transform.localPosition = new Vector3(0f, 0f, 3f);
+		fill1.pixelInset = bar1.pixelInset;
+		rateNum.transform.localPosition = new Vector3(0f, 0f, 5f);
+		rateNum.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width * 5f / 6f, firerateText.pixelOffset.y);
+		bar2.transform.localPosition = new Vector3(0f, 0f, 2f);
+		bar2.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, damageText.pixelOffset.y - bar2.pixelInset.height / 2f, bar2.pixelInset.width, bar2.pixelInset.height);
+		fill2.transform.localPosition = new Vector3(0f, 0f, 3f);
+		fill2.pixelInset = bar2.pixelInset;
+		damageNum.transform.localPosition = new Vector3(0f, 0f, 5f);
+		damageNum.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width * 5f / 6f, damageText.pixelOffset.y * 0.99f);
+		bars.transform.position = new Vector3(0f, 0f, 4f);
+		float height = (bar1.pixelInset.y - bar2.pixelInset.y + bar1.pixelInset.height) * 1.1f;
+		bars.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, (firerateText.pixelOffset.y + damageText.pixelOffset.y) * 0.5f - height * 0.52f, ramka2.pixelInset.width / 3f * 0.91f, height);
+		SetFonts(jpfont);
+		preview.transform.position = new Vector3(0f, 0f, 4f);
+		float x = ramka2.pixelInset.x + 0.004f * (float)Screen.width;
+		float y2 = ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + ramka2.pixelInset.height * 0.8f * 0.5f - preview.pixelInset.height * 0.5f;
+		preview.pixelInset = new Rect(x, y2, preview.pixelInset.width, preview.pixelInset.height);
+		name = preview.gameObject.name;
+		Debug.Log("name = " + name);
+	}
+
+	private void SetFonts(Font _font)
+	{
+		ammo.font = _font;
+		accuracy.font = _font;
+		rateNum.font = _font;
+		damageNum.font = _font;
+		accuracyNum.font = _font;
+		purchaseText.font = _font;
+		damageText.font = _font;
+		firerateText.font = _font;
+	}
+
+	private void SetFontMaterials(Material blueMaterial, Material redMaterial)
+	{
+		ammo.material.color = blueColor;
+		accuracy.material.color = blueColor;
+		damageText.material.color = blueColor;
+		firerateText.material.color = blueColor;
+	}
+
+	private void LogFlurryEvent(string eventId)
+	{
+	}
+
+	private void LogFlurryEventWithParam(string eventId, string key, string val)
+	{
+	}
+}
