@@ -277,7 +277,7 @@ public class ExtraWeaponsController : MonoBehaviour
         foreach (string id in WeaponController.purchasedSecondaryWeapons)
         {
 
-            WeaponController.WeaponSettings sett = WeaponController.LoadWeaponSettingsFor(id);
+            WeaponParams sett = WeaponController.LoadWeaponSettingsFor(id);
             // Only bought weapons are saved; counts for queued weapons that were not bought are
             // not persisted.
             if (!sett.isBought)

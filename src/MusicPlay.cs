@@ -58,6 +58,8 @@ public class MusicPlay
 		}
 	
 	}
+	public void setAudioSourceVol(string objName) { setAudioSourceVol(objName, 0, 1); }
+	public void setAudioSourceVol(string objName, int mType, float playByManul) { setAudioSourceVol(objName, mType, (int)playByManul); }
 	
 
 }

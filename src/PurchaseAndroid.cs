@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class PurchaseAndroid
 {
+    public enum EventType { lose, IAP, IAPSuccess }
     public static bool m_showVipState;
 
     private static PurchaseAndroid m_purchaseInstance;

@@ -741,13 +741,13 @@ public class SelectLevelScreen : BaseGUI
 
         if (normal)
         {
-            exchange.sprite = (Sprite)Resources.Load("tallaza/img/pop-duihuanma0",typeof(Sprite));
+            exchange.sprite = (UnityEngine.Sprite)Resources.Load("tallaza/img/pop-duihuanma0",typeof(UnityEngine.Sprite));
             tt.GetComponent<Text>().text = "输  入  兑  换  码";
 
         }
         else
         {
-            exchange.sprite = (Sprite)Resources.Load("tallaza/img/pop-duihuanma1", typeof(Sprite));
+            exchange.sprite = (UnityEngine.Sprite)Resources.Load("tallaza/img/pop-duihuanma1", typeof(UnityEngine.Sprite));
             tt.GetComponent<Text>().text = "兑  换  码  错  误  !";
         }
 

@@ -41,8 +41,8 @@ public class Setting : MonoBehaviour {
 	void Start () {
 		musVol = EncryptedPlayerPrefs.GetInt("musicVolume", 5);
 		soundVol = EncryptedPlayerPrefs.GetInt("effectVolume", 5);
-        Music.sprite=(Sprite)Resources.Load("tallaza/shape"+musVol.ToString(),typeof(Sprite));
-        Sound.sprite=(Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(Sprite));
+        Music.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+musVol.ToString(),typeof(UnityEngine.Sprite));
+        Sound.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(UnityEngine.Sprite));
 		obj2.position = Target2.position;
 	}
 	
@@ -72,7 +72,7 @@ public class Setting : MonoBehaviour {
 		musVol ++;
 		musVol = Mathf.Clamp(musVol, 0, 5);
 		EncryptedPlayerPrefs.SetInt("musicVolume", musVol);
-        Music.sprite=(Sprite)Resources.Load("tallaza/shape"+musVol.ToString(), typeof(Sprite));
+        Music.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+musVol.ToString(), typeof(UnityEngine.Sprite));
         Debug.Log(" add Music");
    
 		MusicPlay.getInstance().setAudioSourceVol("Main Camera", 1, 0);
@@ -84,7 +84,7 @@ public class Setting : MonoBehaviour {
 		musVol --;
 		musVol = Mathf.Clamp(musVol, 0, 5);
 		EncryptedPlayerPrefs.SetInt("musicVolume", musVol);
-        Music.sprite=(Sprite)Resources.Load("tallaza/shape"+musVol.ToString(), typeof(Sprite));
+        Music.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+musVol.ToString(), typeof(UnityEngine.Sprite));
 		MusicPlay.getInstance().setAudioSourceVol("Main Camera", 1, 0);
 	}
 
@@ -94,7 +94,7 @@ public class Setting : MonoBehaviour {
 		soundVol ++;
 		soundVol = Mathf.Clamp(soundVol, 0, 5);
 		EncryptedPlayerPrefs.SetInt("effectVolume", soundVol);
-        Sound.sprite=(Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(Sprite));
+        Sound.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(UnityEngine.Sprite));
         Debug.Log(" add soundVol");
 	}
 
@@ -104,7 +104,7 @@ public class Setting : MonoBehaviour {
 		soundVol --;
 		soundVol = Mathf.Clamp(soundVol, 0, 5);
 		EncryptedPlayerPrefs.SetInt("effectVolume", soundVol);
-        Sound.sprite=(Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(Sprite));
+        Sound.sprite=(UnityEngine.Sprite)Resources.Load("tallaza/shape"+soundVol.ToString(), typeof(UnityEngine.Sprite));
 	}
 
 }

@@ -1,0 +1,4 @@
+/*
+ * Called when a Darkness fade has finished.
+ */
+public delegate void Callback();

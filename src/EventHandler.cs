@@ -1,0 +1,4 @@
+/*
+ * A listener of an EventManager event that takes no argument.
+ */
+public delegate void EventHandler();

@@ -1,0 +1,15 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void FromTheFirstSceneTheSplashLeadsToTheMainMenu()
+	{
+		Scenes.Start();
+		Engine.Run(8f);
+		Assert.Contains("Loaded scene SplashScreen", Engine.Log);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("", Play.Exceptions());
+	}
+}
