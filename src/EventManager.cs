@@ -35,19 +35,15 @@ public static class EventManager
 
 	public static void Invoke(string eventName)
 	{
-		List<Delegate> list;
-		if (eventName == null || !listeners.TryGetValue(eventName, out list))
-			return;
-
-		foreach (Delegate d in list.ToArray())
-		{
-			EventHandler handler = d as EventHandler;
-			if (handler != null)
-				handler();
-		}
+		Dispatch(eventName, null, false);
 	}
 
 	public static void Invoke(string eventName, object arg)
+	{
+		Dispatch(eventName, arg, true);
+	}
+
+	private static void Dispatch(string eventName, object arg, bool hasArg)
 	{
 		List<Delegate> list;
 		if (eventName == null || !listeners.TryGetValue(eventName, out list))
@@ -58,7 +54,7 @@ public static class EventManager
 			EventHandler handler = d as EventHandler;
 			if (handler != null)
 				handler();
-			else
+			else if (hasArg)
 				((EventHandlerArg)d)(arg);
 		}
 	}

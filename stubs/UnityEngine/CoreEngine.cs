@@ -124,14 +124,18 @@ namespace UnityEngine
 			{
 				s_deferDepth--;
 			}
-			if (s_deferDepth == 0)
-			{
-				MonoBehaviour[] held = s_deferredAwake.ToArray();
-				s_deferredAwake.Clear();
-				foreach (MonoBehaviour mb in held)
-					if (mb && mb.gameObject.activeInHierarchy)
-						Wake(mb);
-			}
+			WakeHeld();
+		}
+
+		static void WakeHeld()
+		{
+			if (s_deferDepth > 0)
+				return;
+			MonoBehaviour[] held = s_deferredAwake.ToArray();
+			s_deferredAwake.Clear();
+			foreach (MonoBehaviour mb in held)
+				if (mb && mb.gameObject.activeInHierarchy)
+					Wake(mb);
 		}
 
 		/// <summary>Makes an asset object outside the scene: its scripts get no messages; Instantiate makes live copies.</summary>
@@ -428,14 +432,7 @@ namespace UnityEngine
 			{
 				s_deferDepth--;
 			}
-			if (s_deferDepth == 0)
-			{
-				MonoBehaviour[] held = s_deferredAwake.ToArray();
-				s_deferredAwake.Clear();
-				foreach (MonoBehaviour mb in held)
-					if (mb && mb.gameObject.activeInHierarchy)
-						Wake(mb);
-			}
+			WakeHeld();
 			if (original is GameObject)
 				return root;
 			return map[original];
