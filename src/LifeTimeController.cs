@@ -61,7 +61,7 @@ public class LifeTimeController : MonoBehaviour
 		if (!FixedTicks(out fixedTicks))
 			return;
 
-		long elapsed = (DateTime.Now.Ticks - fixedTicks) / TimeSpan.TicksPerSecond;
+		long elapsed = (DateTime.UtcNow.Ticks - fixedTicks) / TimeSpan.TicksPerSecond;
 		long earned = elapsed / secondsForLive;
 		if (earned <= 0)
 			return;
@@ -83,7 +83,7 @@ public class LifeTimeController : MonoBehaviour
 		CheckLifes();
 		long fixedTicks;
 		if (Lives() < maxLives && !FixedTicks(out fixedTicks))
-			SaveFixedTicks(DateTime.Now.Ticks);
+			SaveFixedTicks(DateTime.UtcNow.Ticks);
 	}
 
 	/// <summary>
@@ -99,7 +99,7 @@ public class LifeTimeController : MonoBehaviour
 		if (!FixedTicks(out fixedTicks))
 			return secondsForLive;
 
-		long elapsed = (DateTime.Now.Ticks - fixedTicks) / TimeSpan.TicksPerSecond;
+		long elapsed = (DateTime.UtcNow.Ticks - fixedTicks) / TimeSpan.TicksPerSecond;
 		return (int)Math.Max(0, secondsForLive - elapsed);
 	}
 
