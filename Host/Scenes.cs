@@ -19,9 +19,10 @@ public static class Scenes
 		{ "GetMore", new[] { new[] { typeof(GetMoreScreen) }, new[] { typeof(GetMoreGUI), typeof(FillXpBar) }, new[] { typeof(GetMoreShop) } } },
 		{ "Levelling", new[] { new[] { typeof(LevellingScreen) } } },
 		{ "Customize", new[] { new[] { typeof(CustomizeScreen) }, new[] { typeof(MagicBall) }, new[] { typeof(SuitsController) } } },
-		{ "Statistics", new[] { new[] { typeof(StatisticScreen) }, new[] { typeof(WeaponController) } } },
+		{ "Statistics", new[] { new[] { typeof(StatisticScreen) }, new[] { typeof(WeaponController) }, new[] { typeof(LivesEndWindow) } } },
 		{ "About", new[] { new[] { typeof(About) } } },
 		{ "GameOver", new[] { new[] { typeof(GameOverScreen) } } },
+		{ "LoadingGame", new[] { new[] { typeof(LoadingScreen) } } },
 	};
 
 	/// <summary>The AudioSource objects that MusicPlay finds by name, besides "Main Camera".</summary>
@@ -63,10 +64,68 @@ public static class Scenes
 		if (sounds.TryGetValue(name, out names))
 			foreach (string s in names)
 				new GameObject(s).AddComponent<AudioSource>();
+		if (name == "Selectlevel")
+			SelectLevel((SelectLevelScreen)made[0], made[1].gameObject, made[2].gameObject);
+		foreach (Component c in made)
+			if (c is BaseGUI && ((BaseGUI)c).fonts == null)
+				((BaseGUI)c).fonts = new Font[3];
+		if (name == "Statistics")
+			Statistics((StatisticScreen)made[0], made[2].gameObject);
+		if (name == "GetMore")
+			GetMore((GetMoreScreen)made[0]);
+		if (name == "Customize")
+			Customize((MagicBall)made[1], (SuitsController)made[2]);
 		if (Extra != null)
 			Extra(name);
 		foreach (Component c in made)
 			Engine.Fill(c);
+	}
+
+	/// <summary>What every run of the level map needs: five locations (each open unless a test sets needCards),
+	/// the card-count icons, the Endless tip (hidden), the settings panel, and the out-of-lives window with its buy button, hidden until it is shown.</summary>
+	static void SelectLevel(SelectLevelScreen map, GameObject setting, GameObject livesWindow)
+	{
+		map.levels = new LevelIconButton[5];
+		for (int i = 0; i < 5; i++)
+			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1 };
+		map.cardsIcons = new Texture[4];
+		map.m_tipText = new GameObject("m_tipText").AddComponent<UnityEngine.UI.Text>();
+		map.m_tipText.gameObject.SetActive(false);
+		map.setobj = setting;
+		map.liveWindow = livesWindow;
+		GameObject buy = new GameObject("BUY_PACK");
+		buy.transform.SetParent(livesWindow.transform);
+		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
+		buy.AddComponent<Button>().eventName = "BUY_PACK";
+		livesWindow.SetActive(false);
+	}
+
+	/// <summary>The results screen's popups: the out-of-lives window (with its buy button), the VIP offer, the first-win reward
+	/// and the buy tip, each hidden until it is shown. (The screens' three status fonts, small to large, are set above.)</summary>
+	static void Statistics(StatisticScreen results, GameObject livesWindow)
+	{
+		results.liveWindow = livesWindow;
+		GameObject buy = new GameObject("BUY_PACK");
+		buy.transform.SetParent(livesWindow.transform);
+		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
+		buy.AddComponent<Button>().eventName = "BUY_PACK";
+		foreach (GameObject popup in new[] { livesWindow, results.vipbuy = new GameObject("vipbuy"),
+			results.FirstGet = new GameObject("FirstGet"), results.m_buyTip = new GameObject("m_buyTip") })
+			popup.SetActive(false);
+	}
+
+	/// <summary>The in-app screen's "not enough money" tip, hidden unless the screen before asks for it.</summary>
+	static void GetMore(GetMoreScreen more)
+	{
+		more.m_moneyBuyTip = new GameObject("m_moneyBuyTip").AddComponent<UnityEngine.UI.Image>();
+		more.m_moneyBuyTip.gameObject.SetActive(false);
+	}
+
+	/// <summary>The suit carousel: its touch area (a UI object) and the default suit; tests put in the suits they sell.</summary>
+	static void Customize(MagicBall carousel, SuitsController wardrobe)
+	{
+		carousel.tab_rect = new GameObject("tab_rect").AddComponent<RectTransform>().gameObject;
+		wardrobe.suits = new[] { new Suit { id = "Default" } };
 	}
 
 	/// <summary>A new run of the game from its first scene.</summary>

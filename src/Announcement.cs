@@ -12,7 +12,8 @@ public class Announcement : MonoBehaviour {
 	public static bool config_flag = true;
 	// Use this for initialization
 	void Start () {
-		
+		StartCoroutine(GetAnnonceText());
+		StartCoroutine(GetAnnonceConfig());
 	}
 	
 	// Update is called once per frame

@@ -93,6 +93,7 @@ public class Base : MonoBehaviour
     {
         bagsInTruck--;
         EventManager.Invoke("BagStolen");
+        EventManager.Invoke("ShowMessage", (int)MessageType.BagtStolen);
         HUDController.instance.SetBagCount(bagsInTruck);
     }
     public List<MoneyBag> GetAllBagsInGame()

@@ -339,7 +339,7 @@ public class Enemy : GetDamage
 
     protected void ResetSpeed()
     {
-        moveSpeed = isCaringTheBag ? slowMoveSpeed : moveSpeed;
+        moveSpeed = isCaringTheBag ? slowMoveSpeed : _movespeed;
     }
 
     protected virtual void PlayDieSound()

@@ -118,6 +118,7 @@ public class EnemyEmmiter : MonoBehaviour
             if (Game.gameFreezed)
             {
                 yield return null;
+                continue;
             }
 
             randPos = Mathfx.RandomAbroadBox(fieldSize, center, abroadRange);

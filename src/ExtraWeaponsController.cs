@@ -65,7 +65,7 @@ public class ExtraWeaponsController : MonoBehaviour
             NextWeaponWithAmmo();
         }
 
-        NextWeaponWithAmmo();
+        if (curentWeapon.weaponID != WeaponController.secondEquiped) NextWeaponWithAmmo();
 
         // setup events
         EventManager.AddListener("GameOver", new EventHandler(EndGame));

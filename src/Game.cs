@@ -90,6 +90,7 @@ using UnityEngine.UI;
                 setLevelState(2,GameManager.curentScene);
             }
             instance.m_gameOverTip.gameObject.SetActive(true);
+            Darkness.instance.FadeOut(new Callback(Game.LoadStatisticsScreen), 3f);
         }
 
 		public bool baseIsEmpty

@@ -41,18 +41,22 @@ public class PlayerBonusController : MonoBehaviour {
 					if(PlayerController.instance.IsMaximumHealth()) break;
 					player.AddHealth((int)bonus.duration);
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.Health);
 					break;
 				case BonusType.invicible:
 					CreateShield(bonus.duration);
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.Invincible);
 					break;
 				case BonusType.speed:
 					SpeedUp(bonus.duration);
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.SpeedUp);
 					break;
 				case BonusType.ammo:
 					PlayerWeaponController.instance.primaryWeapon.AddAmmo();
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.TommyGun);
 					break;
 				case BonusType.money:
 					RewardsController.collectedLoots++;
@@ -78,11 +82,13 @@ public class PlayerBonusController : MonoBehaviour {
 					if(ExtraWeaponsController.instance.IsThisWeaponMaximum(grenade)) break;
 					ExtraWeaponsController.instance.AddWeapon(grenade);
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.Grenades);
 					break;
 				case BonusType.mine:
 					if(ExtraWeaponsController.instance.IsThisWeaponMaximum(mine)) break;
 					ExtraWeaponsController.instance.AddWeapon(mine);
 					bonus.SetTaken();
+					EventManager.Invoke("ShowMessage", (int)MessageType.Mines);
 					break;
 			}
 		}

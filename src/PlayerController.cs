@@ -305,6 +305,7 @@ public class PlayerController : MonoBehaviour {
 
 	void ReturnBagToBase(){
 		moneyBag.bag.parent = null;
+		if(moneyBag.isInGame) EventManager.Invoke("ShowMessage", (int)MessageType.MoneyBack);
 		if(!moneyBag.isInGame) {
 			Base.instance.AddBag(moneyBag);
 		}

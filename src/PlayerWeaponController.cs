@@ -186,7 +186,7 @@ public class PlayerWeaponController : MonoBehaviour {
 
 	public void hasBulletWeapon(){
 		WeaponController.SetWeaponAmmo(primaryWeapon.weaponID, primaryWeapon.ammo);
-		while(primaryWeapon.ammo == 0){
+		for(int i = WeaponController.purchasedPrimaryWeapons.Count; primaryWeapon.ammo == 0 && i > 0; i--){
 			Debug.Log(primaryWeapon.weaponID + " " + primaryWeapon.ammo);
 			NextWeapon();
 		}

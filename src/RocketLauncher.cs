@@ -1,18 +1,8 @@
 /*
- * A Weapon subclass whose own Start and Update are empty.
+ * A TommyGun whose bullet is a Rocket: its Start and Shoot fire the pooled rockets.
  */
 using UnityEngine;
 
-public class RocketLauncher : Weapon
+public class RocketLauncher : TommyGun
 {
-
-    // Use this for initialization
-    void Start()
-    {
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-    }
 }

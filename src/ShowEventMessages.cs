@@ -83,6 +83,6 @@ public class ShowEventMessages : MonoBehaviour {
   }
 
   void OnDestroy () {
-    EventManager.AddListener("GameStarted", StartIt);
+    EventManager.RemoveListener("GameStarted", StartIt);
   }
 }

@@ -46,7 +46,11 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
+			{
 				go.m_destroyed = true;
+				foreach (Component c in go.m_components)
+					c.m_destroyed = true;
+			}
 			s_objects.Clear();
 			s_deferredAwake.Clear();
 			s_deferDepth = 0;
@@ -211,6 +215,8 @@ namespace UnityEngine
 			Debug.Log("Loaded scene " + name);
 			if (SceneBuilder != null)
 				Build(() => SceneBuilder(name));
+			// The load ends its frame: objects destroyed in the new scene's Awake go now, before any Start.
+			RunDestroys();
 		}
 
 		static List<MonoBehaviour> LiveBehaviours()
@@ -607,7 +613,7 @@ namespace UnityEngine
 				return new GameObject(name);
 			if (t == typeof(Transform))
 				return new GameObject(name).transform;
-			if (t == typeof(Texture))
+			if (t == typeof(Texture) || t == typeof(Texture2D))
 				return new Texture2D(64, 64) { name = name };
 			if (t == typeof(Material))
 				return new Material { name = name, mainTexture = new Texture2D(64, 64) };
@@ -625,6 +631,8 @@ namespace UnityEngine
 				if (typeof(GUIElement).IsAssignableFrom(t))
 					holder.transform.localScale = new Vector3(0f, 0f, 0f);
 				Component c = holder.AddComponent(t);
+				if (c is GUITexture gt)
+					gt.texture = new Texture2D(64, 64) { name = name };
 				if (!IsEngineType(t) && depth > 0)
 					FillObject(c, depth - 1);
 				return c;

@@ -1,0 +1,439 @@
+// The services (issue 7): achievements, leaderboards, analytics, rating, sharing, announcements, languages, FPS probe.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests
+{
+	const string GaPost = "WWW POST http://www.google-analytics.com/collect";
+
+	static int Posts()
+	{
+		return Engine.Log.FindAll(l => l == GaPost).Count;
+	}
+
+	/// <summary>A GUITexture Button with this inspector eventName, as the screens hold them.</summary>
+	static GUITexture EventButton(string eventName)
+	{
+		GameObject go = new GameObject(eventName);
+		go.transform.localScale = Vector3.zero;
+		GUITexture t = go.AddComponent<GUITexture>();
+		t.pixelInset = new Rect(700, 400, 80, 60);
+		go.AddComponent<Button>().eventName = eventName;
+		return t;
+	}
+
+	/// <summary>Taps a Button and lets its press animation end, which fires its event.</summary>
+	static void Press(GUITexture button)
+	{
+		Play.Tap(button);
+		Play.Frames(20);
+	}
+
+	/// <summary>The map's five locations (scene data): Location1..5, 4 more cards needed for each next one.</summary>
+	static void Map(string scene)
+	{
+		if (scene != "Selectlevel")
+			return;
+		LevelIconButton[] levels = new LevelIconButton[5];
+		for (int i = 0; i < 5; i++)
+			levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1, needCards = i * 4 };
+		UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().levels = levels;
+	}
+
+	/// <summary>An enemy's death as Enemy.Dead reports it: the kind's counter, then the event.</summary>
+	static void Dies(int type)
+	{
+		if (type == 3) RewardsController.killedBoses++;
+		if (type == 2) RewardsController.killedSnipers++;
+		if (type == 4) RewardsController.killedDogs++;
+		EventManager.Invoke("EnemyKilled", type);
+	}
+
+	static void Boot(Action<string> extra, Action prefs = null)
+	{
+		Play.Fresh(extra);
+		ButtonAnimation.isHudTouched = false;
+		Button.blocked = false;
+		if (prefs != null)
+			prefs();
+		Engine.LoadScene(Scenes.First);
+	}
+
+	[Fact]
+	public void AchievementsUnlockFromTheMapTheRoundAndTheTutorialAndTheButtonShowsThem()
+	{
+		GUITexture show = null;
+		Boot(s => { Map(s); if (s == "MainMenu") show = EventButton("ShowPlayService"); if (s == "Selectlevel") new GameObject("Checker").AddComponent<AchievmentsChecker>(); }, () =>
+		{
+			for (int i = 1; i <= 5; i++)
+			{
+				EncryptedPlayerPrefs.SetInt("Location" + i, 4);
+				foreach (GameMode m in new[] { GameMode.Attack, GameMode.Robbery, GameMode.Survival })
+					EncryptedPlayerPrefs.SetInt("Location" + i + m, 1);
+			}
+			EncryptedPlayerPrefs.SetInt("playerLevel", 15);
+			EncryptedPlayerPrefs.SetInt("Dogs", 99);
+			EncryptedPlayerPrefs.SetInt("Snipers", 49);
+			EncryptedPlayerPrefs.SetInt("Boses", 14);
+		});
+		AchievmentsChecker.tutrialisdone = true;
+		Engine.Run(8f);
+		Press(show);
+		Assert.Contains("Social.ShowAchievementsUI()", Engine.Log);
+
+		Play.Open("Selectlevel");
+		Engine.Run(3.5f);
+		Assert.False(AchievmentsChecker.tutrialisdone);
+
+		new GameObject("Round").AddComponent<RewardsController>();
+		for (int i = 0; i < 25; i++)
+			Dies(1);
+		Dies(4);
+		Dies(2);
+		Dies(3);
+		Assert.Equal(new[] { AchievementController.adrenaline, AchievementController.bomberMan, AchievementController.cityIsYours,
+			AchievementController.desperate, AchievementController.godFather, AchievementController.killingMachine,
+			AchievementController.rich, AchievementController.skillful, AchievementController.sniperKiller, AchievementController.wild },
+			new System.Collections.Generic.SortedSet<string>(Engine.Achievements.Keys));
+		Assert.All(Engine.Achievements.Values, v => Assert.Equal(100.0, v));
+		Assert.Equal("", Play.Exceptions());
+	}
+
+	[Fact]
+	public void AchievementsWaitForTheirConditions()
+	{
+		// Too few cards for the last location, level 14, one location short of each mode; a tutorial not finished.
+		Boot(s => { Map(s); if (s == "Selectlevel") new GameObject("Checker").AddComponent<AchievmentsChecker>(); }, () =>
+		{
+			for (int i = 1; i <= 4; i++)
+			{
+				EncryptedPlayerPrefs.SetInt("Location" + i, 3);
+				foreach (GameMode m in new[] { GameMode.Attack, GameMode.Robbery, GameMode.Survival })
+					EncryptedPlayerPrefs.SetInt("Location" + i + m, 1);
+			}
+			EncryptedPlayerPrefs.SetInt("playerLevel", 14);
+			EncryptedPlayerPrefs.SetInt("Dogs", 98);
+		});
+		AchievmentsChecker.tutrialisdone = false;
+		Engine.Run(1f);
+		Play.Open("Selectlevel");
+		Engine.Run(3.5f);
+		Assert.Empty(Engine.Achievements);
+
+		// A round with damage taken: 25 kills are not desperate; the 99th dog is not wild; the counts are kept.
+		GameObject round = new GameObject("Round");
+		round.AddComponent<RewardsController>();
+		EventManager.Invoke("PlayerAttacked", 10);
+		for (int i = 0; i < 25; i++)
+			Dies(1);
+		Dies(4);
+		Assert.Empty(Engine.Achievements);
+		UnityEngine.Object.Destroy(round);
+		Play.Frames(1);
+		Assert.Equal(99, EncryptedPlayerPrefs.GetInt("Dogs"));
+	}
+
+	[Fact]
+	public void StatisticsReportsTheKillsAndTheEndlessScoreAndTheLeadersButtonShowsTheBoard()
+	{
+		GUITexture leaders = null;
+		Play.Fresh(s => { if (s == "Statistics") { new GameObject("LifeTimeController").AddComponent<LifeTimeController>(); leaders = EventButton("ShowLeaders"); } });
+		ButtonAnimation.isHudTouched = false;
+		Button.blocked = false;
+		EncryptedPlayerPrefs.SetInt("TotalKills", 100);
+		EncryptedPlayerPrefs.SetString("Primary", "Magnum");
+		Game.gameMode = GameMode.Endless;
+		Game.wastutorial = false;
+		Game.isMissionComplited = false;
+		Game.playedLevelTime = 60f;
+		Level.curentLevelNumber = 3;
+		SelectLevelScreen.selectedLevelName = "Location3";
+		RewardsController.totalKilledEnemies = 40;
+		Play.Open("Statistics");
+		Assert.Equal(140, Engine.Scores[LeaderboardController.totalKills]);
+		Assert.Equal(2400, Engine.Scores[LeaderboardController.portEndlessScore]);
+		Assert.Equal(40, EncryptedPlayerPrefs.GetInt("Location3Kills"));
+		Press(leaders);
+		Assert.Contains("Social.ShowLeaderboardUI()", Engine.Log);
+		Assert.Equal("", Play.Exceptions());
+	}
+
+	[Fact]
+	public void OnlyAnEndlessRoundOutsideTheTutorialHasALocationScoreAndARoundsEndLogsItsEvents()
+	{
+		Play.Fresh();
+		SelectLevelScreen.selectedLevelName = Game.SelectedLevelName = "Location2";
+		Level.curentLevelNumber = 2;
+		RewardsController.totalKilledEnemies = 5;
+		Game.playedLevelTime = 30f;
+		Game.wastutorial = true;
+		Game.gameMode = GameMode.Endless;
+		Play.Open("Statistics");
+		Assert.Equal(5, Engine.Scores[LeaderboardController.totalKills]);
+		Assert.Single(Engine.Scores);
+
+		// A won Robbery round: Umeng's finished level; a lost one: the Java side's "lose" event.
+		Game.wastutorial = false;
+		Game.gameMode = GameMode.Robbery;
+		Game.isMissionComplited = true;
+		Game.playerWasDead = false;
+		Timer.isTimeFinished = false;
+		Play.Open("Statistics");
+		Assert.Equal(10, Engine.Scores[LeaderboardController.totalKills]);
+		Assert.Single(Engine.Scores);
+		Assert.Contains("Umeng.GA.FinishLevel(Location2Robbery)", Engine.Log);
+		Announcement.config_flag = true;
+		PurchaseAndroid.m_showVipState = true;
+		Game.isMissionComplited = false;
+		Game.playerWasDead = true;
+		Play.Open("Statistics");
+		Assert.Contains("MUtils.sendUmengEvent(0)", Engine.Log);
+		Assert.Equal(15, EncryptedPlayerPrefs.GetInt("Location2Kills"));
+	}
+
+	[Fact]
+	public void GoogleAnalyticsPostsItsHitsOfflineWithoutAnError()
+	{
+		OnePF.Purchase bought = null;
+		Boot(s =>
+		{
+			if (s != "GetMore")
+				return;
+			GameObject pack = new GameObject("3000");
+			pack.transform.localScale = Vector3.zero;
+			pack.AddComponent<GUITexture>().pixelInset = new Rect(100, 100, 120, 80);
+			InappButton b = pack.AddComponent<InappButton>();
+			b.id = "3000";
+			b.itemId = "com.example.money3000";
+			UnityEngine.Object.FindObjectOfType<GetMoreScreen>().allItems = new[] { b };
+		});
+		InappButton.blocked = false;
+		OnePF.OpenIAB.store = (sku, payload) => bought = new OnePF.Purchase { Sku = sku, DeveloperPayload = payload, OrderId = "GPA.12999763169054705758.7" };
+		try
+		{
+			// The visit starts (session, nine device stats) and the splash logs the MainMenu screen.
+			Engine.Run(8f);
+			Assert.Equal(11, Posts());
+			GameObject ga = GameObject.Find("GoogleAnalytics");
+			ga.SendMessage("OnApplicationPause", true);
+			Assert.Equal(12, Posts());
+			ga.SendMessage("OnApplicationPause", false);
+			Assert.Equal(13, Posts());
+
+			// A bought pack: the GetMore screen, the "Trying to buy" event, the transaction and its item.
+			GameManager.InAPScreen();
+			Engine.Run(1.5f);
+			Assert.Equal(14, Posts());
+			Play.Tap(UnityEngine.Object.FindObjectOfType<InappButton>().GetComponent<GUITexture>());
+			Assert.NotNull(bought);
+			Assert.Equal(3000, EncryptedPlayerPrefs.GetInt("playerMoney"));
+			Assert.Equal(17, Posts());
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("WWW POST") && l != GaPost);
+			Assert.Equal("", Play.Exceptions());
+		}
+		finally
+		{
+			OnePF.OpenIAB.store = null;
+		}
+	}
+
+	static bool Asks(int cards, int askedAt = 0, int dontRate = 0)
+	{
+		Boot(null, () =>
+		{
+			EncryptedPlayerPrefs.SetInt("playerHasCards", cards);
+			EncryptedPlayerPrefs.SetInt("rateAskedAt", askedAt);
+			EncryptedPlayerPrefs.SetInt("dontRate", dontRate);
+		});
+		Engine.Run(3.5f);
+		return Engine.Log.Exists(l => l.StartsWith("AppRater.ShowRateDialog("));
+	}
+
+	[Fact]
+	public void RatingIsAskedAtTheFourthCardAndYesOpensTheStorePage()
+	{
+		Assert.True(Asks(4));
+		Assert.Contains("AppRater.ShowRateDialog(Mafia Rush, 如果您喜欢我们的游戏，请评价。感谢您的支持！, 评价都市侠盗, 下次再说, 不了，谢谢, Rater, OnRateGame)", Engine.Log);
+		Assert.Equal(4, EncryptedPlayerPrefs.GetInt("rateAskedAt"));
+		GameObject.Find("Rater").SendMessage("OnRateGame", "yes");
+		Engine.Run(1.5f);
+		Assert.Contains("Application.OpenURL(market://details?id=com.example.mafiarushtm)", Engine.Log);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("dontRate"));
+	}
+
+	[Fact]
+	public void RatingIsAskedOnlyAtItsCardCountsOnceEachAndNeverAfterNever()
+	{
+		Assert.True(Asks(10));
+		Assert.True(Asks(16));
+		Assert.False(Asks(5));
+		Assert.False(Asks(10, 10));
+		Assert.False(Asks(4, 0, 1));
+
+		// "no" (the Java stand-in's own answer) leaves it asking; "never" stops it.
+		Assert.True(Asks(4));
+		Play.Frames(2);
+		Assert.Contains("no", Engine.Log);
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("dontRate"));
+		GameObject.Find("Rater").SendMessage("OnRateGame", "never");
+		Engine.Run(1.5f);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("dontRate"));
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Application.OpenURL"));
+	}
+
+	[Fact]
+	public void SharingPaysFiveHundredOnceADayPerNetwork()
+	{
+		Play.Fresh(s => { if (s == "MainMenu") new GameObject("SocialController").AddComponent<SocialController>(); });
+		EncryptedPlayerPrefs.SetInt("playerMoney", 1000);
+		Play.Open("MainMenu");
+		GameObject social = GameObject.Find("SocialController");
+		social.SendMessage("OnTwitter");
+		Assert.Contains("OnTwitter", Engine.Log);
+		social.SendMessage("OnTwitterLogged");
+		Play.Frames(2);
+		Assert.Contains("NO anser", Engine.Log);
+		social.SendMessage("OnTwitterPosted");
+		Assert.Equal(1500, EncryptedPlayerPrefs.GetInt("playerMoney"));
+		Assert.Contains("ExitDialog.ShowInfo(Twitter, 分享成功，获得$500)", Engine.Log);
+		social.SendMessage("OnTwitter");
+		Assert.Contains("ExitDialog.ShowInfo(Twitter, 每天只能分享一次)", Engine.Log);
+
+		// Facebook keeps its own day.
+		social.SendMessage("OnFacebook");
+		Assert.DoesNotContain("ExitDialog.ShowInfo(Facebook, 每天只能分享一次)", Engine.Log);
+		social.SendMessage("OnFacebookPosted");
+		Assert.Equal(2000, EncryptedPlayerPrefs.GetInt("playerMoney"));
+		social.SendMessage("OnFacebook");
+		Assert.Contains("ExitDialog.ShowInfo(Facebook, 每天只能分享一次)", Engine.Log);
+
+		// A day later Twitter is open again.
+		EncryptedPlayerPrefs.SetInt("tweetPostedDate", SocialController.CurentUnixTime() - 86400);
+		Engine.Log.Clear();
+		social.SendMessage("OnTwitter");
+		Assert.Contains("OnTwitter", Engine.Log);
+		Assert.Equal("", Play.Exceptions());
+	}
+
+	/// <summary>The announcement's statics as a new run of the app has them (they outlive Engine.Reset).</summary>
+	static void NoAnnouncementYet()
+	{
+		Announcement.config_flag = true;
+		typeof(Announcement).GetField("is_get_announcement", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+	}
+
+	[Fact]
+	public void TheAnnouncementAndTheAdsFlagComeFromTheServerElseTheDefaults()
+	{
+		NoAnnouncementYet();
+		try
+		{
+			Play.Fresh();
+			Play.Open("MainMenu");
+			Announcement panel = UnityEngine.Object.FindObjectOfType<Announcement>();
+			panel.ShowAnnouncement();
+			Assert.Equal("默认公告", panel.content.text);
+			Assert.True(Announcement.config_flag);
+
+			Play.Fresh();
+			Engine.ServerAnswer(sdk.url + "2", "新版本上线");
+			Engine.ServerAnswer(sdk.url + "1", "{\"TallaZaAds\": false}");
+			Play.Open("MainMenu");
+			Play.Frames(1);
+			panel = UnityEngine.Object.FindObjectOfType<Announcement>();
+			panel.ShowAnnouncement();
+			Assert.Equal("游  戏  公  告", panel.title.text);
+			Assert.Equal("新版本上线", panel.content.text);
+			Assert.False(Announcement.config_flag);
+			Assert.Contains("WWW GET " + sdk.url + "1", Engine.Log);
+		}
+		finally
+		{
+			NoAnnouncementYet();
+		}
+	}
+
+	static string ModeText(SystemLanguage language)
+	{
+		Play.Fresh(Map);
+		Engine.language = language;
+		// A new start of the app: the texts object is made again from the device's language.
+		UnityEngine.Object.DestroyImmediate(Localizer.Instance);
+		Play.Open("Selectlevel");
+		return UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().robberyText.Text;
+	}
+
+	[Fact]
+	public void TheTextsFollowTheLanguageFlagsWithChineseForcedOn()
+	{
+		try
+		{
+			Assert.Equal("强盗", ModeText(SystemLanguage.Japanese));
+			Assert.Equal("如果您喜欢我们的游戏，请评价。感谢您的支持！", Localizer.Instance.AskRateApp());
+			Assert.Equal("강탈", ModeText(SystemLanguage.Korean));
+			// Russian is tested after the forced Chinese flag here, before it in the rate texts.
+			Assert.Equal("江洋大盗", ModeText(SystemLanguage.Russian));
+			Assert.Equal("Оценить Mafia Rush", Localizer.Instance.RateApp());
+			Assert.Equal("江洋大盗", ModeText(SystemLanguage.English));
+		}
+		finally
+		{
+			UnityEngine.Object.DestroyImmediate(Localizer.Instance);
+		}
+	}
+
+	[Fact]
+	public void ALowFrameRateDeniesRecordingAndLogsItAndTheTakerCapturesTheScreen()
+	{
+		Play.Fresh(s =>
+		{
+			if (s != "MainMenu")
+				return;
+			new GameObject("GoogleAnalytics").AddComponent<GoogleAnalytics>();
+			new GameObject("Probe").AddComponent<ChecksFpsOnDevice>();
+			new GameObject("Shots").AddComponent<AutoScreenshotTaker>();
+		});
+		Play.Open("MainMenu");
+		int posts = Posts();
+		for (int i = 0; i < 100; i++)
+			Engine.Step(0.1f);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("DenyRecord"));
+		Assert.Contains("avarage frames: 10", Engine.Log);
+		Assert.Equal(posts + 1, Posts());
+		Assert.Null(UnityEngine.Object.FindObjectOfType<ChecksFpsOnDevice>());
+		string shots = Application.dataPath.Replace("Assets", string.Empty) + "Screens/";
+		Assert.Contains("Application.CaptureScreenshot(" + shots + "screen_0.png)", Engine.Log);
+	}
+
+	[Fact]
+	public void AFastDeviceKeepsRecordingADeniedOneIsNotProbedAgainAndShotsStepPastSavedFiles()
+	{
+		Play.Fresh(s => { if (s == "MainMenu") new GameObject("Probe").AddComponent<ChecksFpsOnDevice>(); });
+		Play.Open("MainMenu");
+		Engine.Run(7f, 1f / 60f);
+		Assert.Contains(Engine.Log, l => l.StartsWith("avarage frames: 5") || l.StartsWith("avarage frames: 6"));
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("DenyRecord"));
+
+		EncryptedPlayerPrefs.SetInt("DenyRecord", 1);
+		Play.Open("MainMenu");
+		Play.Frames(1);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<ChecksFpsOnDevice>());
+
+		string shots = Application.dataPath.Replace("Assets", string.Empty) + "Screens/";
+		Directory.CreateDirectory(shots);
+		File.WriteAllText(shots + "screen_0.png", "");
+		try
+		{
+			new GameObject("Shots").AddComponent<AutoScreenshotTaker>();
+			Engine.Run(2.1f);
+			Assert.Contains("Application.CaptureScreenshot(" + shots + "screen_1.png)", Engine.Log);
+		}
+		finally
+		{
+			File.Delete(shots + "screen_0.png");
+		}
+	}
+}
