@@ -42,15 +42,12 @@ namespace UnityEngine
 			public float repeat;
 		}
 
-		/// <summary>Back to a new run: no objects, no prefabs, no stored prefs, time zero, default screen.</summary>
+		/// <summary>Back to a new run: every object destroyed (OnDestroy sent), no prefabs, no stored prefs, time zero, default screen.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
-			{
-				go.m_destroyed = true;
-				foreach (Component c in go.m_components)
-					c.m_destroyed = true;
-			}
+				if (go.transform.m_parent == null)
+					DestroyNow(go);
 			s_objects.Clear();
 			s_deferredAwake.Clear();
 			s_deferDepth = 0;
