@@ -65,21 +65,24 @@ public static partial class LevelScene
 		tutorial3.textrect = new Rect(0f, 0f, 200f, 60f);
 		tutorial3.textOffset = new Vector2(10f, 10f);
 
-		// The bank's guards, asleep until the first bag reaches the truck.
+		// The cops, asleep until the first bag reaches the truck: shooters (type 2), apart from Tutorial2's type 1 counts.
+		GameObject cop = MakeShooter();
 		List<Transform> guards = new List<Transform>();
 		foreach (Vector3 p in new[] { new Vector3(-12f, 0f, 16f), new Vector3(12f, 0f, 16f) })
 		{
-			GameObject e = Object.Instantiate(enemyOne);
-			e.name = "Guard";
+			GameObject e = Object.Instantiate(cop);
+			e.name = "Cop";
 			e.transform.position = p;
-			e.GetComponent<EnemyOne>().moveSpeed = 1.5f;
 			guards.Add(e.transform);
 		}
 		tutorial3.enemies = guards.ToArray();
 
 		// Tutorial2: the lessons (fight, guard the truck's bags, grenades), started by the checkpoint.
 		enemyForTutorial = MakeEnemy<EnemyForTutorial>("EnemyForTutorial", 1);
-		enemyForTutorial.GetComponent<EnemyForTutorial>().hand = Child("Hand", enemyForTutorial.transform, true, new Vector3(0.4f, 1f, 0.3f)).transform;
+		EnemyForTutorial learner = enemyForTutorial.GetComponent<EnemyForTutorial>();
+		learner.hand = Child("Hand", enemyForTutorial.transform, true, new Vector3(0.4f, 1f, 0.3f)).transform;
+		learner.moveSpeed = 2f; // slow enough to turn onto a bag and take it
+		learner.lookForward = 1.5f;
 		GameObject lessons = new GameObject("Tutorial2");
 		tutorial2 = lessons.AddComponent<Tutorial2>();
 		made.Add(tutorial2);

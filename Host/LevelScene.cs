@@ -62,7 +62,7 @@ public static partial class LevelScene
 		player = MakePlayer(false);
 		made.Add(MakeGame());
 
-		Timer timer = Add<Timer>(new GameObject("Timer"), made);
+		Add<Timer>(new GameObject("Timer"), made);
 		Add<EnemiesManager>(new GameObject("EnemiesManager"), made);
 		EnemyEmmiter emmiter = Add<EnemyEmmiter>(new GameObject("EnemyEmmiter"), made);
 		emmiter.ewaves = new[] { new EnemyWave { enemyPrefab = enemyOne, maximumAtTime = 3, pauseBeforEmmit = 2, emmitingInterval = 4f, reduceStep = 0.2f, reduceEverySec = 10f } };

@@ -32,6 +32,7 @@ public class EnemyForTutorial : EnemyOne {
     protected override void Dead()
     {
         EventManager.RemoveListener("FreezGame", Freez);
+        enabled = true; // a frozen (disabled) tutorial enemy still dies: Enemy.Dead skips disabled ones
         base.Dead();
     }
 

@@ -154,7 +154,7 @@ public class MoneyBag : MonoBehaviour
         if (fromPlayer)
             return;
 
-        if (trigger.gameObject.layer == 17 && !_isStolen && transform.parent == null)
+        if (trigger.gameObject.layer == 17 && !_isStolen)
         {
             if (transform.parent != null && transform.parent.gameObject.layer == 12)
                 return;
