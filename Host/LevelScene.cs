@@ -54,9 +54,7 @@ public static partial class LevelScene
 		leftStick = Stick("LeftStick", new Vector2(70f, 70f), new Rect(0f, 0f, 200f, 160f), false, made);
 		rightStick = Stick("RightStick", new Vector2(410f, 70f), new Rect(280f, 0f, 200f, 160f), true, made);
 
-		WeaponController wc = Add<WeaponController>(new GameObject("WeaponController"), made);
-		wc.defaultWeapon = weapons[primaries[0]];
-		wc.weaponPrefabs = WeaponPrefabs();
+		Arm(Add<WeaponController>(new GameObject("WeaponController"), made));
 
 		// The player before Game: a Holy suit makes Game.Awake put a copy of Player/Player_Holy in its place.
 		player = MakePlayer(false);
@@ -370,6 +368,15 @@ public static partial class LevelScene
 		Model(go.transform, true);
 		weapons[id] = go;
 		return w;
+	}
+
+	/// <summary>Gives a scene's WeaponController its weapon prefabs, the revolver first as the default.</summary>
+	public static void Arm(WeaponController wc)
+	{
+		if (weapons == null)
+			MakePrefabs();
+		wc.defaultWeapon = weapons[primaries[0]];
+		wc.weaponPrefabs = WeaponPrefabs();
 	}
 
 	/// <summary>WeaponController.weaponPrefabs: the primaries, then the extras.</summary>

@@ -19,7 +19,7 @@ public static class Scenes
 		{ "GetMore", new[] { new[] { typeof(GetMoreScreen) }, new[] { typeof(GetMoreGUI), typeof(FillXpBar) }, new[] { typeof(GetMoreShop) } } },
 		{ "Levelling", new[] { new[] { typeof(LevellingScreen) } } },
 		{ "Customize", new[] { new[] { typeof(CustomizeScreen) }, new[] { typeof(MagicBall) }, new[] { typeof(SuitsController) } } },
-		{ "Statistics", new[] { new[] { typeof(StatisticScreen) }, new[] { typeof(WeaponController) }, new[] { typeof(LivesEndWindow) } } },
+		{ "Statistics", new[] { new[] { typeof(StatisticScreen) }, new[] { typeof(WeaponController) }, new[] { typeof(LivesEndWindow) }, new[] { typeof(AchievmentsChecker) } } },
 		{ "About", new[] { new[] { typeof(About) } } },
 		{ "GameOver", new[] { new[] { typeof(GameOverScreen) } } },
 		{ "LoadingGame", new[] { new[] { typeof(LoadingScreen) } } },
@@ -66,6 +66,9 @@ public static class Scenes
 				new GameObject(s).AddComponent<AudioSource>();
 		if (name == "Selectlevel")
 			SelectLevel((SelectLevelScreen)made[0], made[1].gameObject, made[2].gameObject);
+		foreach (Component c in made)
+			if (c is WeaponController)
+				LevelScene.Arm((WeaponController)c);
 		foreach (Component c in made)
 			if (c is BaseGUI && ((BaseGUI)c).fonts == null)
 				((BaseGUI)c).fonts = new Font[3];
