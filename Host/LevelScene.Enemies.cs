@@ -1,9 +1,25 @@
-// More of a level scene, which is not written: the other enemy prefabs (shooter, boss, dog) and the field's border
-// (layer 17), for the rounds that need them.
+// More of a level scene, which is not written: the field's border (layer 17) in every level, and the other enemy
+// prefabs (shooter, boss, dog) for the rounds that need them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class LevelScene
 {
+	/// <summary>The field's border in every level: a trigger strip (layer 17), 2 wide, around the 30 x 30 field, which a
+	/// stolen bag crosses on its way out.</summary>
+	static partial void BuildMore(string name, List<Component> made)
+	{
+		GameObject border = new GameObject("Border");
+		border.layer = 17;
+		foreach (Vector3 side in new[] { Vector3.forward, -Vector3.forward, -Vector3.right, Vector3.right })
+		{
+			BoxCollider box = border.AddComponent<BoxCollider>();
+			box.center = side * 16f;
+			box.size = side.x == 0f ? new Vector3(34f, 4f, 2f) : new Vector3(2f, 4f, 34f);
+			box.isTrigger = true;
+		}
+	}
+
 	/// <summary>The shooter (EnemyTwo, type 2): keeps its distance and fires an EnemyBullet from its shooting point.</summary>
 	public static GameObject MakeShooter()
 	{
@@ -26,17 +42,6 @@ public static partial class LevelScene
 	{
 		GameObject go = MakeEnemy<T>(name, type);
 		go.GetComponent<T>().hand = Child("Hand", go.transform, true, new Vector3(0.4f, 1f, 0.3f)).transform;
-		return go;
-	}
-
-	/// <summary>The field's border: a trigger box (layer 17) around the field that a stolen bag leaves.</summary>
-	public static GameObject MakeBorder(Vector3 size)
-	{
-		GameObject go = new GameObject("Border");
-		go.layer = 17;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = true;
 		return go;
 	}
 }

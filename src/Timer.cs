@@ -100,6 +100,7 @@ public class Timer : MonoBehaviour
 
 	private void StartCountUp()
 	{
+		if (IsInvoking("CountUp")) return;
 		HUDController.instance.timerText.gameObject.SetActiveRecursively(state: true);
 		min = 0;
 		sec = 0f;
