@@ -563,7 +563,7 @@ using UnityEngine.UI;
                 Game.isMissionComplited = true;
                 Game.gainedCard = false;
             }
-            if (Game.isMissionComplited){
+            else if (Game.isMissionComplited){
                 Game.gainedCard = EncryptedPlayerPrefs.GetInt
                     (SelectLevelScreen.selectedLevelName + gameMode) == 0; 
             }

@@ -250,7 +250,6 @@ namespace UnityEngine
 					AddComponent(go, req.m_type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
-			c.name = go.name;
 			go.m_components.Add(c);
 			if (c is MonoBehaviour mb && !go.m_isPrefab && go.activeInHierarchy)
 			{
@@ -472,7 +471,6 @@ namespace UnityEngine
 					continue;
 				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
 				copy.m_gameObject = go;
-				copy.name = go.name;
 				if (c is Behaviour b)
 					((Behaviour)copy).m_enabled = b.m_enabled;
 				go.m_components.Add(copy);

@@ -12,7 +12,13 @@ namespace UnityEngine
 		internal bool m_destroyed;
 		internal bool m_dontDestroy;
 
-		public string name { get; set; }
+		string m_name;
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
 
 		public static implicit operator bool(Object o)
 		{
@@ -303,6 +309,18 @@ namespace UnityEngine
 		public GameObject gameObject => m_gameObject;
 
 		public Transform transform => m_gameObject?.m_transform;
+
+		public override string name
+		{
+			get { return m_gameObject == null ? base.name : m_gameObject.name; }
+			set
+			{
+				if (m_gameObject == null)
+					base.name = value;
+				else
+					m_gameObject.name = value;
+			}
+		}
 
 		public string tag
 		{
