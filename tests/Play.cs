@@ -1,5 +1,7 @@
 // Helpers the tests share: a fresh run, frames until a condition, taps on a GUITexture as a finger would.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,11 +9,25 @@ using Xunit;
 
 public static class Play
 {
-	/// <summary>A new run with an empty store, built scene by scene through Scenes, with extra objects from extra.</summary>
+	static Dictionary<FieldInfo, object> firstStatics;
+
+	/// <summary>A new run, as a new start of the app: an empty store, the game's statics at their first values,
+	/// scenes built through Scenes with extra objects from extra.</summary>
 	public static void Fresh(Action<string> extra = null)
 	{
 		Scenes.Extra = extra;
 		Engine.Reset();
+		if (firstStatics == null)
+		{
+			firstStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(Game).Assembly.GetTypes())
+				if (!t.ContainsGenericParameters)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly)
+							firstStatics[f] = f.GetValue(null);
+		}
+		foreach (KeyValuePair<FieldInfo, object> kv in firstStatics)
+			kv.Key.SetValue(null, kv.Value);
 		EventManager.ClearManager();
 		Engine.SceneBuilder = Scenes.Build;
 	}

@@ -1,7 +1,6 @@
 // The services (issue 7): achievements, leaderboards, analytics, rating, sharing, announcements, languages, FPS probe.
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -318,42 +317,27 @@ public class ServicesTests
 		Assert.Equal("", Play.Exceptions());
 	}
 
-	/// <summary>The announcement's statics as a new run of the app has them (they outlive Engine.Reset).</summary>
-	static void NoAnnouncementYet()
-	{
-		Announcement.config_flag = true;
-		typeof(Announcement).GetField("is_get_announcement", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-	}
-
 	[Fact]
 	public void TheAnnouncementAndTheAdsFlagComeFromTheServerElseTheDefaults()
 	{
-		NoAnnouncementYet();
-		try
-		{
-			Play.Fresh();
-			Play.Open("MainMenu");
-			Announcement panel = UnityEngine.Object.FindObjectOfType<Announcement>();
-			panel.ShowAnnouncement();
-			Assert.Equal("默认公告", panel.content.text);
-			Assert.True(Announcement.config_flag);
+		Play.Fresh();
+		Play.Open("MainMenu");
+		Announcement panel = UnityEngine.Object.FindObjectOfType<Announcement>();
+		panel.ShowAnnouncement();
+		Assert.Equal("默认公告", panel.content.text);
+		Assert.True(Announcement.config_flag);
 
-			Play.Fresh();
-			Engine.ServerAnswer(sdk.url + "2", "新版本上线");
-			Engine.ServerAnswer(sdk.url + "1", "{\"TallaZaAds\": false}");
-			Play.Open("MainMenu");
-			Play.Frames(1);
-			panel = UnityEngine.Object.FindObjectOfType<Announcement>();
-			panel.ShowAnnouncement();
-			Assert.Equal("游  戏  公  告", panel.title.text);
-			Assert.Equal("新版本上线", panel.content.text);
-			Assert.False(Announcement.config_flag);
-			Assert.Contains("WWW GET " + sdk.url + "1", Engine.Log);
-		}
-		finally
-		{
-			NoAnnouncementYet();
-		}
+		Play.Fresh();
+		Engine.ServerAnswer(sdk.url + "2", "新版本上线");
+		Engine.ServerAnswer(sdk.url + "1", "{\"TallaZaAds\": false}");
+		Play.Open("MainMenu");
+		Play.Frames(1);
+		panel = UnityEngine.Object.FindObjectOfType<Announcement>();
+		panel.ShowAnnouncement();
+		Assert.Equal("游  戏  公  告", panel.title.text);
+		Assert.Equal("新版本上线", panel.content.text);
+		Assert.False(Announcement.config_flag);
+		Assert.Contains("WWW GET " + sdk.url + "1", Engine.Log);
 	}
 
 	static string ModeText(SystemLanguage language)

@@ -6,7 +6,8 @@ public class StartTests
 	[Fact]
 	public void FromTheFirstSceneTheSplashLeadsToTheMainMenu()
 	{
-		Scenes.Start();
+		Play.Fresh();
+		Engine.LoadScene(Scenes.First);
 		Engine.Run(8f);
 		Assert.Contains("Loaded scene SplashScreen", Engine.Log);
 		Assert.Equal("MainMenu", Application.loadedLevelName);

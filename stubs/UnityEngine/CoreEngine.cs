@@ -68,6 +68,7 @@ namespace UnityEngine
 			Screen.Set(800, 480);
 			Screen.sleepTimeout = -1;
 			PlayerPrefs.s_values.Clear();
+			Random.ResetState();
 			Input.ResetState();
 			Physics.ResetState();
 			WWW.ResetState();

@@ -511,7 +511,12 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random(0);
+
+		internal static void ResetState()
+		{
+			rng = new System.Random(0);
+		}
 
 		// [0, 1], both ends included.
 		public static float value
