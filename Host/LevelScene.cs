@@ -78,11 +78,7 @@ public static partial class LevelScene
 		BonusManager bm = Add<BonusManager>(new GameObject("BonusManager"), made);
 		bm.bonusBox = bonusBox;
 		bm.bonusC4 = bonuses[BonusType.c4];
-		List<GameObject> normal = new List<GameObject>();
-		foreach (KeyValuePair<BonusType, GameObject> kv in bonuses)
-			if (kv.Key != BonusType.c4)
-				normal.Add(kv.Value);
-		bm.bonuses = normal.ToArray();
+		bm.bonuses = NormalBonuses();
 		bm.endlessBonuses = new GameObject[0];
 		bm.emmitRadius = 12f;
 		bm.distanceFromCenter = 5f;
@@ -404,6 +400,16 @@ public static partial class LevelScene
 		bonuses[type] = go;
 	}
 
+	/// <summary>Every bonus prefab but the C4's.</summary>
+	static GameObject[] NormalBonuses()
+	{
+		List<GameObject> normal = new List<GameObject>();
+		foreach (KeyValuePair<BonusType, GameObject> kv in bonuses)
+			if (kv.Key != BonusType.c4)
+				normal.Add(kv.Value);
+		return normal.ToArray();
+	}
+
 	static void MakeCrates()
 	{
 		brokenBox = Engine.NewPrefab("BrokenBox");
@@ -422,11 +428,7 @@ public static partial class LevelScene
 		box.shadow = Child("Shadow", bonusBox.transform, true).transform;
 		box.brokenBoxPrefab = brokenBox;
 		box.c4prefab = bonuses[BonusType.c4];
-		List<GameObject> inside = new List<GameObject>();
-		foreach (KeyValuePair<BonusType, GameObject> kv in bonuses)
-			if (kv.Key != BonusType.c4)
-				inside.Add(kv.Value);
-		box.bonuses = inside.ToArray();
+		box.bonuses = NormalBonuses();
 		box.health = 100;
 		bonusBox.transform.position = new Vector3(0f, 0.5f, 0f);
 	}

@@ -37,9 +37,6 @@ public class MenuTests
 	/// setup gets the map before its Start: the store and scene data go there.</summary>
 	static SelectLevelScreen Map(Action<SelectLevelScreen> setup = null)
 	{
-		MainMenu.hudTouched = false;
-		ButtonAnimation.isHudTouched = false;
-		LivesEndWindow.isActive = false;
 		Play.Fresh(scene =>
 		{
 			if (scene != "Selectlevel")
@@ -78,6 +75,7 @@ public class MenuTests
 	{
 		PurchaseAndroid.m_showVipState = false;
 		Menu();
+		Assert.Contains("Loaded scene SplashScreen", Engine.Log);
 		Assert.Equal("5", Lives());
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("LivesInited"));
 		Assert.Equal(DateTime.Now.DayOfYear.ToString(), EncryptedPlayerPrefs.GetString("dailyGiftTime"));
