@@ -26,11 +26,7 @@ public class MenuTests
 	/// <summary>The main menu reached from the first scene, as the game starts.</summary>
 	static MainMenu Menu()
 	{
-		Play.Fresh();
-		Play.Open(Scenes.First);
-		Reach("MainMenu");
-		Play.Frames(1);
-		return UnityEngine.Object.FindObjectOfType<MainMenu>();
+		return Play.Boot();
 	}
 
 	/// <summary>The level map with a persistent LifeTimeController and a 960x640 background, after its fade-in.

@@ -32,6 +32,19 @@ public static class Play
 		Engine.SceneBuilder = Scenes.Build;
 	}
 
+	/// <summary>A new run from the first scene, as the program starts it, played until the main menu has started:
+	/// the persistent objects (LifeTimeController, Rater, GoogleAnalytics) are there. before sets the store first.</summary>
+	public static MainMenu Boot(Action before = null)
+	{
+		Fresh();
+		if (before != null)
+			before();
+		Engine.LoadScene(Scenes.First);
+		Until(() => Application.loadedLevelName == "MainMenu");
+		Engine.Step();
+		return UnityEngine.Object.FindObjectOfType<MainMenu>();
+	}
+
 	/// <summary>Loads a scene as Application.LoadLevel does and lets its Start run.</summary>
 	public static void Open(string scene)
 	{
