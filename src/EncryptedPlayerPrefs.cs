@@ -11,7 +11,7 @@ using System.Text;
 
 public static class EncryptedPlayerPrefs
 {
-	private const string privateKey = "m4F1a_rU5h:pr3fs#7Qz";
+	private const string privateKey = "s4v3d:pr3fs#7Qz";
 	private const char separator = '|';
 
 	public static int GetInt(string key)

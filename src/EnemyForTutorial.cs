@@ -32,7 +32,7 @@ public class EnemyForTutorial : EnemyOne {
     protected override void Dead()
     {
         EventManager.RemoveListener("FreezGame", Freez);
-        enabled = true; // a frozen (disabled) tutorial enemy still dies: Enemy.Dead skips disabled ones
+        enabled = true;
         base.Dead();
     }
 
