@@ -1,5 +1,5 @@
 // The scenes, which are not written: each scene the game loads gets its scripts, a Darkness and its sound objects,
-// with blank placeholders for the references a scene would assign. Tests add the objects their job needs through Extra.
+// with blank placeholders for the references a scene would assign, and the scene data its jobs need (buttons, rows, packs, suits).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -72,10 +72,17 @@ public static class Scenes
 		foreach (Component c in made)
 			if (c is BaseGUI && ((BaseGUI)c).fonts == null)
 				((BaseGUI)c).fonts = new Font[3];
+		if (name == First)
+			foreach (Suit suit in Suits())
+				Engine.RegisterPrefab("Suits/" + suit.id, new Texture2D(64, 64) { name = suit.id });
 		if (name == "Statistics")
 			Statistics((StatisticScreen)made[0], made[2].gameObject);
+		if (name == "Shop")
+			Shop((ShopScreen_ML)made[0]);
+		if (name == "Levelling")
+			Levelling((LevellingScreen)made[0]);
 		if (name == "GetMore")
-			GetMore((GetMoreScreen)made[0]);
+			GetMore((GetMoreScreen)made[0], (GetMoreGUI)made[1], made);
 		if (name == "Customize")
 			Customize((MagicBall)made[1], (SuitsController)made[2]);
 		if (Extra != null)
@@ -103,10 +110,27 @@ public static class Scenes
 		livesWindow.SetActive(false);
 	}
 
-	/// <summary>The results screen's popups: the out-of-lives window (with its buy button), the VIP offer, the first-win reward
-	/// and the buy tip, each hidden until it is shown. (The screens' three status fonts, small to large, are set above.)</summary>
+	/// <summary>A screen's GUITexture button: a blank texture and its pixel rect as the scene holds it (some screens scale it in Start).</summary>
+	static GUITexture Gui(string name, float x, float y, float width, float height)
+	{
+		GUITexture button = new GameObject(name).AddComponent<GUITexture>();
+		button.transform.localScale = Vector3.zero;
+		button.texture = new Texture2D(64, 64) { name = name };
+		button.pixelInset = new Rect(x, y, width, height);
+		return button;
+	}
+
+	/// <summary>The results screen: the map, retry and next buttons along the bottom (480-wide units: Start scales them to the screen),
+	/// the leaderboard button at the top right (an Endless round's), and its popups: the out-of-lives window (with its buy button),
+	/// the VIP offer, the first-win reward and the buy tip, each hidden until it is shown. (The screens' three status fonts, small to
+	/// large, are set above.)</summary>
 	static void Statistics(StatisticScreen results, GameObject livesWindow)
 	{
+		results.mapbutton = Gui("mapbutton", 60, 40, 80, 40);
+		results.retrybutton = Gui("retrybutton", 200, 40, 80, 40);
+		results.nextbutton = Gui("nextbutton", 340, 40, 80, 40);
+		results.leaderBoardGT = Gui("leaderBoardGT", 660, 380, 120, 80);
+		results.leaderBoardGT.gameObject.AddComponent<Button>().eventName = "ShowLeaders";
 		results.liveWindow = livesWindow;
 		GameObject buy = new GameObject("BUY_PACK");
 		buy.transform.SetParent(livesWindow.transform);
@@ -117,18 +141,86 @@ public static class Scenes
 			popup.SetActive(false);
 	}
 
-	/// <summary>The in-app screen's "not enough money" tip, hidden unless the screen before asks for it.</summary>
-	static void GetMore(GetMoreScreen more)
+	/// <summary>The weapon shop: its buy buttons below the weapon's frame, the buttons to Levelling and Customize above it, and the
+	/// carousel's touch area on the right (480-wide units: Start scales them, all but customize, to the screen); a swipe of 85 pixels
+	/// up the area turns the carousel by one weapon.</summary>
+	static void Shop(ShopScreen_ML shop)
 	{
+		shop.buyButton = Gui("buyButton", 200, 60, 60, 30);
+		shop.onebuyButton = Gui("onebuyButton", 300, 60, 60, 30);
+		shop.toinapp = Gui("toinapp", 400, 60, 60, 30);
+		shop.characterbut = Gui("characterbut", 20, 250, 60, 30);
+		shop.customize = Gui("customize", 150, 417, 100, 50);
+		shop.tapRect = new Rect(300, 100, 150, 150);
+		shop.scrollSpeed = 0.002f;
+		shop.scrollLenght = 0.5f;
+	}
+
+	/// <summary>The stat rows, Power, Health, Speed and Uron from the top: each a bar parent holding cube1..cube5 between its minus
+	/// and plus buttons; and the in-app button. In 320-high units: Start scales every GUITexture of the screen to it.</summary>
+	static void Levelling(LevellingScreen screen)
+	{
+		StatType[] types = { StatType.Power, StatType.Health, StatType.Speed, StatType.Uron };
+		screen.stats = new Stat[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			float y = 220 - 30 * i;
+			GameObject bars = new GameObject(types[i].ToString());
+			for (int c = 1; c <= 5; c++)
+				Gui("cube" + c, 35 + 25 * c, y + 3, 20, 20).transform.SetParent(bars.transform);
+			screen.stats[i] = new Stat { type = types[i], barParent = bars, minus = Gui(types[i] + "Minus", 20, y, 30, 25), plus = Gui(types[i] + "Plus", 190, y, 30, 25) };
+		}
+		screen.toinapp = Gui("toinapp", 400, 120, 60, 30);
+	}
+
+	/// <summary>The in-app screen: a pack button for each pack GetMoreScreen credits (named as it reads them, its store sku the same;
+	/// in front of the background, with its own text and a child's price text; GetMoreGUI lays them out in its grid), the Back
+	/// button on the right, and the "not enough money" tip, hidden unless the screen before asks for it.</summary>
+	static void GetMore(GetMoreScreen more, GetMoreGUI gui, List<Component> made)
+	{
+		string[] packs = { "1000XP", "5000XP", "3000", "10000", "20000", "50000", "150000", "remove_ad" };
+		more.allItems = new InappButton[packs.Length];
+		gui.inappButtons = new GameObject[packs.Length];
+		for (int i = 0; i < packs.Length; i++)
+		{
+			GameObject button = Gui(packs[i], 0, 0, 0, 0).gameObject;
+			button.transform.position = new Vector3(0f, 0f, 1f);
+			button.AddComponent<GUIText>();
+			GameObject price = new GameObject("price");
+			price.AddComponent<GUIText>().transform.localScale = Vector3.zero;
+			price.transform.SetParent(button.transform);
+			InappButton pack = button.AddComponent<InappButton>();
+			pack.id = pack.itemId = packs[i];
+			made.Add(more.allItems[i] = pack);
+			gui.inappButtons[i] = button;
+		}
+		Gui("Back", 620, 20, 140, 60).gameObject.AddComponent<Button>().eventName = "Back";
 		more.m_moneyBuyTip = new GameObject("m_moneyBuyTip").AddComponent<UnityEngine.UI.Image>();
 		more.m_moneyBuyTip.gameObject.SetActive(false);
 	}
 
-	/// <summary>The suit carousel: its touch area (a UI object) and the default suit; tests put in the suits they sell.</summary>
+	/// <summary>The suits: Default, then those on sale with their price and bonuses (fire rate, damage, health, speed); the level
+	/// scenes hold the Holy suit's player prefab. Each suit's texture is Resources Suits/&lt;id&gt;.</summary>
+	static Suit[] Suits()
+	{
+		return new[]
+		{
+			new Suit { id = "Default" },
+			new Suit { id = "Holy", price = 5000, shot_speed = 1, hurt = 2, health = 3, run = 4 },
+			new Suit { id = "Armor", price = 3000, health = 2, run = 1 },
+		};
+	}
+
+	/// <summary>The suit carousel: the suits, its buy/equip button (480-wide units: Start scales it to the screen), its touch area
+	/// (a UI object, and the rect in which a swipe of 85 pixels turns it by one suit).</summary>
 	static void Customize(MagicBall carousel, SuitsController wardrobe)
 	{
 		carousel.tab_rect = new GameObject("tab_rect").AddComponent<RectTransform>().gameObject;
-		wardrobe.suits = new[] { new Suit { id = "Default" } };
+		carousel.buyButton = Gui("buyButton", 300, 40, 80, 40);
+		carousel.tapRect = new Rect(0, 150, 800, 250);
+		carousel.scrollSpeed = 0.005f;
+		carousel.scrollLenght = 0.5f;
+		wardrobe.suits = Suits();
 	}
 
 	/// <summary>A new run of the game from its first scene.</summary>

@@ -1,66 +1,19 @@
-// The results and economy screens (issue 5): Statistics after a round, Shop, Customize, Levelling, GetMore,
-// and the money and experience rules. Weapon prefabs, suits, stat rows, packs and button rects are scene data: the tests' input.
+// experience rules. Each screen is reached from the first scene and driven by taps on its own buttons.
 using System;
 using System.Reflection;
 using OnePF;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EconomyTests
 {
 	static int Money { get { return EncryptedPlayerPrefs.GetInt("playerMoney"); } }
 
-	static GUITexture Gui(string name, float x, float y, float w = 80f, float h = 40f)
+	/// <summary>A run from the first scene to the main menu (before sets the store first), the statics then set as after a won
+	/// Robbery round in Location1 with nothing collected.</summary>
+	static void Start(Action before = null)
 	{
-		GUITexture t = new GameObject(name).AddComponent<GUITexture>();
-		t.transform.localScale = Vector3.zero;
-		t.pixelInset = new Rect(x, y, w, h);
-		return t;
-	}
-
-	static GameObject Gun(string id, int cost, int pack, int packPrice, int max)
-	{
-		TommyGun w = Engine.NewPrefab(id).AddComponent<TommyGun>();
-		w.weaponName = id;
-		w.primary = true;
-		w.cost = cost;
-		w.ammoPack = pack;
-		w.ammoPackPrice = packPrice;
-		w.maximumAmmo = max;
-		return w.gameObject;
-	}
-
-	static GameObject GrenadePrefab()
-	{
-		Grenade g = Engine.NewPrefab("Grenade").AddComponent<Grenade>();
-		g.weaponName = "Grenade";
-		g.buypack = 5;
-		g.packPrice = 300;
-		g.maximumAmmo = 20;
-		return g.gameObject;
-	}
-
-	/// <summary>A new run; Shop and Statistics get their WeaponController's prefabs (Revolver by default, TommyGun, Grenade),
-	/// and the game's statics are set as after a won Robbery round in Location1 with nothing collected.</summary>
-	static void Fresh(Action<string> extra = null)
-	{
-		Play.Fresh(scene =>
-		{
-			if (scene == "Shop" || scene == "Statistics")
-			{
-				WeaponController wc = UnityEngine.Object.FindObjectOfType<WeaponController>();
-				wc.defaultWeapon = Gun("Revolver", 0, 0, 0, 100);
-				wc.weaponPrefabs = new[] { wc.defaultWeapon, Gun("TommyGun", 3000, 50, 400, 120), GrenadePrefab() };
-			}
-			if (extra != null)
-				extra(scene);
-		});
-		new GameObject("LifeTimeController").AddComponent<LifeTimeController>();
-		LivesEndWindow.isActive = InappButton.blocked = MainMenu.hudTouched = ButtonAnimation.isHudTouched = false;
-		GetMoreScreen.m_showMoneyTip = PurchaseAndroid.m_showVipState = false;
-		Announcement.config_flag = true;
-		OpenIAB.store = null;
+		Play.Boot(before);
 		Round(GameMode.Robbery, 0, 0, 0, true);
 	}
 
@@ -90,7 +43,7 @@ public class EconomyTests
 			level.SetActive(false);
 			game = level.AddComponent<Game>();
 		});
-		game.m_gameOverTip = new GameObject("m_gameOverTip").AddComponent<Text>();
+		game.m_gameOverTip = new GameObject("m_gameOverTip").AddComponent<UnityEngine.UI.Text>();
 		Game.instance = game;
 		Level.InitCheckers();
 		game.showGameOverTip();
@@ -126,10 +79,33 @@ public class EconomyTests
 		Engine.Step();
 	}
 
+	/// <summary>The scene once it is loaded and faded in, and its script of type T.</summary>
+	static T Reach<T>(string scene) where T : Component
+	{
+		Goes(scene);
+		Play.Until(() => Darkness.instance.isFaded);
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+
+	/// <summary>The shop as a player reaches it: from the first scene (the tutorial seen; before sets the store) by the menu's
+	/// Play and the map's shop button.</summary>
+	static ShopScreen_ML Shop(int money, Action before = null)
+	{
+		Play.Boot(() =>
+		{
+			EncryptedPlayerPrefs.SetInt("showTutorial", 0);
+			EncryptedPlayerPrefs.SetInt("playerMoney", money);
+			if (before != null)
+				before();
+		}).BeginGame();
+		Reach<SelectLevelScreen>("Selectlevel").LoadShop();
+		return Reach<ShopScreen_ML>("Shop");
+	}
+
 	[Fact]
 	public void ARoundsEndPaysTheRoundShowsItAndTheModesFirstWinGivesTheLocationACard()
 	{
-		Fresh();
+		Start();
 		Round(GameMode.Robbery, 10, 4, 6, false); // won by the mission rule: Location2 wants 6 bags in the truck
 		Game.SelectedLevelName = SelectLevelScreen.selectedLevelName = GameManager.curentScene = "Location2";
 		Level.curentLevelNumber = 2;
@@ -151,7 +127,6 @@ public class EconomyTests
 		Assert.Equal(new[] { 2, 1, 112 }, new[] { EncryptedPlayerPrefs.GetInt("playerLevel"), EncryptedPlayerPrefs.GetInt("playerExpPoints"), EncryptedPlayerPrefs.GetInt("playerExp") });
 		Assert.Equal("L2", results.l1.Text);
 
-		// A second win of the same mode pays again but gives no card.
 		EndRound();
 		Play.Until(() => Money == 2240);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("playerHasCards"));
@@ -162,7 +137,7 @@ public class EconomyTests
 	[Fact]
 	public void FailedAttackEndlessAndTopLevelRoundsShowTheirOwnResults()
 	{
-		Fresh();
+		Start();
 		Round(GameMode.Defend, 3, 2, 5, false, true);
 		StatisticScreen results = Results();
 		Assert.True(results.gameover.enabled);
@@ -172,7 +147,7 @@ public class EconomyTests
 		Assert.Equal("$100", results.total2.Text);
 
 		// A won Attack: the truck instead of bags, and its money.
-		Fresh();
+		Start();
 		Round(GameMode.Attack, 2, 1, 0, true);
 		RewardsController.isTruckDestroyed = true;
 		RewardsController.moneyFromTruck = 3;
@@ -180,11 +155,9 @@ public class EconomyTests
 		Assert.True(results.caricon.enabled && !results.bagicon.enabled);
 		Assert.Equal(new[] { "x 1", "$260" }, new[] { results.got2.Text, results.total2.Text });
 
-		// Endless: the score is kills x seconds played; no experience is counted.
-		Fresh();
+		Start(() => EncryptedPlayerPrefs.SetInt("playerGotExp", 50));
 		Round(GameMode.Endless, 12, 3, 0, false, true);
 		Game.playedLevelTime = 30.5f;
-		EncryptedPlayerPrefs.SetInt("playerGotExp", 50);
 		results = Results();
 		Assert.Contains((SysFontText[])UnityEngine.Object.FindObjectsOfType(typeof(SysFontText)), t => t.Text == "366");
 		Assert.Equal("x 3", results.loot_got.Text);
@@ -193,23 +166,15 @@ public class EconomyTests
 		Assert.Equal(50, EncryptedPlayerPrefs.GetInt("playerGotExp"));
 
 		// At the top of the level table (21 levels) the bar shows the maximum.
-		Fresh();
-		EncryptedPlayerPrefs.SetInt("playerLevel", GameCalculator.level.Length);
+		Start(() => EncryptedPlayerPrefs.SetInt("playerLevel", GameCalculator.level.Length));
 		Assert.Equal(Localizer.Instance.Maximum(), Results().totalExp.Text);
 		Assert.Equal("", Play.Exceptions());
 	}
 
+	/// <summary>The results of a won round whose mode was won before, once the bar has filled; with levelUp it levels up.</summary>
 	static StatisticScreen ResultsWithButtons(int lives = 5, bool levelUp = false)
 	{
-		Fresh(scene =>
-		{
-			StatisticScreen s = UnityEngine.Object.FindObjectOfType<StatisticScreen>();
-			if (s == null)
-				return;
-			s.mapbutton = Gui("map", 60, 100);
-			s.retrybutton = Gui("retry", 200, 100);
-			s.nextbutton = Gui("next", 340, 100);
-		});
+		Start();
 		EncryptedPlayerPrefs.SetInt("PlayerLives", lives);
 		EncryptedPlayerPrefs.SetInt("Location1Robbery", 1);
 		EncryptedPlayerPrefs.SetInt("playerExp", levelUp ? 150 : 50);
@@ -247,9 +212,8 @@ public class EconomyTests
 	public void StatisticsRewardsTheFirstWinAndTheVipOfferIsRefusedByTheBilling()
 	{
 		// The tutorial's win writes no card, so its results offer the first-win reward.
-		Fresh();
+		Start(() => EncryptedPlayerPrefs.SetInt("playerMoney", 100));
 		Game.SelectedLevelName = "Tutorial";
-		EncryptedPlayerPrefs.SetInt("playerMoney", 100);
 		StatisticScreen results = Results();
 		Assert.True(results.FirstGet.activeSelf);
 		Assert.True(EncryptedPlayerPrefs.HasKey("TutorialRobbery"));
@@ -257,10 +221,9 @@ public class EconomyTests
 		Assert.Equal(600, Money);
 		Assert.False(results.FirstGet.activeSelf);
 
-		// A lost round offers VIP; the Java side's billing answers unpaid: the failure tip, nothing granted.
-		Fresh();
+		// A lost round offers VIP (the Java side shows offers); its billing answers unpaid: the failure tip, nothing granted.
+		Start();
 		Round(GameMode.Robbery, 0, 0, 0, false, true);
-		PurchaseAndroid.m_showVipState = true;
 		results = Results();
 		Assert.True(results.vipbuy.activeSelf);
 		results.VipBuy();
@@ -281,57 +244,34 @@ public class EconomyTests
 		Assert.Equal("", Play.Exceptions());
 	}
 
-	static ShopScreen_ML Shop(int money)
-	{
-		Fresh(scene =>
-		{
-			ShopScreen_ML s = UnityEngine.Object.FindObjectOfType<ShopScreen_ML>();
-			if (s == null)
-				return;
-			s.buyButton = Gui("buy", 200, 60, 60, 30);
-			s.onebuyButton = Gui("onebuy", 300, 60, 60, 30);
-			s.characterbut = Gui("characterbut", 20, 200, 60, 30);
-			s.customize = Gui("customize", 20, 300);
-			s.toinapp = Gui("toinapp", 400, 60, 60, 30);
-			s.tapRect = new Rect(300, 100, 150, 150);
-			s.scrollSpeed = 0.002f;
-		});
-		EncryptedPlayerPrefs.SetInt("playerMoney", money);
-		Play.Open("Shop");
-		Engine.Run(2f);
-		return UnityEngine.Object.FindObjectOfType<ShopScreen_ML>();
-	}
-
 	[Fact]
-	public void ShopBuysAWeaponAsPrimaryThenPacksUntilFull()
+	public void ShopBuysAWeaponAsPrimaryThenPacksUntilFullAndTurnsToTheNext()
 	{
+		// The first weapon on sale: 3000, packs of 100 rounds for 300, at most 400.
 		ShopScreen_ML shop = Shop(5000);
 		Assert.Equal(Localizer.Instance.WeaponName("TommyGun"), shop.nameText.Text);
-		Assert.Equal("0/120", shop.ammoNum.Text);
+		Assert.Equal("0/400", shop.ammoNum.Text);
 		Assert.Equal("$3,000", shop.costDig.Text);
 
 		Tap(shop.buyButton);
-		Assert.Equal(new[] { 1, 2000, 50 }, new[] { WeaponController.GetWeaponIsBaght("TommyGun"), Money, WeaponController.GetWeaponAmmo("TommyGun") });
+		Assert.Equal(new[] { 1, 2000, 100 }, new[] { WeaponController.GetWeaponIsBaght("TommyGun"), Money, WeaponController.GetWeaponAmmo("TommyGun") });
 		Assert.Equal("TommyGun", EncryptedPlayerPrefs.GetString("Primary"));
 
 		// Bought already: the button buys one pack, not the weapon again.
 		Tap(shop.buyButton);
-		Assert.Equal(new[] { 1600, 100 }, new[] { Money, WeaponController.GetWeaponAmmo("TommyGun") });
+		Assert.Equal(new[] { 1700, 200 }, new[] { Money, WeaponController.GetWeaponAmmo("TommyGun") });
 
-		// Packs until full: the last one is clamped; at full ammo the tip shows, the buy buttons hide and buy nothing.
+		// Packs until full; at full ammo the tip shows, the buy buttons hide and buy nothing.
 		Tap(shop.onebuyButton);
-		Assert.Equal(new[] { 1200, 120 }, new[] { Money, WeaponController.GetWeaponAmmo("TommyGun") });
+		Assert.Equal(new[] { 1100, 400 }, new[] { Money, WeaponController.GetWeaponAmmo("TommyGun") });
 		Assert.True(shop.m_toMaxTip.gameObject.activeSelf);
 		Assert.False(shop.buyButton.gameObject.activeSelf || shop.onebuyButton.gameObject.activeSelf);
 		Tap(shop.buyButton);
-		Assert.Equal(1200, Money);
+		Assert.Equal(1100, Money);
 
-		// The carousel turns to the grenades, a secondary (bought from the start, no ammo): a pack of them.
+		// A swipe up the carousel turns it to the next weapon.
 		Swipe(new Vector2(600, 250), new Vector2(0, 85));
-		Assert.Equal(Localizer.Instance.WeaponName("Grenade"), shop.nameText.Text);
-		Tap(shop.buyButton);
-		Assert.Equal(new[] { 900, 5 }, new[] { Money, WeaponController.GetWeaponAmmo("Grenade") });
-		Assert.Equal("", EncryptedPlayerPrefs.GetString("Secondary"));
+		Assert.Equal(Localizer.Instance.WeaponName("BigGun"), shop.nameText.Text);
 		Assert.Equal("", Play.Exceptions());
 	}
 
@@ -340,25 +280,19 @@ public class EconomyTests
 	{
 		ShopScreen_ML shop = Shop(1000);
 		Tap(shop.buyButton);
-		Goes("GetMore");
+		Assert.True(Reach<GetMoreScreen>("GetMore").m_moneyBuyTip.gameObject.activeSelf);
 		Assert.Equal(0, WeaponController.GetWeaponIsBaght("TommyGun"));
-		Assert.True(UnityEngine.Object.FindObjectOfType<GetMoreScreen>().m_moneyBuyTip.gameObject.activeSelf);
 
-		// Back (a Button with event "Back") and Escape return to the screen before; the shop's own GetMore button shows no tip.
-		GUITexture back = Gui("Back", 20, 400);
-		back.gameObject.AddComponent<Button>().eventName = "Back";
-		Play.Frames(2);
-		Tap(back);
-		Goes("Shop");
-		Tap(UnityEngine.Object.FindObjectOfType<ShopScreen_ML>().toinapp);
-		Goes("GetMore");
-		Assert.False(UnityEngine.Object.FindObjectOfType<GetMoreScreen>().m_moneyBuyTip.gameObject.activeSelf);
+		// Back and Escape return to the screen before; the shop's own GetMore button shows no tip.
+		Tap(GameObject.Find("Back").GetComponent<GUITexture>());
+		Tap(Reach<ShopScreen_ML>("Shop").toinapp);
+		Assert.False(Reach<GetMoreScreen>("GetMore").m_moneyBuyTip.gameObject.activeSelf);
 		Engine.PressKey(KeyCode.Escape);
 		Goes("Shop");
 
 		// One-tap packs with less than a pack's price: GetMore again.
 		WeaponController.SetWeaponIsBaught("TommyGun");
-		EncryptedPlayerPrefs.SetInt("playerMoney", 300);
+		EncryptedPlayerPrefs.SetInt("playerMoney", 200);
 		Play.Frames(20);
 		Tap(UnityEngine.Object.FindObjectOfType<ShopScreen_ML>().onebuyButton);
 		Goes("GetMore");
@@ -366,94 +300,54 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void ShopNavigationButtons()
+	public void ShopAndLevellingButtonsLeadToTheOtherScreens()
 	{
 		Tap(Shop(0).characterbut);
-		Goes("Levelling");
-		Tap(Shop(0).customize);
-		Goes("Customize");
-		Tap(Shop(0).mapButton);
+		Tap(Reach<LevellingScreen>("Levelling").shopButton);
+		Tap(Reach<ShopScreen_ML>("Shop").customize);
+		Tap(Reach<CustomizeScreen>("Customize").mapButton);
+		Reach<SelectLevelScreen>("Selectlevel").LoadShop();
+		Tap(Reach<ShopScreen_ML>("Shop").mapButton);
 		Goes("Selectlevel");
-		Shop(0);
-		Engine.PressKey(KeyCode.Escape);
-		Goes("Selectlevel");
-	}
-
-	static MagicBall Customize(int money)
-	{
-		Fresh(scene =>
-		{
-			if (scene != "Customize")
-				return;
-			UnityEngine.Object.FindObjectOfType<SuitsController>().suits = new[]
-			{
-				new Suit { id = "Holy", price = 5000, shot_speed = 1, hurt = 2, health = 3, run = 4 },
-				new Suit { id = "Default" },
-			};
-			MagicBall ball = UnityEngine.Object.FindObjectOfType<MagicBall>();
-			ball.buyButton = Gui("buy", 300, 40);
-			ball.tapRect = new Rect(0, 150, 800, 250);
-			ball.scrollSpeed = 0.005f;
-			ball.scrollLenght = 0.5f;
-		});
-		EncryptedPlayerPrefs.SetInt("playerMoney", money);
-		Play.Open("Customize");
-		Play.Frames(5);
-		return UnityEngine.Object.FindObjectOfType<MagicBall>();
+		Assert.Equal("", Play.Exceptions());
 	}
 
 	[Fact]
 	public void CustomizeBuysAndEquipsSuitsFromTheCarousel()
 	{
-		MagicBall ball = Customize(8000);
+		Tap(Shop(7999).customize);
+		MagicBall ball = Reach<MagicBall>("Customize");
+		Assert.Equal("射速+0  伤害+0  生命+0  跑动+0", ball.add_gun_text.text);
+
+		// A swipe turns the carousel to the next suit: Holy, 5000, bought by one tap and equipped by the next.
+		Swipe(new Vector2(100, 300), new Vector2(85, 0));
 		Assert.Equal("射速+1  伤害+2  生命+3  跑动+4", ball.add_gun_text.text);
 		Tap(ball.buyButton);
-		Assert.Equal(new[] { 1, 3000 }, new[] { EncryptedPlayerPrefs.GetInt("Holy"), Money });
+		Assert.Equal(new[] { 1, 2999 }, new[] { EncryptedPlayerPrefs.GetInt("Holy"), Money });
 		Assert.Equal("", EncryptedPlayerPrefs.GetString("Suit"));
-
 		Tap(ball.buyButton);
 		Assert.Equal("Holy", EncryptedPlayerPrefs.GetString("Suit"));
 		Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { EncryptedPlayerPrefs.GetInt("Suit_playerPower"), EncryptedPlayerPrefs.GetInt("Suit_playerUron"),
 			EncryptedPlayerPrefs.GetInt("Suit_playerHealth"), EncryptedPlayerPrefs.GetInt("Suit_playerSpeed") });
-		Assert.Equal(3000, Money);
-
-		// A swipe turns the carousel to the next suit: the default one, equipped for nothing.
-		Swipe(new Vector2(100, 300), new Vector2(85, 0));
-		Assert.Equal("射速+0  伤害+0  生命+0  跑动+0", ball.add_gun_text.text);
-		Tap(ball.buyButton);
-		Assert.Equal("Default", EncryptedPlayerPrefs.GetString("Suit"));
-		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("Suit_playerPower"));
+		Assert.Equal(2999, Money);
 		Assert.Equal("", Play.Exceptions());
 
-		// Not enough money for the suit: GetMore with the money tip.
-		Tap(Customize(4999).buyButton);
-		Goes("GetMore");
-		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("Holy"));
-		Assert.True(UnityEngine.Object.FindObjectOfType<GetMoreScreen>().m_moneyBuyTip.gameObject.activeSelf);
+		// The next suit costs 3000: GetMore with the money tip.
+		Swipe(new Vector2(100, 300), new Vector2(85, 0));
+		Tap(ball.buyButton);
+		Assert.True(Reach<GetMoreScreen>("GetMore").m_moneyBuyTip.gameObject.activeSelf);
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("Armor"));
 	}
 
 	[Fact]
 	public void LevellingMovesStatPointsAndTellsWhenItCannot()
 	{
-		Fresh(scene =>
+		Tap(Shop(0, () =>
 		{
-			LevellingScreen s = UnityEngine.Object.FindObjectOfType<LevellingScreen>();
-			if (s == null)
-				return;
-			StatType[] types = { StatType.Power, StatType.Health, StatType.Speed, StatType.Uron };
-			s.stats = new Stat[4];
-			for (int i = 0; i < 4; i++)
-			{
-				GameObject bars = new GameObject(types[i] + "Bars");
-				for (int c = 1; c <= 5; c++)
-					Gui("cube" + c, 0, 0, 0, 0).transform.SetParent(bars.transform);
-				s.stats[i] = new Stat { type = types[i], barParent = bars, minus = Gui(types[i] + "-", 100, 100 + 50 * i, 30, 30), plus = Gui(types[i] + "+", 300, 100 + 50 * i, 30, 30) };
-			}
-		});
-		EncryptedPlayerPrefs.SetInt("playerLevel", 8);
-		EncryptedPlayerPrefs.SetInt("playerSpeed", 5);
-		Play.Open("Levelling");
-		LevellingScreen screen = UnityEngine.Object.FindObjectOfType<LevellingScreen>();
+			EncryptedPlayerPrefs.SetInt("playerLevel", 8);
+			EncryptedPlayerPrefs.SetInt("playerSpeed", 5);
+		}).characterbut);
+		LevellingScreen screen = Reach<LevellingScreen>("Levelling");
 		Stat power = screen.stats[0], health = screen.stats[1], speed = screen.stats[2], uron = screen.stats[3];
 		Func<string, int> stat = key => EncryptedPlayerPrefs.GetInt(key);
 		Assert.Equal(2, stat("playerExpPoints"));
@@ -484,50 +378,33 @@ public class EconomyTests
 		Assert.Equal(new[] { 1, 1, 0 }, new[] { stat("playerUron"), stat("playerHealth"), stat("playerExpPoints") });
 		Assert.Equal("已到最大值", screen.m_tipText.text);
 		Assert.Equal("", Play.Exceptions());
+
+		// Its GetMore button opens the packs without the money tip.
+		Tap(screen.toinapp);
+		Assert.False(Reach<GetMoreScreen>("GetMore").m_moneyBuyTip.gameObject.activeSelf);
 	}
 
-	static InappButton Pack(string name, string sku, float x)
+	/// <summary>The packs screen reached by the shop's GetMore button, once the store has answered that billing is supported.</summary>
+	static void GetMore()
 	{
-		GUITexture t = Gui(name, x, 200, 80, 80);
-		t.transform.position = new Vector3(0, 0, 1);
-		t.gameObject.AddComponent<GUIText>();
-		new GameObject(name + " price").AddComponent<GUIText>().transform.SetParent(t.transform);
-		InappButton b = t.gameObject.AddComponent<InappButton>();
-		b.id = name;
-		b.itemId = sku;
-		return b;
-	}
-
-	static InappButton[] OpenGetMore(params string[] names)
-	{
-		InappButton[] packs = null;
-		Fresh(scene =>
-		{
-			if (scene != "GetMore")
-				return;
-			packs = new InappButton[names.Length];
-			for (int i = 0; i < names.Length; i++)
-				packs[i] = Pack(names[i], "sku." + names[i], 20 + 100 * i);
-			UnityEngine.Object.FindObjectOfType<GetMoreScreen>().allItems = packs;
-		});
-		Play.Open("GetMore");
+		Tap(Shop(0).toinapp);
+		Reach<GetMoreScreen>("GetMore");
 		Engine.Run(1.5f);
-		return packs;
 	}
 
-	static void Buy(InappButton pack)
+	static void Buy(string pack)
 	{
-		Play.Tap(pack.GetComponent<GUITexture>());
+		Play.Tap(GameObject.Find(pack).GetComponent<GUITexture>());
 		Play.Frames(20);
 	}
 
 	[Fact]
 	public void GetMorePurchasesAreUnpaidAndItsPanelsShowAndHide()
 	{
-		InappButton[] packs = OpenGetMore("3000");
+		GetMore();
 		Assert.Contains("Billing is Supported!", Engine.Log);
-		Buy(packs[0]);
-		Assert.Contains("purchaseFailedEvent: Purchase not paid: sku.3000", Engine.Log);
+		Buy("3000");
+		Assert.Contains("purchaseFailedEvent: Purchase not paid: 3000", Engine.Log);
 		Assert.Equal(0, Money);
 
 		GetMoreShop panels = UnityEngine.Object.FindObjectOfType<GetMoreShop>();
@@ -546,7 +423,7 @@ public class EconomyTests
 	[Fact]
 	public void APaidStoreCreditsEachPackAndRefusesForgedOrUnsupportedPurchases()
 	{
-		InappButton[] packs = OpenGetMore("1000XP", "10000", "150000", "remove_ad");
+		GetMore();
 		int asked = 0;
 		string orderId = "GPA.12999763169054705758.1", payload = null;
 		OpenIAB.store = (sku, developerPayload) =>
@@ -557,15 +434,17 @@ public class EconomyTests
 		try
 		{
 			GetMoreGUI.instance.removeAdtext.enabled = true;
-			Buy(packs[0]);
+			Buy("1000XP");
 			Assert.Equal(1000, EncryptedPlayerPrefs.GetInt("playerExp"));
 			Play.Until(() => EncryptedPlayerPrefs.GetInt("playerGotExp") == 0);
 			Assert.Equal(new[] { 4, 3, 350 }, new[] { EncryptedPlayerPrefs.GetInt("playerLevel"), EncryptedPlayerPrefs.GetInt("playerExpPoints"), EncryptedPlayerPrefs.GetInt("playerExp") });
-			Buy(packs[1]);
-			Assert.Equal(10000, Money);
-			Buy(packs[2]);
-			Assert.Equal(160000, Money);
-			Buy(packs[3]);
+			int total = 0;
+			foreach (int credit in new[] { 3000, 10000, 20000, 50000, 150000 })
+			{
+				Buy(credit.ToString());
+				Assert.Equal(total += credit, Money);
+			}
+			Buy("remove_ad");
 			Assert.False(GetMoreGUI.instance.removeAdtext.enabled);
 			Assert.Equal(1, EncryptedPlayerPrefs.GetInt("uniquePayingUser"));
 			Assert.Equal("", Play.Exceptions());
@@ -573,19 +452,19 @@ public class EconomyTests
 			// A payload not ours, then an order id not from the store: refused, nothing granted.
 			PlayerPrefs.SetInt("admobstate", 1);
 			payload = "forged";
-			Buy(packs[1]);
+			Buy("10000");
 			Assert.Equal(0, PlayerPrefs.GetInt("admobstate"));
 			PlayerPrefs.SetInt("admobstate", 1);
 			orderId = "GPA.0000.1";
 			payload = null;
-			Buy(packs[1]);
+			Buy("10000");
 			Assert.Equal(0, PlayerPrefs.GetInt("admobstate"));
-			Assert.Equal(160000, Money);
+			Assert.Equal(total, Money);
 
 			// The store reports billing not supported: a tap asks it nothing.
 			int before = asked;
 			((Action<string>)typeof(OpenIABEventManager).GetField("billingNotSupportedEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))("test");
-			Buy(packs[1]);
+			Buy("10000");
 			Assert.Equal(before, asked);
 		}
 		finally
@@ -597,7 +476,7 @@ public class EconomyTests
 	[Fact]
 	public void MoneyAndExperienceRules()
 	{
-		Fresh();
+		Play.Fresh();
 		Round(GameMode.Robbery, 7, 3, 4, true);
 		RewardsController.moneyFromTruck = 2;
 		Assert.Equal(4 * 70 + 3 * 50 + 2 * 70, GameCalculator.GotMoney());

@@ -138,12 +138,11 @@ public class ServicesTests
 	[Fact]
 	public void StatisticsReportsTheKillsAndTheEndlessScoreAndTheLeadersButtonShowsTheBoard()
 	{
-		GUITexture leaders = null;
-		Play.Fresh(s => { if (s == "Statistics") { new GameObject("LifeTimeController").AddComponent<LifeTimeController>(); leaders = EventButton("ShowLeaders"); } });
-		ButtonAnimation.isHudTouched = false;
-		Button.blocked = false;
-		EncryptedPlayerPrefs.SetInt("TotalKills", 100);
-		EncryptedPlayerPrefs.SetString("Primary", "Magnum");
+		Play.Boot(() =>
+		{
+			EncryptedPlayerPrefs.SetInt("TotalKills", 100);
+			EncryptedPlayerPrefs.SetString("Primary", "Magnum");
+		});
 		Game.gameMode = GameMode.Endless;
 		Game.wastutorial = false;
 		Game.isMissionComplited = false;
@@ -155,7 +154,7 @@ public class ServicesTests
 		Assert.Equal(140, Engine.Scores[LeaderboardController.totalKills]);
 		Assert.Equal(2400, Engine.Scores[LeaderboardController.portEndlessScore]);
 		Assert.Equal(40, EncryptedPlayerPrefs.GetInt("Location3Kills"));
-		Press(leaders);
+		Press(UnityEngine.Object.FindObjectOfType<StatisticScreen>().leaderBoardGT);
 		Assert.Contains("Social.ShowLeaderboardUI()", Engine.Log);
 		Assert.Equal("", Play.Exceptions());
 	}
@@ -197,19 +196,7 @@ public class ServicesTests
 	public void GoogleAnalyticsPostsItsHitsOfflineWithoutAnError()
 	{
 		OnePF.Purchase bought = null;
-		Boot(s =>
-		{
-			if (s != "GetMore")
-				return;
-			GameObject pack = new GameObject("3000");
-			pack.transform.localScale = Vector3.zero;
-			pack.AddComponent<GUITexture>().pixelInset = new Rect(100, 100, 120, 80);
-			InappButton b = pack.AddComponent<InappButton>();
-			b.id = "3000";
-			b.itemId = "com.example.money3000";
-			UnityEngine.Object.FindObjectOfType<GetMoreScreen>().allItems = new[] { b };
-		});
-		InappButton.blocked = false;
+		Boot(null, () => EncryptedPlayerPrefs.SetInt("showTutorial", 0));
 		OnePF.OpenIAB.store = (sku, payload) => bought = new OnePF.Purchase { Sku = sku, DeveloperPayload = payload, OrderId = "GPA.12999763169054705758.7" };
 		try
 		{
@@ -222,11 +209,16 @@ public class ServicesTests
 			ga.SendMessage("OnApplicationPause", false);
 			Assert.Equal(13, Posts());
 
-			// A bought pack: the GetMore screen, the "Trying to buy" event, the transaction and its item.
-			GameManager.InAPScreen();
+			// A bought pack: the GetMore screen (reached by the menu's Play and the map's button), the "Trying to buy" event,
+			// the transaction and its item.
+			UnityEngine.Object.FindObjectOfType<MainMenu>().BeginGame();
+			Play.Until(() => Application.loadedLevelName == "Selectlevel");
+			Engine.Step();
+			UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().LoadGetmore();
+			Play.Until(() => Application.loadedLevelName == "GetMore");
 			Engine.Run(1.5f);
 			Assert.Equal(14, Posts());
-			Play.Tap(UnityEngine.Object.FindObjectOfType<InappButton>().GetComponent<GUITexture>());
+			Play.Tap(GameObject.Find("3000").GetComponent<GUITexture>());
 			Assert.NotNull(bought);
 			Assert.Equal(3000, EncryptedPlayerPrefs.GetInt("playerMoney"));
 			Assert.Equal(17, Posts());
