@@ -1,5 +1,5 @@
-// The scenes, which are not written: each scene the game loads gets its scripts, a Darkness and its sound objects,
-// with blank placeholders for the references a scene would assign. Tests add the objects their job needs through Extra.
+// The scenes, which are not written: each scene the game loads gets its scripts, a Darkness, its sound objects and the
+// scene data and buttons its jobs use, with blank placeholders for the other references a scene would assign.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -64,8 +64,12 @@ public static class Scenes
 		if (sounds.TryGetValue(name, out names))
 			foreach (string s in names)
 				new GameObject(s).AddComponent<AudioSource>();
+		if (name == "MainMenu")
+			EventButton("ShowPlayService", new Rect(700f, 400f, 80f, 60f), null);
 		if (name == "Selectlevel")
 			SelectLevel((SelectLevelScreen)made[0], made[1].gameObject, made[2].gameObject);
+		if (name == "About")
+			AboutLinks((About)made[0]);
 		foreach (Component c in made)
 			if (c is WeaponController)
 				LevelScene.Arm((WeaponController)c);
@@ -84,23 +88,65 @@ public static class Scenes
 			Engine.Fill(c);
 	}
 
-	/// <summary>What every run of the level map needs: five locations (each open unless a test sets needCards),
-	/// the card-count icons, the Endless tip (hidden), the settings panel, and the out-of-lives window with its buy button, hidden until it is shown.</summary>
+	/// <summary>What every run of the level map needs: the 960 x 640 map art, five locations (each next one opened by four
+	/// more cards), the card-count icons, the exit button, the Endless tip (hidden), the settings panel, the redeem-code panel
+	/// and its answer box (hidden; the panel is not named "exchange", the sound object MusicPlay finds by that name), and
+	/// the out-of-lives window.</summary>
 	static void SelectLevel(SelectLevelScreen map, GameObject setting, GameObject livesWindow)
 	{
+		map.background = new GameObject("background").AddComponent<GUITexture>();
+		map.background.texture = new Texture2D(960, 640);
 		map.levels = new LevelIconButton[5];
 		for (int i = 0; i < 5; i++)
-			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1 };
+			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1, needCards = 4 * i };
 		map.cardsIcons = new Texture[4];
+		map.exitButton = Tappable("exitButton", new Rect(10f, 10f, 80f, 60f), null);
 		map.m_tipText = new GameObject("m_tipText").AddComponent<UnityEngine.UI.Text>();
 		map.m_tipText.gameObject.SetActive(false);
 		map.setobj = setting;
+		map.exchange = new GameObject("exchangePanel").AddComponent<UnityEngine.UI.Image>();
+		LevelScene.Child("title", map.exchange.transform, false).AddComponent<UnityEngine.UI.Text>();
+		Transform field = LevelScene.Child("InputField", map.exchange.transform, false).transform;
+		LevelScene.Child("Text", field, false).AddComponent<UnityEngine.UI.Text>();
+		map.codeMessageBox = new GameObject("codeMessageBox");
+		LevelScene.Child("info", map.codeMessageBox.transform, false).AddComponent<UnityEngine.UI.Text>();
+		map.exchange.gameObject.SetActive(false);
+		map.codeMessageBox.SetActive(false);
 		map.liveWindow = livesWindow;
-		GameObject buy = new GameObject("BUY_PACK");
-		buy.transform.SetParent(livesWindow.transform);
-		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
-		buy.AddComponent<Button>().eventName = "BUY_PACK";
-		livesWindow.SetActive(false);
+		LivesWindow(livesWindow);
+	}
+
+	/// <summary>The out-of-lives window of the level map and the results screen, hidden until it is shown, with its buy button.</summary>
+	static void LivesWindow(GameObject window)
+	{
+		EventButton("BUY_PACK", new Rect(320f, 130f, 160f, 60f), window.transform);
+		window.SetActive(false);
+	}
+
+	/// <summary>The About screen's links (terms, privacy, licence) in a row along the bottom, and its exit button at the top left.</summary>
+	static void AboutLinks(About about)
+	{
+		about.TOS = Tappable("TOS", new Rect(100f, 50f, 160f, 60f), null);
+		about.PP = Tappable("PP", new Rect(320f, 50f, 160f, 60f), null);
+		about.EULA = Tappable("EULA", new Rect(540f, 50f, 160f, 60f), null);
+		about.exit = Tappable("exit", new Rect(10f, 400f, 80f, 60f), null);
+	}
+
+	/// <summary>A GUITexture that a finger can hit: its pixel rect (screen origin bottom-left) is all of its area.</summary>
+	static GUITexture Tappable(string name, Rect inset, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent);
+		go.transform.localScale = Vector3.zero;
+		GUITexture t = go.AddComponent<GUITexture>();
+		t.pixelInset = inset;
+		return t;
+	}
+
+	/// <summary>A Button (src/Button.cs) named after the event it fires.</summary>
+	static void EventButton(string eventName, Rect inset, Transform parent)
+	{
+		Tappable(eventName, inset, parent).gameObject.AddComponent<Button>().eventName = eventName;
 	}
 
 	/// <summary>The results screen's popups: the out-of-lives window (with its buy button), the VIP offer, the first-win reward
@@ -108,10 +154,7 @@ public static class Scenes
 	static void Statistics(StatisticScreen results, GameObject livesWindow)
 	{
 		results.liveWindow = livesWindow;
-		GameObject buy = new GameObject("BUY_PACK");
-		buy.transform.SetParent(livesWindow.transform);
-		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
-		buy.AddComponent<Button>().eventName = "BUY_PACK";
+		LivesWindow(livesWindow);
 		foreach (GameObject popup in new[] { livesWindow, results.vipbuy = new GameObject("vipbuy"),
 			results.FirstGet = new GameObject("FirstGet"), results.m_buyTip = new GameObject("m_buyTip") })
 			popup.SetActive(false);

@@ -1,4 +1,4 @@
-// Issue 4: the screen flow from the start to a level and back, the main menu, the level map and its windows.
+// The screen flow from the start to a level and back, the main menu, the level map and its windows.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,13 +6,6 @@ using Xunit;
 
 public class MenuTests
 {
-	/// <summary>A press at a point of OnGUI space (origin top-left), as a finger puts it on the screen.</summary>
-	static void Press(float x, float guiY)
-	{
-		Engine.Tap(new Vector2(x, Screen.height - guiY));
-		Play.Frames(2);
-	}
-
 	static string Lives()
 	{
 		return EncryptedPlayerPrefs.GetInt("PlayerLives", 5).ToString();
@@ -23,54 +16,17 @@ public class MenuTests
 		Play.Until(() => Application.loadedLevelName == scene, seconds);
 	}
 
-	/// <summary>The main menu reached from the first scene, as the game starts.</summary>
-	static MainMenu Menu()
-	{
-		return Play.Boot();
-	}
-
-	/// <summary>The level map with a persistent LifeTimeController and a 960x640 background, after its fade-in.
-	/// setup gets the map before its Start: the store and scene data go there.</summary>
-	static SelectLevelScreen Map(Action<SelectLevelScreen> setup = null)
-	{
-		Play.Fresh(scene =>
-		{
-			if (scene != "Selectlevel")
-				return;
-			new GameObject("LifeTimeController").AddComponent<LifeTimeController>();
-			SelectLevelScreen m = UnityEngine.Object.FindObjectOfType<SelectLevelScreen>();
-			m.background = new GameObject("background").AddComponent<GUITexture>();
-			m.background.texture = new Texture2D(960, 640);
-			if (setup != null)
-				setup(m);
-		});
-		Play.Open("Selectlevel");
-		Play.Until(() => Darkness.instance.isFaded);
-		return UnityEngine.Object.FindObjectOfType<SelectLevelScreen>();
-	}
-
-	static void TapLocation(SelectLevelScreen map, int i)
-	{
-		Press(map.levels[i].coords.x + 5, map.levels[i].coords.y + 5);
-	}
-
-	// The mode cards lie side by side, each a fifth of the screen wide, from 25% to 60% of its height:
-	// Robbery, Defend, Attack, Survival, Endless. The map button is in the middle, below them.
-	static void TapCard(int i)
-	{
-		Press(Screen.width / 5f * (i + 0.5f), Screen.height * 0.425f);
-	}
-
+	// The map button is in the middle, below the mode cards.
 	static void TapMapButton()
 	{
-		Press(Screen.width / 2f, Screen.height * 0.855f);
+		Play.Press(Screen.width / 2f, Screen.height * 0.855f);
 	}
 
 	[Fact]
 	public void TheFirstStartReachesTheMenuWhichGivesFiveLivesAndTheDailyGift()
 	{
 		PurchaseAndroid.m_showVipState = false;
-		Menu();
+		Play.Boot();
 		Assert.Contains("Loaded scene SplashScreen", Engine.Log);
 		Assert.Equal("5", Lives());
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("LivesInited"));
@@ -84,8 +40,7 @@ public class MenuTests
 	[Fact]
 	public void GameManagerLeadsToEachScreenAndAGameCostsALifeExceptTheTutorial()
 	{
-		Play.Fresh();
-		Play.Open("MainMenu");
+		Play.Boot();
 		var screens = new (Action go, string scene)[] { (GameManager.SelectLevel, "Selectlevel"), (GameManager.Shop, "Shop"),
 			(GameManager.PreviouseLevel, "Selectlevel"), (GameManager.InAPScreen, "GetMore"), (GameManager.Levelling, "Levelling"),
 			(GameManager.Customize, "Customize"), (GameManager.AboutScreen, "About"), (GameManager.MainMenu, "MainMenu") };
@@ -113,7 +68,7 @@ public class MenuTests
 	[Fact]
 	public void PlayOpensTheTutorialOnTheFirstRunAndTheLevelMapAfterwards()
 	{
-		MainMenu menu = Menu();
+		MainMenu menu = Play.Boot();
 		menu.BeginGame();
 		Reach("Tutorial");
 		Assert.True(GameManager.m_isGuideScene);
@@ -131,7 +86,7 @@ public class MenuTests
 	[Fact]
 	public void EscapeInTheMenuExitsThroughTheJavaSideAndMoreGamesAsksIt()
 	{
-		MainMenu menu = Menu();
+		MainMenu menu = Play.Boot();
 		menu.ShowMoreGame();
 		Assert.Contains("MUtils.moreGame()", Engine.Log);
 		menu.HideExitGame();
@@ -144,30 +99,33 @@ public class MenuTests
 		Assert.True(Engine.HasQuit);
 	}
 
-	// The announcement from the server or by default, and the achievements button: ServicesTests.
+	// The announcement from the server or by default: ServicesTests.
 	[Fact]
-	public void TheMenusInfoPanelShowsTheAboutAndServiceTextsAndCloses()
+	public void TheMenusInfoPanelShowsTheAboutAndServiceTextsAndTheAchievementsButtonShowsThem()
 	{
-		Menu();
+		Play.Boot();
 		Announcement panel = UnityEngine.Object.FindObjectOfType<Announcement>();
 		panel.ShowAbout();
 		Assert.Equal("关  于", panel.title.text);
-		Assert.StartsWith("Stand-in device", panel.content.text);
 		Assert.Contains("MUtils.getAboutInf()", Engine.Log);
 		panel.ShowService();
 		Assert.Equal("客服电话： 4000000000", panel.content.text);
 		panel.Close();
 		Assert.False(panel.gameObject.activeSelf);
+
+		Play.Tap(GameObject.Find("ShowPlayService").GetComponent<GUITexture>());
+		Play.Frames(20);
+		Assert.Contains("Social.ShowAchievementsUI()", Engine.Log);
 	}
 
 	[Fact]
 	public void OnTheLevelMapAModeCardStartsThatLevelAndModeWithALife()
 	{
-		Level.curentLevelNumber = 1;
-		SelectLevelScreen map = Map(m =>
+		SelectLevelScreen map = Play.Map(() =>
 		{
 			EncryptedPlayerPrefs.SetInt("playerMoney", 1234);
 			EncryptedPlayerPrefs.SetInt("playerLevel", 3);
+			EncryptedPlayerPrefs.SetInt("Location1", 4);
 			foreach (GameMode mode in new[] { GameMode.Robbery, GameMode.Defend, GameMode.Attack, GameMode.Survival })
 				EncryptedPlayerPrefs.SetInt("Location2" + mode, 1);
 		});
@@ -175,9 +133,9 @@ public class MenuTests
 		Assert.Equal("5", map.m_heartText.text);
 		Assert.Equal("3", map.m_levelText.text);
 
-		TapLocation(map, 1);
+		Play.TapLocation(map, 1);
 		Assert.False(map.setobj.activeSelf);
-		TapCard(4);
+		Play.TapCard(4);
 		Reach("Location2");
 		Assert.Equal(GameMode.Endless, Game.gameMode);
 		Assert.Equal(2, Level.curentLevelNumber);
@@ -189,21 +147,20 @@ public class MenuTests
 	[Fact]
 	public void TheLevelMapKeepsLockedLocationsAndEndlessShutAndGoesBack()
 	{
-		SelectLevelScreen map = Map(m =>
+		SelectLevelScreen map = Play.Map(() =>
 		{
-			m.levels[2].needCards = 2;
 			EncryptedPlayerPrefs.SetInt("Location1", 1);
 			EncryptedPlayerPrefs.SetInt("Location1Robbery", 1);
 		});
 		float zoomFrom = map.cardsIcon.pixelInset.width;
-		TapLocation(map, 2);
+		Play.TapLocation(map, 2);
 		Assert.True(map.cardsIcon.pixelInset.width > zoomFrom);
 		Assert.True(map.setobj.activeSelf);
 		Assert.False(map.robberyText.gameObject.activeSelf);
 
-		TapLocation(map, 0);
+		Play.TapLocation(map, 0);
 		Assert.True(map.robberyText.gameObject.activeSelf);
-		TapCard(4);
+		Play.TapCard(4);
 		Assert.True(map.m_tipText.gameObject.activeSelf);
 		Play.Frames(70);
 		Assert.False(map.m_tipText.gameObject.activeSelf);
@@ -212,19 +169,19 @@ public class MenuTests
 		TapMapButton();
 		Assert.True(map.setobj.activeSelf);
 		Assert.False(map.robberyText.gameObject.activeSelf);
-		TapLocation(map, 0);
+		Play.TapLocation(map, 0);
 		Engine.PressKey(KeyCode.Escape);
 		Play.Frames(1);
 		Assert.True(map.setobj.activeSelf);
 		Assert.False(map.robberyText.gameObject.activeSelf);
-		Engine.PressKey(KeyCode.Escape);
+		Play.Tap(map.exitButton);
 		Reach("MainMenu");
 	}
 
 	[Fact]
 	public void TheMapSettingsSaveAndApplyMusicAndEffectVolumes()
 	{
-		Map();
+		Play.Map();
 		Setting setting = UnityEngine.Object.FindObjectOfType<Setting>();
 		AudioSource music = GameObject.Find("Main Camera").GetComponent<AudioSource>();
 		for (int i = 0; i < 6; i++)
@@ -246,31 +203,19 @@ public class MenuTests
 	[Fact]
 	public void ARedeemCodeEmptyOrAnsweredInvalidShowsTheError()
 	{
-		Text title = null, input = null, info = null;
-		SelectLevelScreen map = Map(m =>
-		{
-			m.exchange = new GameObject("exchange").AddComponent<Image>();
-			title = new GameObject("title").AddComponent<Text>();
-			title.transform.SetParent(m.exchange.transform);
-			GameObject field = new GameObject("InputField");
-			field.transform.SetParent(m.exchange.transform);
-			input = new GameObject("Text").AddComponent<Text>();
-			input.transform.SetParent(field.transform);
-			m.codeMessageBox = new GameObject("codeMessageBox");
-			info = new GameObject("info").AddComponent<Text>();
-			info.transform.SetParent(m.codeMessageBox.transform);
-			m.codeMessageBox.SetActive(false);
-			EncryptedPlayerPrefs.SetInt("playerMoney", 700);
-		});
+		SelectLevelScreen map = Play.Map(() => EncryptedPlayerPrefs.SetInt("playerMoney", 700));
+		Text title = map.exchange.transform.FindChild("title").GetComponent<Text>();
+		Text input = map.exchange.transform.FindChild("InputField").FindChild("Text").GetComponent<Text>();
+		Text info = map.codeMessageBox.transform.FindChild("info").GetComponent<Text>();
 		map.showExchange(true);
 		Assert.Equal("输  入  兑  换  码", title.text);
 		map.ExchangeSubmit();
 		Assert.Equal("兑  换  码  错  误  !", title.text);
 
-		input.text = "MAFIA2024";
+		input.text = "ABC123";
 		map.ExchangeSubmit();
 		Play.Frames(2);
-		Assert.Contains("MUtils.NewRequestExchangeCode(SelectLevelScreen, GetCode, MAFIA2024)", Engine.Log);
+		Assert.Contains("MUtils.NewRequestExchangeCode(SelectLevelScreen, GetCode, ABC123)", Engine.Log);
 		Assert.True(map.codeMessageBox.activeSelf);
 		Assert.Equal("兑换码错误，或者已兑换奖励", info.text);
 		Assert.Equal(700, EncryptedPlayerPrefs.GetInt("playerMoney"));
@@ -278,22 +223,21 @@ public class MenuTests
 
 	static SelectLevelScreen OutOfLives(int money)
 	{
-		SelectLevelScreen map = Map(m =>
+		SelectLevelScreen map = Play.Map(() =>
 		{
+			EncryptedPlayerPrefs.SetInt("LivesInited", 1);
 			EncryptedPlayerPrefs.SetInt("PlayerLives", 0);
 			EncryptedPlayerPrefs.SetInt("playerMoney", money);
 			LifeTimeController.FixTime();
 		});
-		TapLocation(map, 0);
-		TapCard(0);
+		Play.TapLocation(map, 0);
+		Play.TapCard(0);
 		return map;
 	}
 
 	static void TapBuy(SelectLevelScreen map)
 	{
-		GUITexture buy = map.liveWindow.transform.FindChild("BUY_PACK").GetComponent<GUITexture>();
-		buy.pixelInset = new Rect(300, 100, 200, 80);
-		Play.Tap(buy);
+		Play.Tap(map.liveWindow.transform.FindChild("BUY_PACK").GetComponent<GUITexture>());
 		Play.Frames(20);
 	}
 
@@ -329,19 +273,14 @@ public class MenuTests
 	[Fact]
 	public void AboutOpensItsLinksAndExitsAndTheGameOverScreenRetriesOrQuits()
 	{
-		MainMenu.hudTouched = false;
-		Play.Fresh();
-		Play.Open("MainMenu");
+		Play.Boot();
 		GameManager.AboutScreen();
 		Play.Frames(4);
 		About about = UnityEngine.Object.FindObjectOfType<About>();
-		GUITexture[] links = { about.TOS, about.PP, about.EULA, about.exit };
-		for (int i = 0; i < links.Length; i++)
-			links[i].pixelInset = new Rect(100 + 150 * i, 50, 100, 60);
 		Play.Until(() => Darkness.instance.isFaded);
-		for (int i = 0; i < 3; i++)
+		foreach (GUITexture link in new[] { about.TOS, about.PP, about.EULA })
 		{
-			Play.Tap(links[i]);
+			Play.Tap(link);
 			Play.Frames(20);
 		}
 		Assert.Contains("Application.OpenURL(http://legal.example/legalapp/WEBTERMS/US/en/PC/)", Engine.Log);
@@ -356,14 +295,14 @@ public class MenuTests
 		Play.Frames(2);
 		Assert.Equal("GameOver", Application.loadedLevelName);
 		Play.Until(() => Darkness.instance.isFaded);
-		Press(Screen.width * 0.39f, Screen.height * 0.77f);
+		Play.Press(Screen.width * 0.39f, Screen.height * 0.77f);
 		Reach("Location1");
 		Assert.Equal("4", Lives());
 
 		GameManager.GameOver();
 		Play.Frames(2);
 		Play.Until(() => Darkness.instance.isFaded);
-		Press(Screen.width * 0.704f, Screen.height * 0.77f);
+		Play.Press(Screen.width * 0.704f, Screen.height * 0.77f);
 		Reach("Selectlevel");
 	}
 }

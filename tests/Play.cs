@@ -45,6 +45,41 @@ public static class Play
 		return UnityEngine.Object.FindObjectOfType<MainMenu>();
 	}
 
+	/// <summary>A run booted to the main menu after the first run (no tutorial) and its Play button tapped: the level map
+	/// after its fade-in. before sets the store first.</summary>
+	public static SelectLevelScreen Map(Action before = null)
+	{
+		Boot(() =>
+		{
+			EncryptedPlayerPrefs.SetInt("showTutorial", 0);
+			if (before != null)
+				before();
+		}).BeginGame();
+		Until(() => Application.loadedLevelName == "Selectlevel");
+		Engine.Step();
+		Until(() => Darkness.instance.isFaded);
+		return UnityEngine.Object.FindObjectOfType<SelectLevelScreen>();
+	}
+
+	/// <summary>A press at a point of OnGUI space (origin top-left), as a finger puts it on the screen.</summary>
+	public static void Press(float x, float guiY)
+	{
+		Engine.Tap(new Vector2(x, Screen.height - guiY));
+		Frames(2);
+	}
+
+	public static void TapLocation(SelectLevelScreen map, int i)
+	{
+		Press(map.levels[i].coords.x + 5, map.levels[i].coords.y + 5);
+	}
+
+	// The mode cards lie side by side, each a fifth of the screen wide, from 25% to 60% of its height:
+	// Robbery, Defend, Attack, Survival, Endless.
+	public static void TapCard(int i)
+	{
+		Press(Screen.width / 5f * (i + 0.5f), Screen.height * 0.425f);
+	}
+
 	/// <summary>Loads a scene as Application.LoadLevel does and lets its Start run.</summary>
 	public static void Open(string scene)
 	{

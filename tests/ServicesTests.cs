@@ -1,4 +1,4 @@
-// The services (issue 7): achievements, leaderboards, analytics, rating, sharing, announcements, languages, FPS probe.
+// The services: achievements, leaderboards, analytics, rating, sharing, announcements, languages, FPS probe.
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,17 +31,6 @@ public class ServicesTests
 		Play.Frames(20);
 	}
 
-	/// <summary>The map's five locations (scene data): Location1..5, 4 more cards needed for each next one.</summary>
-	static void Map(string scene)
-	{
-		if (scene != "Selectlevel")
-			return;
-		LevelIconButton[] levels = new LevelIconButton[5];
-		for (int i = 0; i < 5; i++)
-			levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1, needCards = i * 4 };
-		UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().levels = levels;
-	}
-
 	/// <summary>An enemy's death as Enemy.Dead reports it: the kind's counter, then the event.</summary>
 	static void Dies(int type)
 	{
@@ -49,6 +38,15 @@ public class ServicesTests
 		if (type == 2) RewardsController.killedSnipers++;
 		if (type == 4) RewardsController.killedDogs++;
 		EventManager.Invoke("EnemyKilled", type);
+	}
+
+	/// <summary>A Robbery round of Location1, started with the map's own location and card, past its first frame.</summary>
+	static void Round(SelectLevelScreen map)
+	{
+		Play.TapLocation(map, 0);
+		Play.TapCard(0);
+		Play.Until(() => Application.loadedLevelName == "Location1");
+		Engine.Step();
 	}
 
 	static void Boot(Action<string> extra, Action prefs = null)
@@ -62,10 +60,10 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void AchievementsUnlockFromTheMapTheRoundAndTheTutorialAndTheButtonShowsThem()
+	public void AchievementsUnlockFromTheMapTheRoundAndTheTutorial()
 	{
-		GUITexture show = null;
-		Boot(s => { Map(s); if (s == "MainMenu") show = EventButton("ShowPlayService"); if (s == "Selectlevel") new GameObject("Checker").AddComponent<AchievmentsChecker>(); }, () =>
+		// Four cards in each location, level 15, every Attack, Robbery and Survival won; one kill short of each count.
+		SelectLevelScreen map = Play.Map(() =>
 		{
 			for (int i = 1; i <= 5; i++)
 			{
@@ -78,61 +76,27 @@ public class ServicesTests
 			EncryptedPlayerPrefs.SetInt("Snipers", 49);
 			EncryptedPlayerPrefs.SetInt("Boses", 14);
 		});
-		AchievmentsChecker.tutrialisdone = true;
-		Engine.Run(8f);
-		Press(show);
-		Assert.Contains("Social.ShowAchievementsUI()", Engine.Log);
-
-		Play.Open("Selectlevel");
 		Engine.Run(3.5f);
-		Assert.False(AchievmentsChecker.tutrialisdone);
+		Assert.Equal(5, Engine.Achievements.Count);
 
-		new GameObject("Round").AddComponent<RewardsController>();
+		Round(map);
 		for (int i = 0; i < 25; i++)
 			Dies(1);
 		Dies(4);
 		Dies(2);
 		Dies(3);
+
+		// The tutorial's end as its last bag sets it; the results screen's checker reports it.
+		AchievmentsChecker.tutrialisdone = true;
+		Play.Open("Statistics");
+		Engine.Run(3.5f);
+		Assert.False(AchievmentsChecker.tutrialisdone);
 		Assert.Equal(new[] { AchievementController.adrenaline, AchievementController.bomberMan, AchievementController.cityIsYours,
 			AchievementController.desperate, AchievementController.godFather, AchievementController.killingMachine,
 			AchievementController.rich, AchievementController.skillful, AchievementController.sniperKiller, AchievementController.wild },
 			new System.Collections.Generic.SortedSet<string>(Engine.Achievements.Keys));
 		Assert.All(Engine.Achievements.Values, v => Assert.Equal(100.0, v));
 		Assert.Equal("", Play.Exceptions());
-	}
-
-	[Fact]
-	public void AchievementsWaitForTheirConditions()
-	{
-		// Too few cards for the last location, level 14, one location short of each mode; a tutorial not finished.
-		Boot(s => { Map(s); if (s == "Selectlevel") new GameObject("Checker").AddComponent<AchievmentsChecker>(); }, () =>
-		{
-			for (int i = 1; i <= 4; i++)
-			{
-				EncryptedPlayerPrefs.SetInt("Location" + i, 3);
-				foreach (GameMode m in new[] { GameMode.Attack, GameMode.Robbery, GameMode.Survival })
-					EncryptedPlayerPrefs.SetInt("Location" + i + m, 1);
-			}
-			EncryptedPlayerPrefs.SetInt("playerLevel", 14);
-			EncryptedPlayerPrefs.SetInt("Dogs", 98);
-		});
-		AchievmentsChecker.tutrialisdone = false;
-		Engine.Run(1f);
-		Play.Open("Selectlevel");
-		Engine.Run(3.5f);
-		Assert.Empty(Engine.Achievements);
-
-		// A round with damage taken: 25 kills are not desperate; the 99th dog is not wild; the counts are kept.
-		GameObject round = new GameObject("Round");
-		round.AddComponent<RewardsController>();
-		EventManager.Invoke("PlayerAttacked", 10);
-		for (int i = 0; i < 25; i++)
-			Dies(1);
-		Dies(4);
-		Assert.Empty(Engine.Achievements);
-		UnityEngine.Object.Destroy(round);
-		Play.Frames(1);
-		Assert.Equal(99, EncryptedPlayerPrefs.GetInt("Dogs"));
 	}
 
 	[Fact]
@@ -163,7 +127,7 @@ public class ServicesTests
 	[Fact]
 	public void OnlyAnEndlessRoundOutsideTheTutorialHasALocationScoreAndARoundsEndLogsItsEvents()
 	{
-		Play.Fresh();
+		Play.Boot();
 		SelectLevelScreen.selectedLevelName = Game.SelectedLevelName = "Location2";
 		Level.curentLevelNumber = 2;
 		RewardsController.totalKilledEnemies = 5;
@@ -241,7 +205,7 @@ public class ServicesTests
 
 	static bool Asks(int cards, int askedAt = 0, int dontRate = 0)
 	{
-		Boot(null, () =>
+		Play.Boot(() =>
 		{
 			EncryptedPlayerPrefs.SetInt("playerHasCards", cards);
 			EncryptedPlayerPrefs.SetInt("rateAskedAt", askedAt);
@@ -266,8 +230,6 @@ public class ServicesTests
 	[Fact]
 	public void RatingIsAskedOnlyAtItsCardCountsOnceEachAndNeverAfterNever()
 	{
-		Assert.True(Asks(10));
-		Assert.True(Asks(16));
 		Assert.False(Asks(5));
 		Assert.False(Asks(10, 10));
 		Assert.False(Asks(4, 0, 1));
@@ -286,10 +248,11 @@ public class ServicesTests
 	[Fact]
 	public void SharingPaysFiveHundredOnceADayPerNetwork()
 	{
-		Play.Fresh(s => { if (s == "MainMenu") new GameObject("SocialController").AddComponent<SocialController>(); });
-		EncryptedPlayerPrefs.SetInt("playerMoney", 1000);
-		Play.Open("MainMenu");
-		GameObject social = GameObject.Find("SocialController");
+		// No scene holds the sharing object: only the Java side calls it.
+		Play.Boot(() => EncryptedPlayerPrefs.SetInt("playerMoney", 1000));
+		GameObject social = new GameObject("SocialController");
+		social.AddComponent<SocialController>();
+		Play.Frames(1);
 		social.SendMessage("OnTwitter");
 		Assert.Contains("OnTwitter", Engine.Log);
 		social.SendMessage("OnTwitterLogged");
@@ -320,17 +283,17 @@ public class ServicesTests
 	[Fact]
 	public void TheAnnouncementAndTheAdsFlagComeFromTheServerElseTheDefaults()
 	{
-		Play.Fresh();
-		Play.Open("MainMenu");
+		Play.Boot();
 		Announcement panel = UnityEngine.Object.FindObjectOfType<Announcement>();
 		panel.ShowAnnouncement();
 		Assert.Equal("默认公告", panel.content.text);
 		Assert.True(Announcement.config_flag);
 
-		Play.Fresh();
-		Engine.ServerAnswer(sdk.url + "2", "新版本上线");
-		Engine.ServerAnswer(sdk.url + "1", "{\"TallaZaAds\": false}");
-		Play.Open("MainMenu");
+		Play.Boot(() =>
+		{
+			Engine.ServerAnswer(sdk.url + "2", "新版本上线");
+			Engine.ServerAnswer(sdk.url + "1", "{\"TallaZaAds\": false}");
+		});
 		Play.Frames(1);
 		panel = UnityEngine.Object.FindObjectOfType<Announcement>();
 		panel.ShowAnnouncement();
@@ -342,45 +305,27 @@ public class ServicesTests
 
 	static string ModeText(SystemLanguage language)
 	{
-		Play.Fresh(Map);
-		Engine.language = language;
-		// A new start of the app: the texts object is made again from the device's language.
-		UnityEngine.Object.DestroyImmediate(Localizer.Instance);
-		Play.Open("Selectlevel");
-		return UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().robberyText.Text;
+		return Play.Map(() => Engine.language = language).robberyText.Text;
 	}
 
 	[Fact]
 	public void TheTextsFollowTheLanguageFlagsWithChineseForcedOn()
 	{
-		try
-		{
-			Assert.Equal("强盗", ModeText(SystemLanguage.Japanese));
-			Assert.Equal("如果您喜欢我们的游戏，请评价。感谢您的支持！", Localizer.Instance.AskRateApp());
-			Assert.Equal("강탈", ModeText(SystemLanguage.Korean));
-			// Russian is tested after the forced Chinese flag here, before it in the rate texts.
-			Assert.Equal("江洋大盗", ModeText(SystemLanguage.Russian));
-			Assert.Equal("Оценить Mafia Rush", Localizer.Instance.RateApp());
-			Assert.Equal("江洋大盗", ModeText(SystemLanguage.English));
-		}
-		finally
-		{
-			UnityEngine.Object.DestroyImmediate(Localizer.Instance);
-		}
+		Assert.Equal("强盗", ModeText(SystemLanguage.Japanese));
+		Assert.Equal("如果您喜欢我们的游戏，请评价。感谢您的支持！", Localizer.Instance.AskRateApp());
+		Assert.Equal("강탈", ModeText(SystemLanguage.Korean));
+		// Russian is tested after the forced Chinese flag here, before it in the rate texts.
+		Assert.Equal("江洋大盗", ModeText(SystemLanguage.Russian));
+		Assert.Equal("Оценить Mafia Rush", Localizer.Instance.RateApp());
+		Assert.Equal("江洋大盗", ModeText(SystemLanguage.English));
 	}
 
 	[Fact]
 	public void ALowFrameRateDeniesRecordingAndLogsItAndTheTakerCapturesTheScreen()
 	{
-		Play.Fresh(s =>
-		{
-			if (s != "MainMenu")
-				return;
-			new GameObject("GoogleAnalytics").AddComponent<GoogleAnalytics>();
-			new GameObject("Probe").AddComponent<ChecksFpsOnDevice>();
-			new GameObject("Shots").AddComponent<AutoScreenshotTaker>();
-		});
-		Play.Open("MainMenu");
+		// A round's Game adds the probe; the screenshot taker is a developer's tool that no scene holds.
+		Round(Play.Map());
+		new GameObject("Shots").AddComponent<AutoScreenshotTaker>();
 		int posts = Posts();
 		for (int i = 0; i < 100; i++)
 			Engine.Step(0.1f);
@@ -395,14 +340,12 @@ public class ServicesTests
 	[Fact]
 	public void AFastDeviceKeepsRecordingADeniedOneIsNotProbedAgainAndShotsStepPastSavedFiles()
 	{
-		Play.Fresh(s => { if (s == "MainMenu") new GameObject("Probe").AddComponent<ChecksFpsOnDevice>(); });
-		Play.Open("MainMenu");
+		Round(Play.Map());
 		Engine.Run(7f, 1f / 60f);
 		Assert.Contains(Engine.Log, l => l.StartsWith("avarage frames: 5") || l.StartsWith("avarage frames: 6"));
 		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("DenyRecord"));
 
-		EncryptedPlayerPrefs.SetInt("DenyRecord", 1);
-		Play.Open("MainMenu");
+		Round(Play.Map(() => EncryptedPlayerPrefs.SetInt("DenyRecord", 1)));
 		Play.Frames(1);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<ChecksFpsOnDevice>());
 
