@@ -1,5 +1,5 @@
-// The scenes, which are not written: each scene the game loads gets its scripts, a Darkness and its sound objects,
-// with blank placeholders for the references a scene would assign, and the scene data its jobs need (buttons, rows, packs, suits).
+// The scenes, which are not written: each scene the game loads gets its scripts, a Darkness, its sound objects and the
+// scene data and buttons its jobs use, with blank placeholders for the other references a scene would assign.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -64,8 +64,12 @@ public static class Scenes
 		if (sounds.TryGetValue(name, out names))
 			foreach (string s in names)
 				new GameObject(s).AddComponent<AudioSource>();
+		if (name == "MainMenu")
+			EventButton("ShowPlayService", new Rect(700f, 400f, 80f, 60f));
 		if (name == "Selectlevel")
 			SelectLevel((SelectLevelScreen)made[0], made[1].gameObject, made[2].gameObject);
+		if (name == "About")
+			AboutLinks((About)made[0]);
 		foreach (Component c in made)
 			if (c is WeaponController)
 				LevelScene.Arm((WeaponController)c);
@@ -84,36 +88,71 @@ public static class Scenes
 		if (name == "GetMore")
 			GetMore((GetMoreScreen)made[0], (GetMoreGUI)made[1], made);
 		if (name == "Customize")
-			Customize((MagicBall)made[1], (SuitsController)made[2]);
+			Customize((CustomizeScreen)made[0], (MagicBall)made[1], (SuitsController)made[2]);
 		if (Extra != null)
 			Extra(name);
 		foreach (Component c in made)
 			Engine.Fill(c);
 	}
 
-	/// <summary>What every run of the level map needs: five locations (each open unless a test sets needCards),
-	/// the card-count icons, the Endless tip (hidden), the settings panel, and the out-of-lives window with its buy button, hidden until it is shown.</summary>
+	/// <summary>What every run of the level map needs: the 960 x 640 map art, five locations (each next one opened by four
+	/// more cards), the card-count icons, the exit button, the Endless tip (hidden), the settings panel, the redeem-code panel
+	/// and its answer box (hidden; the panel is not named "exchange", the sound object MusicPlay finds by that name), and
+	/// the out-of-lives window.</summary>
 	static void SelectLevel(SelectLevelScreen map, GameObject setting, GameObject livesWindow)
 	{
+		map.background = new GameObject("background").AddComponent<GUITexture>();
+		map.background.texture = new Texture2D(960, 640);
 		map.levels = new LevelIconButton[5];
 		for (int i = 0; i < 5; i++)
-			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1 };
+			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1, needCards = 4 * i };
 		map.cardsIcons = new Texture[4];
+		map.exitButton = Gui("exitButton", 10f, 10f, 80f, 60f);
 		map.m_tipText = new GameObject("m_tipText").AddComponent<UnityEngine.UI.Text>();
 		map.m_tipText.gameObject.SetActive(false);
 		map.setobj = setting;
+		map.exchange = new GameObject("exchangePanel").AddComponent<UnityEngine.UI.Image>();
+		LevelScene.Child("title", map.exchange.transform, false).AddComponent<UnityEngine.UI.Text>();
+		Transform field = LevelScene.Child("InputField", map.exchange.transform, false).transform;
+		LevelScene.Child("Text", field, false).AddComponent<UnityEngine.UI.Text>();
+		map.codeMessageBox = new GameObject("codeMessageBox");
+		LevelScene.Child("info", map.codeMessageBox.transform, false).AddComponent<UnityEngine.UI.Text>();
+		map.exchange.gameObject.SetActive(false);
+		map.codeMessageBox.SetActive(false);
 		map.liveWindow = livesWindow;
-		GameObject buy = new GameObject("BUY_PACK");
-		buy.transform.SetParent(livesWindow.transform);
-		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
-		buy.AddComponent<Button>().eventName = "BUY_PACK";
-		livesWindow.SetActive(false);
+		LivesWindow(livesWindow);
 	}
 
-	/// <summary>A screen's GUITexture button: a blank texture and its pixel rect as the scene holds it (some screens scale it in Start).</summary>
-	static GUITexture Gui(string name, float x, float y, float width, float height)
+	/// <summary>The out-of-lives window of the level map and the results screen, hidden until it is shown, with its buy button.</summary>
+	static void LivesWindow(GameObject window)
+	{
+		EventButton("BUY_PACK", new Rect(320f, 136f, 160f, 50f), window.transform);
+		window.SetActive(false);
+	}
+
+	/// <summary>The About screen's links (terms, privacy, licence) in a row along the bottom, and its exit button at the top left.</summary>
+	static void AboutLinks(About about)
+	{
+		about.TOS = Gui("TOS", 100f, 50f, 160f, 60f);
+		about.PP = Gui("PP", 320f, 50f, 160f, 60f);
+		about.EULA = Gui("EULA", 540f, 50f, 160f, 60f);
+		about.exit = Gui("exit", 10f, 400f, 80f, 60f);
+	}
+
+	/// <summary>A Button (src/Button.cs) named after the event it fires.</summary>
+	static GUITexture EventButton(string eventName, Rect inset, Transform parent = null)
+	{
+		GUITexture button = Gui(eventName, inset.x, inset.y, inset.width, inset.height, parent);
+		button.gameObject.AddComponent<Button>().eventName = eventName;
+		return button;
+	}
+
+	/// <summary>A screen's GUITexture button: a blank texture and its pixel rect (screen origin bottom-left) as the scene holds it,
+	/// all of its area (some screens scale it in Start).</summary>
+	static GUITexture Gui(string name, float x, float y, float width, float height, Transform parent = null)
 	{
 		GUITexture button = new GameObject(name).AddComponent<GUITexture>();
+		button.transform.SetParent(parent);
 		button.transform.localScale = Vector3.zero;
 		button.texture = new Texture2D(64, 64) { name = name };
 		button.pixelInset = new Rect(x, y, width, height);
@@ -129,14 +168,10 @@ public static class Scenes
 		results.mapbutton = Gui("mapbutton", 60, 40, 80, 40);
 		results.retrybutton = Gui("retrybutton", 200, 40, 80, 40);
 		results.nextbutton = Gui("nextbutton", 340, 40, 80, 40);
-		results.leaderBoardGT = Gui("leaderBoardGT", 660, 380, 120, 80);
-		results.leaderBoardGT.gameObject.AddComponent<Button>().eventName = "ShowLeaders";
+		results.leaderBoardGT = EventButton("ShowLeaders", new Rect(660, 380, 120, 80));
 		results.liveWindow = livesWindow;
-		GameObject buy = new GameObject("BUY_PACK");
-		buy.transform.SetParent(livesWindow.transform);
-		buy.AddComponent<GUITexture>().transform.localScale = Vector3.zero;
-		buy.AddComponent<Button>().eventName = "BUY_PACK";
-		foreach (GameObject popup in new[] { livesWindow, results.vipbuy = new GameObject("vipbuy"),
+		LivesWindow(livesWindow);
+		foreach (GameObject popup in new[] { results.vipbuy = new GameObject("vipbuy"),
 			results.FirstGet = new GameObject("FirstGet"), results.m_buyTip = new GameObject("m_buyTip") })
 			popup.SetActive(false);
 	}
@@ -194,7 +229,7 @@ public static class Scenes
 			made.Add(more.allItems[i] = pack);
 			gui.inappButtons[i] = button;
 		}
-		Gui("Back", 620, 20, 140, 60).gameObject.AddComponent<Button>().eventName = "Back";
+		EventButton("Back", new Rect(620, 20, 140, 60));
 		more.m_moneyBuyTip = new GameObject("m_moneyBuyTip").AddComponent<UnityEngine.UI.Image>();
 		more.m_moneyBuyTip.gameObject.SetActive(false);
 	}
@@ -212,9 +247,13 @@ public static class Scenes
 	}
 
 	/// <summary>The suit carousel: the suits, its buy/equip button (480-wide units: Start scales it to the screen), its touch area
-	/// (a UI object, and the rect in which a swipe of 85 pixels turns it by one suit).</summary>
-	static void Customize(MagicBall carousel, SuitsController wardrobe)
+	/// (a UI object, and the rect in which a swipe of 85 pixels turns it by one suit); and the screen's buttons to Levelling and
+	/// the Shop at the top left and to GetMore on the right.</summary>
+	static void Customize(CustomizeScreen screen, MagicBall carousel, SuitsController wardrobe)
 	{
+		screen.characterbut = Gui("characterbut", 20, 410, 100, 50);
+		screen.toshop = Gui("toshop", 140, 410, 100, 50);
+		screen.toinapp = Gui("toinapp", 660, 150, 100, 50);
 		carousel.tab_rect = new GameObject("tab_rect").AddComponent<RectTransform>().gameObject;
 		carousel.buyButton = Gui("buyButton", 300, 40, 80, 40);
 		carousel.tapRect = new Rect(0, 150, 800, 250);

@@ -300,10 +300,14 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void ShopAndLevellingButtonsLeadToTheOtherScreens()
+	public void ShopLevellingAndCustomizeButtonsLeadToTheOtherScreens()
 	{
 		Tap(Shop(0).characterbut);
 		Tap(Reach<LevellingScreen>("Levelling").shopButton);
+		Tap(Reach<ShopScreen_ML>("Shop").customize);
+		Tap(Reach<CustomizeScreen>("Customize").characterbut);
+		Tap(Reach<LevellingScreen>("Levelling").veshalka);
+		Tap(Reach<CustomizeScreen>("Customize").toshop);
 		Tap(Reach<ShopScreen_ML>("Shop").customize);
 		Tap(Reach<CustomizeScreen>("Customize").mapButton);
 		Reach<SelectLevelScreen>("Selectlevel").LoadShop();
