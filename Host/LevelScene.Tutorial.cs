@@ -49,10 +49,8 @@ public static partial class LevelScene
 		tutorial3.kinoramka2 = FilmBar("FilmBarBottom", go.transform);
 		tutorial3.joysticks = new[] { leftStick.gameObject, rightStick.gameObject };
 
-		// The scene's camera looks down on the field; the driver's text is drawn by an orthographic one.
-		GameObject rig = FindIn<CameraControll>(made).gameObject;
-		rig.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
-		tutorial3.cam = rig.AddComponent<Camera>();
+		// The driver's text goes over the truck as the level's Main Camera sees it, drawn by an orthographic camera.
+		tutorial3.cam = FindIn<CameraControll>(made).GetComponent<Camera>();
 		tutorial3.carCamera = Part<Camera>("CarTextCamera", go.transform, false);
 		tutorial3.carCamera.orthographic = true;
 		tutorial3.carText = Part<SysFontText>("CarText", tutorial3.carCamera.transform, false);

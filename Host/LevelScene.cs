@@ -112,7 +112,13 @@ public static partial class LevelScene
 		introduction.waveText = Child("WaveText", intro.transform, false).AddComponent<GUIText>();
 		introduction.waveText.enabled = false;
 
-		CameraControll cc = Add<CameraControll>(Place("CameraControll", new Vector3(0f, 12f, -8f)), made);
+		// The level's Main Camera, which CameraControll moves after the player, looks down on the field.
+		GameObject eye = Place("Main Camera", new Vector3(0f, 12f, -8f));
+		eye.tag = "MainCamera";
+		eye.transform.rotation = Quaternion.LookRotation(new Vector3(0f, -12f, 8f));
+		eye.AddComponent<Camera>();
+		eye.AddComponent<AudioSource>();
+		CameraControll cc = Add<CameraControll>(eye, made);
 		cc.distance = 8f;
 		cc.height = 12f;
 		cc.speed = 2f;
@@ -253,8 +259,11 @@ public static partial class LevelScene
 		Primary<ShotGun>("Shotgun", 20, 60, 2, bullet, 5000).numberofdrops = 5;
 		Flamethrower flame = Primary<Flamethrower>("Flamethrower", 5, 300, 10, bullet, 10000);
 		flame.tank = Child("Tank", flame.transform, true);
-		flame.flame = Part<ParticleEmitter>("Flame", flame.transform, true);
+		// The flame leaves the gun's fire side (its -z) and reaches 5 units.
+		flame.flame = Part<ParticleEmitter>("Flame", flame.transform, true, new Vector3(0f, 0f, -0.6f));
+		flame.flame.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		flame.flame.emit = false;
+		flame.flame.reach = 5f;
 		Primary<RocketLauncher>("RocketLauncher", 60, 30, 1, rocket, 15000);
 		Primary<TommyGun>("HolyGun", 25, 200, 6, holyBullet, 20000);
 		MakeExtras();
@@ -445,13 +454,14 @@ public static partial class LevelScene
 		bag.bagModel.gameObject.AddComponent<Animation>();
 		Clips(bag.bagModel.GetComponent<Animation>(), "Jump");
 		bag.shadow = Child("Shadow", go.transform, prefab).transform;
-		bag.radarIcon = go.AddComponent<RadarObject>();
+		bag.radarIcon = bag.bagModel.gameObject.AddComponent<RadarObject>();
 		bag.radarIcon.type = 2;
 		bag.radarIcon.mainObject = go.transform;
 		return go;
 	}
 
-	/// <summary>An enemy prefab of script T (first on it): layer 10, a body sphere, the clips its scripts play, a radar icon.</summary>
+	/// <summary>An enemy prefab of script T (first on it): layer 10, a body sphere, the clips its scripts play, a radar icon
+	/// on its mesh (the renderer that tells it when the enemy leaves or enters the view).</summary>
 	public static GameObject MakeEnemy<T>(string name, int type) where T : Enemy
 	{
 		GameObject go = Engine.NewPrefab(name);
@@ -474,7 +484,7 @@ public static partial class LevelScene
 		e.srenderer = Part<SkinnedMeshRenderer>("Mesh", e.body, true);
 		e.srenderer.sharedMaterial = new Material { name = name };
 		e.raycastPoint = Child("RaycastPoint", go.transform, true, new Vector3(0f, 1f, 0f)).transform;
-		e.radarScript = go.AddComponent<RadarObject>();
+		e.radarScript = e.srenderer.gameObject.AddComponent<RadarObject>();
 		e.radarScript.type = 1;
 		e.radarScript.mainObject = go.transform;
 		return go;

@@ -53,8 +53,10 @@ public static class Scenes
 		if (name.StartsWith("Location") || name == "Tutorial")
 			LevelScene.Build(name, made);
 		if (name != First)
-		{
 			made.Add(new GameObject("Darkness").AddComponent<Darkness>());
+		// A level makes its own Main Camera (LevelScene).
+		if (name != First && GameObject.Find("Main Camera") == null)
+		{
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
 			made.Add(cam.AddComponent<Camera>());

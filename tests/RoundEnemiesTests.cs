@@ -78,6 +78,13 @@ public class RoundEnemiesTests
 		return Array.ConvertAll(Object.FindObjectsOfType(typeof(T)), o => (T)o);
 	}
 
+	/// <summary>Whether the enemy's radar icon stands at an edge of the screen (the radar's camera looks at its middle).</summary>
+	static bool AtEdge(Enemy e)
+	{
+		Vector3 p = e.radarScript.sprite.transform.position - Radar.instance.orthoCamera.transform.position;
+		return Mathf.Abs(p.x) > Screen.width / 2 - 10 || Mathf.Abs(p.y) > Screen.height / 2 - 10;
+	}
+
 	static Enemy[] Alive()
 	{
 		return Array.FindAll(All<Enemy>(), e => e.enabled);
@@ -163,14 +170,20 @@ public class RoundEnemiesTests
 		Play.Until(() => EnemiesManager.instance.enemyCount == 4, 5f);
 		Engine.Step();
 		Enemy[] enemies = Alive();
-		foreach (Enemy e in enemies)
-			Assert.NotNull(e.radarScript.sprite);
+		// One spawned out of view shows its radar icon at the screen's edge until it walks into view; out of view again when
+		// the player runs off, it shows it there again until it dies.
+		Enemy far = Array.Find(enemies, e => e.radarScript.sprite != null);
+		Assert.True(AtEdge(far));
+		Play.Until(() => far.radarScript.sprite == null, 3f);
+		StepOnto(new Vector3(12f, 0f, -12f));
+		Play.Until(() => far.radarScript.sprite != null, 3f);
 		Enemy dog = Array.Find(enemies, e => e.type == 4);
 		float speed = dog.moveSpeed;
 		Hit(dog, 10);
 		Assert.Equal(speed * 0.75f, dog.moveSpeed, 3);
 		Engine.Run(0.3f);
 		Assert.Equal(speed, dog.moveSpeed, 3);
+		Assert.True(AtEdge(far));
 
 		foreach (Enemy e in enemies)
 			Hit(e, 1000);

@@ -193,16 +193,12 @@ public class RoundTests
 			Assert.Equal(id, pwc.primaryWeapon.weaponID);
 			// The shotgun's pellets spread to the left: its enemy stands nearer.
 			Vector3 at = new Vector3(0f, 0f, id == "Shotgun" ? 4f : 6f);
-			Enemy target = id == "HolyGun" ? LevelScene.SpawnEnemy<Zombie>(zombie, at, 0f, 1000) : Enemy(at);
+			Enemy target = id == "HolyGun" ? LevelScene.SpawnEnemy<Zombie>(zombie, at, 0f, 1000) : Enemy(at, id == "Flamethrower" ? 40 : 1000);
 			Enemy beside = Enemy(at + new Vector3(2f, 0f, 0.5f));
-			Hold(LevelScene.rightStick, new Vector2(0f, 40f), 12, false);
+			// The flame's enemy has a crate before it.
 			if (id == "Flamethrower")
-			{
-				// The flame's particles touching an enemy (no particle physics here: the message the engine would send).
-				Assert.True(pwc.primaryWeapon.GetComponent<Flamethrower>().flame.emit);
-				target.SendMessage("OnParticleCollision", pwc.primaryWeapon.gameObject);
-			}
-			Hold(LevelScene.rightStick, new Vector2(0f, 40f), 0);
+				ObjectPoolManager.CreatePooled(LevelScene.bonusBox, new Vector3(0f, 0.5f, 3f), Quaternion.identity);
+			Hold(LevelScene.rightStick, new Vector2(0f, 40f), 12);
 			Play.Frames(20);
 			int shots = 40 - pwc.primaryWeapon.ammo;
 			Assert.InRange(shots, 1, 12);
@@ -211,11 +207,16 @@ public class RoundTests
 			if (id == "TommyGun" || id == "BigGun" || id == "HolyGun")
 				Assert.Equal(shots * (pwc.primaryWeapon.damage + (id == "HolyGun" ? 40 : 0)), hurt);
 			else if (id == "Flamethrower")
-				Assert.Equal(Flamethrower.flameDamage, hurt);
+			{
+				// Held on them, the flame kills the enemy and breaks the crate into its bonus.
+				Assert.True(target.health <= 0);
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Bonus)), b => ((Bonus)b).transform.position.z == 3f);
+			}
 			else
 				Assert.True(hurt > 0);
-			// A rocket's blast hurts the enemy beside the one it hits.
-			Assert.Equal(id == "RocketLauncher" ? hurt : 0, 1000 - beside.health);
+			// A rocket's blast hurts the enemy beside the one it hits (the flame turns to it once its own enemy is dead).
+			if (id != "Flamethrower")
+				Assert.Equal(id == "RocketLauncher" ? hurt : 0, 1000 - beside.health);
 			Away(target);
 			Away(beside);
 		}

@@ -1,5 +1,8 @@
 // Stands in for Unity's built-in components (colliders, Rigidbody, renderers, legacy Animation, AudioSource, Camera,
-// ParticleEmitter, TextMesh, Canvas) and Cursor/Gizmos: they hold their values; Camera does the projection arithmetic.
+// ParticleEmitter, TextMesh, Canvas) and Cursor/Gizmos: they hold their values; Camera does the projection arithmetic,
+// and each frame an enabled renderer whose position comes into the main camera's view, or leaves it, sends
+// OnBecameVisible or OnBecameInvisible to the scripts of its object. ParticleEmitter.reach (the stand-in's own, not
+// Unity API) is how far its flame goes: Physics sends its hits (OnParticleCollision) each frame while it emits.
 using System;
 using System.Collections.Generic;
 
@@ -154,6 +157,9 @@ namespace UnityEngine
 	{
 		const float nearClipPlane = 0.3f;
 
+		// Renderers in the main camera's view at the last frame.
+		static HashSet<Renderer> seen = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
+
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
@@ -208,6 +214,39 @@ namespace UnityEngine
 			Vector3 direction = orthographic ? transform.forward : (origin - transform.position).normalized;
 			return new Ray(origin, direction);
 		}
+
+		bool Sees(Vector3 position)
+		{
+			Vector3 p = WorldToScreenPoint(position);
+			return p.z >= nearClipPlane && p.x >= 0f && p.x <= pixelWidth && p.y >= 0f && p.y <= pixelHeight;
+		}
+
+		// Each frame: an enabled renderer of an active object whose position comes into the main camera's view, or leaves
+		// it, sends OnBecameVisible or OnBecameInvisible to the scripts of its object.
+		internal static void UpdateVisibility()
+		{
+			Camera cam = main;
+			HashSet<Renderer> now = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
+			foreach (GameObject go in Engine.SceneObjects())
+				if (cam != null && go.activeInHierarchy)
+					foreach (Renderer r in go.GetComponents<Renderer>())
+						if (r.enabled && cam.Sees(r.transform.position))
+							now.Add(r);
+			HashSet<Renderer> before = seen;
+			seen = now;
+			foreach (Renderer r in before)
+				if (!now.Contains(r) && r && r.gameObject.activeInHierarchy)
+					Engine.SendMessage(r.gameObject, "OnBecameInvisible", null, false, SendMessageOptions.DontRequireReceiver);
+			foreach (Renderer r in now)
+				if (!before.Contains(r))
+					Engine.SendMessage(r.gameObject, "OnBecameVisible", null, false, SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A deactivated object's renderers leave the view with no message: active again out of view, they send none.
+		internal static void Deactivated()
+		{
+			seen.RemoveWhere(r => !r || !r.gameObject.activeInHierarchy);
+		}
 	}
 
 	public class ParticleEmitter : Component
@@ -215,6 +254,9 @@ namespace UnityEngine
 		public bool emit { get; set; } = true;
 		public float minEmission { get; set; }
 		public float maxEmission { get; set; }
+
+		/// <summary>How far ahead along its forward its flame reaches colliders (0: nowhere); set by the scene.</summary>
+		public float reach;
 	}
 
 	public sealed class TextMesh : Component

@@ -91,8 +91,10 @@ namespace UnityEngine
 				if (mb.m_started)
 					SendTo(mb, "Update", null, false);
 			Physics.UpdateTriggers();
+			Physics.UpdateParticles();
 			RunInvokes();
 			RunCoroutines(false);
+			Camera.UpdateVisibility();
 			Event frameEvent = Event.ForFrame();
 			foreach (MonoBehaviour mb in LiveBehaviours())
 			{
@@ -286,6 +288,8 @@ namespace UnityEngine
 			bool now = go.activeInHierarchy;
 			if (now == wasActive)
 				return;
+			if (!now)
+				Camera.Deactivated();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			CollectScripts(go, scripts, !now);
 			foreach (MonoBehaviour mb in scripts)

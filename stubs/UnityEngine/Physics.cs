@@ -1,5 +1,6 @@
 // Stands in for Unity's Physics: plain geometric queries over the enabled sphere and box colliders of active objects
-// (boxes axis-aligned, layer masks), and the trigger enter/exit messages; no simulation.
+// (boxes axis-aligned, layer masks), the trigger enter/exit messages, and the particle hits of an emitting
+// ParticleEmitter: its flame, a narrow cone along its forward as long as its reach; no simulation.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -9,6 +10,9 @@ namespace UnityEngine
 	public sealed class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
+
+		// The flame's radius at each unit of its length (a cone of 10 degrees each side of its axis).
+		const float flameSpread = 0.176f;
 
 		// Trigger pairs overlapping at the last frame.
 		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>(new PairComparer());
@@ -63,18 +67,22 @@ namespace UnityEngine
 			return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 		}
 
+		static Vector3 Centre(Collider c)
+		{
+			return c.transform.position + Mul(c is SphereCollider ? ((SphereCollider)c).center : ((BoxCollider)c).center, c.transform.lossyScale);
+		}
+
 		static void Sphere(SphereCollider s, out Vector3 centre, out float radius)
 		{
 			Vector3 scale = s.transform.lossyScale;
-			centre = s.transform.position + Mul(s.center, scale);
+			centre = Centre(s);
 			radius = s.radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
 		}
 
 		static void Box(BoxCollider b, out Vector3 min, out Vector3 max)
 		{
-			Vector3 scale = b.transform.lossyScale;
-			Vector3 centre = b.transform.position + Mul(b.center, scale);
-			Vector3 s = Mul(b.size, scale);
+			Vector3 centre = Centre(b);
+			Vector3 s = Mul(b.size, b.transform.lossyScale);
 			Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
 			min = centre - half;
 			max = centre + half;
@@ -289,6 +297,25 @@ namespace UnityEngine
 			{
 				SendTrigger(a, b, "OnTriggerEnter");
 				SendTrigger(b, a, "OnTriggerEnter");
+			}
+		}
+
+		// Each frame: an emitting ParticleEmitter sends OnParticleCollision (with its object) to the scripts of each
+		// non-trigger collider its flame touches, once a frame.
+		internal static void UpdateParticles()
+		{
+			foreach (ParticleEmitter emitter in Engine.FindAll(typeof(ParticleEmitter), false))
+			{
+				if (!emitter.emit || emitter.reach <= 0f)
+					continue;
+				Vector3 origin = emitter.transform.position, dir = emitter.transform.forward;
+				foreach (Collider c in Colliders(~0))
+				{
+					// The flame's cross-section nearest the collider's centre.
+					float t = Math.Min(Math.Max(Dot(Centre(c) - origin, dir), 0f), emitter.reach);
+					if (!c.isTrigger && Live(c) && OverlapsSphere(c, origin + dir * t, t * flameSpread))
+						Engine.SendMessage(c.gameObject, "OnParticleCollision", emitter.gameObject, true, SendMessageOptions.DontRequireReceiver);
+				}
 			}
 		}
 
