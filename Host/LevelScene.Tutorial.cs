@@ -66,11 +66,10 @@ public static partial class LevelScene
 		tutorial3.textOffset = new Vector2(10f, 10f);
 
 		// The cops, asleep until the first bag reaches the truck: shooters (type 2), apart from Tutorial2's type 1 counts.
-		GameObject cop = MakeShooter();
 		List<Transform> guards = new List<Transform>();
 		foreach (Vector3 p in new[] { new Vector3(-12f, 0f, 16f), new Vector3(12f, 0f, 16f) })
 		{
-			GameObject e = Object.Instantiate(cop);
+			GameObject e = Object.Instantiate(enemyTwo);
 			e.name = "Cop";
 			e.transform.position = p;
 			guards.Add(e.transform);

@@ -26,10 +26,10 @@ public static partial class LevelScene
 	public static Dictionary<string, GameObject> weapons;
 	public static Dictionary<BonusType, GameObject> bonuses;
 	public static GameObject bullet, rocket, holyBullet, explosion, enemyShadow, justObject;
-	public static GameObject enemyOne, bonusBox, brokenBox, moneyBag, shield, popUp, playerHoly;
+	public static GameObject bonusBox, brokenBox, moneyBag, shield, popUp, playerHoly;
 
 	// Scene objects of the last level built (the player is replaced when a Holy suit swaps in Player/Player_Holy).
-	public static GameObject player, bank, truck, boxes, c4point;
+	public static GameObject player, bank, truck, c4point;
 	public static Joystick leftStick, rightStick;
 	public static Base basePlace;
 
@@ -63,7 +63,7 @@ public static partial class LevelScene
 		Add<Timer>(new GameObject("Timer"), made);
 		Add<EnemiesManager>(new GameObject("EnemiesManager"), made);
 		EnemyEmmiter emmiter = Add<EnemyEmmiter>(new GameObject("EnemyEmmiter"), made);
-		emmiter.ewaves = new[] { new EnemyWave { enemyPrefab = enemyOne, maximumAtTime = 3, pauseBeforEmmit = 2, emmitingInterval = 4f, reduceStep = 0.2f, reduceEverySec = 10f } };
+		emmiter.ewaves = Waves();
 		emmiter.fieldSize = new Vector2(30f, 30f);
 		emmiter.abroadRange = 3f;
 		emmiter.pause = 5f;
@@ -80,8 +80,9 @@ public static partial class LevelScene
 		bm.bonusC4 = bonuses[BonusType.c4];
 		bm.bonuses = NormalBonuses();
 		bm.endlessBonuses = new GameObject[0];
-		bm.emmitRadius = 12f;
-		bm.distanceFromCenter = 5f;
+		// The base stands 5 from the field's edge: the crate ring around it stays inside the border, where bullets reach.
+		bm.emmitRadius = 4f;
+		bm.distanceFromCenter = 2.5f;
 		bm.checkRadius = 1f;
 		bm.startAfterSeconds = 5;
 		bm.emmitingIntervalRnd = new Vector2(8f, 14f);
@@ -119,27 +120,10 @@ public static partial class LevelScene
 		cc.region = new Vector2(15f, 15f);
 
 		truck = Place("Truck", new Vector3(0f, 0f, -12f));
-		boxes = Place("Boxes", new Vector3(-10f, 0f, 0f));
 
 		if (name == "Tutorial")
 			BuildTutorial(made);
 		BuildMore(name, made);
-	}
-
-	/// <summary>The statics a level reads that outlive Engine.Reset, as the menus leave them for a round of mode at level.</summary>
-	public static void Statics(GameMode mode, int level = 1)
-	{
-		Game.gameMode = mode;
-		Level.curentLevelNumber = level;
-		GameManager.curentScene = Game.SelectedLevelName = SelectLevelScreen.selectedLevelName = "Location" + level;
-		GameManager.m_isGuideScene = false;
-		Game.gameFreezed = false;
-		PurchaseAndroid.m_showVipState = true;
-		PopUpController.isActive = false;
-		ButtonAnimation.isHudTouched = false;
-		MainMenu.hudTouched = false;
-		PlayerBonusController.hasC4 = false;
-		Time.timeScale = 1f;
 	}
 
 	/// <summary>Where the tutorial helper adds the tutorial's own objects (Tutorial3, ...).</summary>
@@ -272,10 +256,7 @@ public static partial class LevelScene
 		BonusPrefab(BonusType.mine, 0);
 		MakeCrates();
 		moneyBag = MakeMoneyBag(true, null);
-		enemyOne = MakeEnemy<EnemyOne>("EnemyOne", 1);
-		EnemyOne one = enemyOne.GetComponent<EnemyOne>();
-		one.hand = Child("Hand", enemyOne.transform, true, new Vector3(0.4f, 1f, 0.3f)).transform;
-		one.lookForward = 1f;
+		MakeEnemies();
 		MakePopUp();
 		playerHoly = MakePlayer(true);
 	}
@@ -480,22 +461,6 @@ public static partial class LevelScene
 		return go;
 	}
 
-	/// <summary>An enemy from the pool at position, standing still unless given a speed, with the prefab's health unless
-	/// given one, counted by EnemiesManager.</summary>
-	public static T SpawnEnemy<T>(GameObject prefab, Vector3 position, float speed = 0f, int health = 0) where T : Enemy
-	{
-		GameObject go = ObjectPoolManager.CreatePooled(prefab, position, Quaternion.identity);
-		T e = go.GetComponent<T>();
-		e.enabled = true;
-		e.moveSpeed = speed;
-		e.slowMoveSpeed = speed;
-		if (health > 0)
-			e.maxHealth = e.health = health;
-		e.Init();
-		EnemiesManager.instance.AddEnemy(e.type);
-		return e;
-	}
-
 	static void MakePopUp()
 	{
 		popUp = Engine.NewPrefab("PopUp");
@@ -660,10 +625,12 @@ public static partial class LevelScene
 		GameObject go = Place("Base", new Vector3(0f, 0f, -10f));
 		Base b = Add<Base>(go, made);
 		Sphere(go, 2f, new Vector3(0f, 1f, 0f), true);
-		// Bags waiting in the base (Defend registers them, other modes drop them): the level's Defend count and two more.
+		// Bags waiting in the base's "Boxes" (Defend registers them, other modes drop them; Survival and Endless remove
+		// "Boxes"): the level's Defend count and two more.
+		Transform boxes = Child("Boxes", go.transform, false).transform;
 		int count = GameCalculator.levels_params[GameMode.Defend][Mathf.Clamp(Level.curentLevelNumber, 1, 5) - 1].bags + 2;
 		for (int i = 0; i < count; i++)
-			MakeMoneyBag(false, go.transform).transform.localPosition = new Vector3(-1.5f + 0.5f * (i % 7), 0f, -0.5f - 0.5f * (i / 7));
+			MakeMoneyBag(false, boxes).transform.localPosition = new Vector3(-1.5f + 0.5f * (i % 7), 0f, -0.5f - 0.5f * (i / 7));
 		return b;
 	}
 
@@ -734,15 +701,6 @@ public static partial class LevelScene
 		pm.pos = pauseMenuPos;
 		pm.guiCamera = guiCamera;
 		return pm;
-	}
-
-	/// <summary>The screen point (origin bottom-left) in the middle of a pause-menu button: 0 quit, 1 replay, 2 resume.</summary>
-	public static Vector2 PauseButton(int index)
-	{
-		float x = Screen.width * 0.0625f + Screen.width * (index == 0 ? 0f : index == 1 ? 0.3125f : 0.62f);
-		float y = Screen.height * pauseMenuPos.y / 960f;
-		float w = pauseButtonWidth * Screen.width / 960f, h = pauseButtonHeight * Screen.height / 640f;
-		return new Vector2(x + w / 2f, Screen.height - (y + h / 2f));
 	}
 
 	static void MakeMessages(List<Component> made)

@@ -1,4 +1,5 @@
-// Helpers the tests share: a fresh run, frames until a condition, taps on a GUITexture as a finger would.
+// Helpers the tests share: a fresh run, the boot to the main menu, a level started as the menus start it, frames until
+// a condition, taps on a GUITexture as a finger would.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -43,6 +44,35 @@ public static class Play
 		Until(() => Application.loadedLevelName == "MainMenu");
 		Engine.Step();
 		return UnityEngine.Object.FindObjectOfType<MainMenu>();
+	}
+
+	/// <summary>After the boot, a round of mode in Location number as the level map's mode card starts it: the map's
+	/// statics, then GameManager.StartNewGame through LoadingGame. The level is loaded and awake; its Start runs on the
+	/// next frame, GameStarted a second later.</summary>
+	public static Game Location(GameMode mode, int number = 1)
+	{
+		Game.gameMode = mode;
+		Level.curentLevelNumber = number;
+		SelectLevelScreen.selectedLevelName = "Location" + number;
+		GameManager.StartNewGame(SelectLevelScreen.selectedLevelName);
+		Until(() => Application.loadedLevelName == SelectLevelScreen.selectedLevelName);
+		return Game.instance;
+	}
+
+	/// <summary>An enemy of the level's prefab from the pool at position, counted as EnemyEmmiter counts one, standing
+	/// still unless given a speed, with the prefab's health unless given one.</summary>
+	public static T Spawn<T>(GameObject prefab, Vector3 position, float speed = 0f, int health = 0) where T : Enemy
+	{
+		GameObject go = ObjectPoolManager.CreatePooled(prefab, position, Quaternion.identity);
+		T e = go.GetComponent<T>();
+		e.enabled = true;
+		e.moveSpeed = speed;
+		e.slowMoveSpeed = speed;
+		if (health > 0)
+			e.maxHealth = e.health = health;
+		e.Init();
+		EnemiesManager.instance.AddEnemy(e.type);
+		return e;
 	}
 
 	/// <summary>Loads a scene as Application.LoadLevel does and lets its Start run.</summary>

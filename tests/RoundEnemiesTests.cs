@@ -1,6 +1,7 @@
-// A round's enemies, bonuses and crates, money bags, HUD and the end of a round in each mode (issue 6, jobs 7-10, 13),
-// on the level scene of Host/LevelScene. Waves and prefab values are scene data: the tests' input.
+// A round's enemies, bonuses and crates, money bags, HUD and the end of a round in each mode, on the level scene of
+// Host/LevelScene reached from the first scene as the menus reach it.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,33 +9,24 @@ using Object = UnityEngine.Object;
 
 public class RoundEnemiesTests
 {
-	/// <summary>A round of mode in Location1 as the menus start it, the first-play tips seen; scene edits the level before
-	/// its Awakes. GameStarted comes 1 s after Start (Tutorial.CloseTutor).</summary>
-	static Game Round(GameMode mode, Action scene = null, bool tips = false)
+	/// <summary>A round of mode in Location1 from the first scene as the menus start it, the first-play tips seen unless
+	/// asked; store sets the store after the boot. The level is loaded, its Start not yet run: GameStarted comes 1 s after
+	/// it (Tutorial.CloseTutor).</summary>
+	static Game Round(GameMode mode, Action store = null, bool tips = false)
 	{
-		Engine.SceneBuilder = null;
-		Engine.LoadScene("");
-		Play.Fresh(name =>
-		{
-			if (scene != null && name == "Location1")
-				scene();
-		});
-		LevelScene.Statics(mode);
+		Play.Boot();
 		EncryptedPlayerPrefs.SetInt("ExtraUsed0", tips ? 0 : 1);
 		EncryptedPlayerPrefs.SetInt("ExtraUsed1", tips ? 0 : 1);
-		Play.Open("Location1");
-		return Game.instance;
+		if (store != null)
+			store();
+		return Play.Location(mode);
 	}
 
-	/// <summary>A round with no enemy waves, run until the game has started.</summary>
-	static Game Quiet(GameMode mode, Action scene = null)
+	/// <summary>A round with its enemy waves emptied, run until the game has started.</summary>
+	static Game Quiet(GameMode mode, Action store = null)
 	{
-		Game game = Round(mode, () =>
-		{
-			Emmiter().ewaves = new EnemyWave[0];
-			if (scene != null)
-				scene();
-		});
+		Game game = Round(mode, store);
+		Emmiter().ewaves = new EnemyWave[0];
 		Engine.Run(1.2f);
 		return game;
 	}
@@ -42,11 +34,6 @@ public class RoundEnemiesTests
 	static EnemyEmmiter Emmiter()
 	{
 		return Object.FindObjectOfType<EnemyEmmiter>();
-	}
-
-	static EnemyWave Wave(GameObject prefab, int needLevel = 0, int needCards = 0)
-	{
-		return new EnemyWave { enemyPrefab = prefab, maximumAtTime = 1, pauseBeforEmmit = 2, emmitingInterval = 4f, needPlayerLevel = needLevel, needCards = needCards };
 	}
 
 	static Transform Player { get { return PlayerController.instance.transform; } }
@@ -93,25 +80,29 @@ public class RoundEnemiesTests
 	}
 
 	[Fact]
-	public void WavesSpawnFromThePoolOutsideTheFieldByLevelAndCardsButNotWhileTheGameIsFrozen()
+	public void TheLevelsWavesBringEachKindByLevelAndCardsFromThePoolOutsideTheFieldButNotWhileTheGameIsFrozen()
 	{
+		// Level 3 and one card: knife men, shooters and dogs; the boss wants a second card.
 		Round(GameMode.Robbery, () =>
 		{
 			EncryptedPlayerPrefs.SetInt("playerLevel", 3);
 			EncryptedPlayerPrefs.SetInt("playerHasCards", 1);
-			Emmiter().ewaves = new[] { Wave(LevelScene.enemyOne), Wave(LevelScene.MakeFighter<EnemyFour>("Dog", 4), 3),
-				Wave(LevelScene.MakeFighter<EnemyThree>("Boss", 3), 0, 2) };
 		}, tips: true);
-		// The first tip freezes the game from 2 s to 5 s; the waves are due at 3 s.
+		// The first tip freezes the game from 2 s to 5 s after the start; the waves are due at 3 s.
 		Engine.Run(4.5f);
 		Assert.True(Game.gameFreezed);
 		Assert.Equal(0, EnemiesManager.instance.enemyCount);
-		Play.Until(() => EnemiesManager.instance.enemyCount == 2);
-		Assert.True(Time.time >= 5f);
 		EnemiesManager m = EnemiesManager.instance;
-		Assert.Equal(new[] { 1, 0, 0, 1 }, new[] { m.HowMuchOfType(1), m.HowMuchOfType(2), m.HowMuchOfType(3), m.HowMuchOfType(4) });
-		foreach (Enemy e in Alive())
-			Assert.True(Mathf.Abs(e.transform.position.x) >= 15f || Mathf.Abs(e.transform.position.z) >= 15f);
+		HashSet<Enemy> seen = new HashSet<Enemy>();
+		Play.Until(() =>
+		{
+			foreach (Enemy e in Alive())
+				if (seen.Add(e))
+					Assert.True(Mathf.Abs(e.transform.position.x) >= 15f || Mathf.Abs(e.transform.position.z) >= 15f);
+			return m.HowMuchOfType(1) > 0 && m.HowMuchOfType(2) > 0 && m.HowMuchOfType(4) > 0;
+		});
+		Assert.True(Time.time - Game.startLeveTime >= 5f);
+		Assert.Equal(0, m.HowMuchOfType(3));
 		Assert.Equal("", Play.Exceptions());
 	}
 
@@ -135,8 +126,7 @@ public class RoundEnemiesTests
 	public void AShooterFiresFromItsDistanceAndInAttackAKnifeManDefusesThePlantedC4()
 	{
 		Quiet(GameMode.Attack);
-		GameObject shooter = LevelScene.MakeShooter();
-		LevelScene.SpawnEnemy<EnemyTwo>(shooter, Player.position + new Vector3(0f, 0f, 9f), 0.5f);
+		Play.Spawn<EnemyTwo>(LevelScene.enemyTwo, Player.position + new Vector3(0f, 0f, 9f), 0.5f);
 		Play.Until(() => Hp != "100/100", 10f);
 		Assert.Equal("90/100", Hp);
 
@@ -144,7 +134,7 @@ public class RoundEnemiesTests
 		StepOnto(LevelScene.c4point.transform.position);
 		Assert.True(Game.c4planted);
 		StepOnto(new Vector3(-10f, 0f, 0f));
-		LevelScene.SpawnEnemy<EnemyOne>(LevelScene.enemyOne, new Vector3(13f, 0f, 3f), 3f);
+		Play.Spawn<EnemyOne>(LevelScene.enemyOne, new Vector3(13f, 0f, 3f), 3f);
 		Play.Until(() => !Game.c4planted, 5f);
 		Assert.False(C4.instance.gameObject.activeSelf);
 		Assert.False(MoneyTruck.instance.destroyed);
@@ -155,11 +145,15 @@ public class RoundEnemiesTests
 	{
 		Game game = Round(GameMode.Survival, () =>
 		{
-			GameObject[] prefabs = { LevelScene.enemyOne, LevelScene.MakeShooter(), LevelScene.MakeFighter<EnemyThree>("Boss", 3), LevelScene.MakeFighter<EnemyFour>("Dog", 4) };
-			foreach (GameObject p in prefabs)
-				p.GetComponent<Enemy>().lootDropRate = 100;
-			Emmiter().ewaves = Array.ConvertAll(prefabs, p => Wave(p));
+			EncryptedPlayerPrefs.SetInt("playerLevel", 3);
+			EncryptedPlayerPrefs.SetInt("playerHasCards", 2);
 		});
+		// One of each kind, each sure to drop its loot.
+		foreach (EnemyWave w in Emmiter().ewaves)
+		{
+			w.maximumAtTime = 1;
+			w.enemyPrefab.GetComponent<Enemy>().lootDropRate = 100;
+		}
 		Play.Until(() => EnemiesManager.instance.enemyCount == 4, 5f);
 		Engine.Step();
 		Enemy[] enemies = Alive();
@@ -176,7 +170,7 @@ public class RoundEnemiesTests
 			Hit(e, 1000);
 		Assert.Equal(new[] { 4, 1, 1, 1 }, new[] { RewardsController.totalKilledEnemies, RewardsController.killedSnipers, RewardsController.killedBoses, RewardsController.killedDogs });
 		Assert.Equal(0, EnemiesManager.instance.enemyCount);
-		Assert.Equal("SCORE: 40", HUDController.instance.scoreText.text);
+		Assert.Equal("SCORE: 60", HUDController.instance.scoreText.text);
 		Assert.Equal(4, Array.FindAll(All<Bonus>(), b => b.bonusType == BonusType.money).Length);
 		foreach (Enemy e in enemies)
 			Assert.Null(e.radarScript.sprite);
@@ -187,13 +181,14 @@ public class RoundEnemiesTests
 	}
 
 	[Fact]
-	public void CratesAppearInARingAroundTheBaseAndBreakIntoTheirBonus()
+	public void CratesAppearInARingAroundTheBaseInsideTheBorderAndBreakIntoTheirBonus()
 	{
 		Quiet(GameMode.Robbery);
 		Play.Until(() => Object.FindObjectOfType<BonusBox>() != null, 25f);
 		BonusBox crate = Object.FindObjectOfType<BonusBox>();
-		float d = Vector3.Distance(new Vector3(crate.transform.position.x, 0f, crate.transform.position.z), Base.instance.center);
-		Assert.InRange(d, 5f, 12f);
+		Vector3 at = crate.transform.position;
+		Assert.InRange(Vector3.Distance(new Vector3(at.x, 0f, at.z), Base.instance.center), 2.5f, 4f);
+		Assert.True(Mathf.Abs(at.x) < 14f && Mathf.Abs(at.z) < 14f);
 		BonusType inside = crate.bonus.GetComponent<Bonus>().bonusType;
 		Hit(crate, 60);
 		Assert.Empty(Array.FindAll(All<Bonus>(), b => b.bonusType == inside));
@@ -297,16 +292,17 @@ public class RoundEnemiesTests
 	[Fact]
 	public void InDefendAKnifeManStealsABagTheCarrierDropsItWhenKilledAndACarriedOffLastBagEmptiesTheBaseAndEndsTheRound()
 	{
-		Game game = Quiet(GameMode.Defend, () =>
-		{
-			MoneyBag[] bags = LevelScene.basePlace.GetComponentsInChildren<MoneyBag>();
-			for (int i = 1; i < bags.Length; i++)
-				Object.Destroy(bags[i].gameObject);
-		});
+		// The base keeps one of its bags.
+		Game game = Round(GameMode.Defend);
+		Emmiter().ewaves = new EnemyWave[0];
+		MoneyBag[] bags = LevelScene.basePlace.GetComponentsInChildren<MoneyBag>();
+		for (int i = 1; i < bags.Length; i++)
+			Object.DestroyImmediate(bags[i].gameObject);
+		Engine.Run(1.2f);
 		MoneyBag bag = Object.FindObjectOfType<MoneyBag>();
 		Assert.Equal("1/3", HUDController.instance.bagScoreText.text);
 		StepOnto(new Vector3(0f, 0f, 8f));
-		Enemy thief = LevelScene.SpawnEnemy<EnemyOne>(LevelScene.enemyOne, new Vector3(4f, 0f, -13f), 3f);
+		Enemy thief = Play.Spawn<EnemyOne>(LevelScene.enemyOne, new Vector3(4f, 0f, -13f), 3f);
 		Play.Until(() => bag.transform.parent != null, 5f);
 		Assert.Equal("0/3", HUDController.instance.bagScoreText.text);
 		Assert.False(ShowEventMessages.instance.bagStolen.sprite.hidden);
@@ -320,7 +316,7 @@ public class RoundEnemiesTests
 		Assert.False(ShowEventMessages.instance.moneyBack.sprite.hidden);
 
 		StepOnto(new Vector3(0f, 0f, 8f));
-		LevelScene.SpawnEnemy<EnemyOne>(LevelScene.enemyOne, new Vector3(-3f, 0f, -13f), 3f);
+		Play.Spawn<EnemyOne>(LevelScene.enemyOne, new Vector3(-3f, 0f, -13f), 3f);
 		Play.Until(() => game.baseIsEmpty, 15f);
 		Assert.False(game.playerIsDead);
 		Assert.Empty(All<BonusBox>());
@@ -413,14 +409,7 @@ public class RoundEnemiesTests
 	[Fact]
 	public void SurvivalIsWonOnceTheLastWaveHasComeAndEveryEnemyIsDead()
 	{
-		Game game = Round(GameMode.Survival, () =>
-		{
-			EnemyEmmiter ee = Emmiter();
-			ee.pauseInterval = 3f;
-			ee.pause = 1f;
-			ee.ewaves = new[] { Wave(LevelScene.enemyOne) };
-			ee.ewaves[0].maximumAtTime = 2;
-		});
+		Game game = Round(GameMode.Survival);
 		Assert.False(HUDController.instance.timerText.enabled);
 		// The player shoots whoever comes near.
 		Play.Until(() =>
@@ -429,7 +418,7 @@ public class RoundEnemiesTests
 				if (e.inited && Vector3.Distance(e.transform.position, Player.position) < 4f)
 					Hit(e, 1000);
 			return game.levelIsDone;
-		}, 40f);
+		}, 110f);
 		Assert.Equal("Wave 3", HUDController.instance.wave.text);
 		Assert.False(game.playerIsDead);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("Location1Survival"));
@@ -438,14 +427,24 @@ public class RoundEnemiesTests
 	}
 
 	[Fact]
-	public void EndlessCountsUpAndADeathEndsItPayingItsLootWithoutExperienceOrCard()
+	public void EndlessCountsUpKeepsNoBagsToCarryOffAndEndsOnlyOnTheDeathPayingItsLootWithoutExperienceOrCard()
 	{
+		// The player waits in the base among the knife men of the level's waves, under a shield while it lasts.
 		Game game = Round(GameMode.Endless);
 		Engine.Run(1.2f);
+		Assert.Empty(All<MoneyBag>());
+		StepOnto(Base.instance.center);
 		Drop(BonusType.money);
-		Play.Until(() => HUDController.instance.timerText.text == "0:05", 6f);
-		Assert.False(game.levelIsDone || game.baseIsEmpty);
-		PlayerController.instance.SendMessage("Damage", 1000);
+		Play.Until(() =>
+		{
+			if (!PlayerController.isImmortal)
+				Drop(BonusType.invicible);
+			return game.baseIsEmpty || HUDController.instance.timerText.text == "0:30";
+		}, 31f);
+		Assert.True(Alive().Length > 2);
+		Assert.False(game.levelIsDone || game.baseIsEmpty || game.playerIsDead);
+		Play.Until(() => game.playerIsDead, 30f);
+		Assert.False(game.baseIsEmpty);
 		Assert.Equal(new[] { 50, 0, 0, 0 }, new[] { EncryptedPlayerPrefs.GetInt("playerMoney"), EncryptedPlayerPrefs.GetInt("playerExp"),
 			EncryptedPlayerPrefs.GetInt("playerGotExp"), EncryptedPlayerPrefs.GetInt("playerHasCards") });
 		Assert.Equal("游戏失败", Ends(game));

@@ -1,24 +1,15 @@
-// A round (issue 6, part A): set-up, moving, aiming and shooting, switching weapons, extra weapons, C4 and the money
-// truck, pause, and the in-level VIP offer with the first-play tips, played through the sticks, HUD icons and keys.
+// A round: set-up, moving, aiming and shooting, switching weapons, extra weapons, C4 and the money truck, pause, and
+// the in-level VIP offer with the first-play tips, played through the sticks, HUD icons and keys.
 using System;
 using UnityEngine;
 using Xunit;
 
 public class RoundTests
 {
-	/// <summary>A new run about to open Location1 in mode, with no enemy waves unless asked, the first-play tips seen unless asked.</summary>
-	static void Round(GameMode mode, bool waves = false, bool tips = false, Action<string> extra = null)
+	/// <summary>A new run from the first scene to the main menu, the first-play tips seen unless asked.</summary>
+	static void Round(bool tips = false)
 	{
-		Play.Fresh(name =>
-		{
-			if (!name.StartsWith("Location"))
-				return;
-			if (!waves)
-				UnityEngine.Object.FindObjectOfType<EnemyEmmiter>().ewaves = new EnemyWave[0];
-			if (extra != null)
-				extra(name);
-		});
-		LevelScene.Statics(mode);
+		Play.Boot();
 		if (!tips)
 		{
 			EncryptedPlayerPrefs.SetInt("ExtraUsed0", 1);
@@ -26,10 +17,12 @@ public class RoundTests
 		}
 	}
 
-	/// <summary>Opens the level and plays until the round has started (GameStarted) and the fade-in is over.</summary>
-	static void Begin()
+	/// <summary>Starts Location1 in mode as the menus do, empties its enemy waves, and plays until the round has started
+	/// (GameStarted) and the fade-in is over.</summary>
+	static void Begin(GameMode mode = GameMode.Robbery)
 	{
-		Play.Open("Location1");
+		Play.Location(mode);
+		UnityEngine.Object.FindObjectOfType<EnemyEmmiter>().ewaves = new EnemyWave[0];
 		Play.Until(() => Engine.Log.Contains("EE was started") && Darkness.instance.isFaded, 5f);
 	}
 
@@ -71,6 +64,15 @@ public class RoundTests
 		Play.Frames(10);
 	}
 
+	/// <summary>The screen point (origin bottom-left) in the middle of a pause-menu button: 0 quit, 1 replay, 2 resume.</summary>
+	static Vector2 PauseButton(int index)
+	{
+		float x = Screen.width * 0.0625f + Screen.width * (index == 0 ? 0f : index == 1 ? 0.3125f : 0.62f);
+		float y = Screen.height * LevelScene.pauseMenuPos.y / 960f;
+		float w = LevelScene.pauseButtonWidth * Screen.width / 960f, h = LevelScene.pauseButtonHeight * Screen.height / 640f;
+		return new Vector2(x + w / 2f, Screen.height - (y + h / 2f));
+	}
+
 	static void TapAt(Vector2 point)
 	{
 		Engine.Tap(point);
@@ -85,7 +87,7 @@ public class RoundTests
 
 	static EnemyOne Enemy(Vector3 at, int health = 1000)
 	{
-		EnemyOne e = LevelScene.SpawnEnemy<EnemyOne>(LevelScene.enemyOne, at, 0f, health);
+		EnemyOne e = Play.Spawn<EnemyOne>(LevelScene.enemyOne, at, 0f, health);
 		Play.Frames(1);
 		return e;
 	}
@@ -105,12 +107,13 @@ public class RoundTests
 	{
 		foreach (GameMode mode in new[] { GameMode.Attack, GameMode.Survival, GameMode.Robbery })
 		{
-			Round(mode);
+			Round();
 			EncryptedPlayerPrefs.SetInt("playerLevel", 3);
 			EncryptedPlayerPrefs.SetString("Suit", "HolySuit");
 			Game.playerWasDead = Game.c4planted = Game.isMissionComplited = true;
 			Level.missions[0] = null;
-			Play.Open("Location1");
+			Play.Location(mode);
+			Play.Frames(1);
 
 			// The Holy suit's player (Resources Player/Player_Holy) stands in the scene's "Player".
 			GameObject player = PlayerController.instance.gameObject;
@@ -140,7 +143,7 @@ public class RoundTests
 	[Fact]
 	public void TheLeftStickWalksAtTheStatsSpeedSlowerWithABagFasterWithTheSpeedBonus()
 	{
-		Round(GameMode.Robbery);
+		Round();
 		Begin();
 		float walk = Walk(new Vector2(60f, 0f));
 		Assert.Equal(6f, walk, 1);
@@ -157,7 +160,7 @@ public class RoundTests
 		Assert.Equal(4f, Walk(new Vector2(0f, -60f)), 1);
 
 		// Speed points and a suit's speed make a faster player.
-		Round(GameMode.Robbery);
+		Round();
 		EncryptedPlayerPrefs.SetInt("playerSpeed", 3);
 		EncryptedPlayerPrefs.SetInt("Suit_playerSpeed", 2);
 		Begin();
@@ -167,7 +170,7 @@ public class RoundTests
 	[Fact]
 	public void TheRightStickLocksOnAndEachPrimaryWeaponHitsAndSpendsItsAmmo()
 	{
-		Round(GameMode.Robbery);
+		Round();
 		foreach (string id in LevelScene.primaries)
 			if (id != "Revolver")
 				Own(id, 40);
@@ -193,7 +196,7 @@ public class RoundTests
 			Assert.Equal(id, pwc.primaryWeapon.weaponID);
 			// The shotgun's pellets spread to the left: its enemy stands nearer.
 			Vector3 at = new Vector3(0f, 0f, id == "Shotgun" ? 4f : 6f);
-			Enemy target = id == "HolyGun" ? LevelScene.SpawnEnemy<Zombie>(zombie, at, 0f, 1000) : Enemy(at);
+			Enemy target = id == "HolyGun" ? Play.Spawn<Zombie>(zombie, at, 0f, 1000) : Enemy(at);
 			Enemy beside = Enemy(at + new Vector3(2f, 0f, 0.5f));
 			Hold(LevelScene.rightStick, new Vector2(0f, 40f), 12, false);
 			if (id == "Flamethrower")
@@ -221,7 +224,7 @@ public class RoundTests
 		}
 
 		// An empty clip brings the VIP offer; closed, the round goes on with a weapon that has ammo.
-		Round(GameMode.Robbery);
+		Round();
 		Own("TommyGun", 2);
 		Begin();
 		TapIcon(HUDController.instance.primaryWeaponIcon);
@@ -234,26 +237,23 @@ public class RoundTests
 		Assert.Equal("Revolver", PlayerWeaponController.instance.primaryWeapon.weaponID);
 		Assert.Equal(0, WeaponController.GetWeaponAmmo("TommyGun"));
 
-		// With no VIP offer to show, an empty clip moves on at once; with a single primary weapon there is none to move
-		// on to: the empty clip leaves it in hand and the game goes on.
-		Round(GameMode.Robbery, extra: name =>
-		{
-			WeaponController wc = UnityEngine.Object.FindObjectOfType<WeaponController>();
-			wc.defaultWeapon = LevelScene.weapons["TommyGun"];
-			wc.weaponPrefabs = new[] { LevelScene.weapons["TommyGun"], LevelScene.weapons["Mines"] };
-		});
+		// With no VIP offer to show, an empty clip moves on at once to a weapon with ammo.
+		Round();
 		Own("TommyGun", 1);
+		EncryptedPlayerPrefs.SetString("Primary", "TommyGun");
 		Begin();
 		PurchaseAndroid.m_showVipState = false;
 		Hold(LevelScene.rightStick, new Vector2(0f, 40f), 10);
-		Assert.Equal("TommyGun", PlayerWeaponController.instance.primaryWeapon.weaponID);
-		Assert.Equal(0, PlayerWeaponController.instance.primaryWeapon.ammo);
+		Assert.False(Game.instance.m_vipBuyObj.activeSelf);
+		Assert.NotEqual("TommyGun", PlayerWeaponController.instance.primaryWeapon.weaponID);
+		Assert.NotEqual(0, PlayerWeaponController.instance.primaryWeapon.ammo);
+		Assert.Equal(0, WeaponController.GetWeaponAmmo("TommyGun"));
 	}
 
 	[Fact]
 	public void TheHudIconsSwitchThePrimaryAndTheExtraWeapon()
 	{
-		Round(GameMode.Robbery);
+		Round();
 		Own("TommyGun", 50);
 		Own("Dynamite", 1);
 		EncryptedPlayerPrefs.SetString("Primary", "Revolver");
@@ -283,7 +283,7 @@ public class RoundTests
 	[Fact]
 	public void GrenadeMineDynamiteAndSentryGunHurtTheEnemiesAroundThem()
 	{
-		Round(GameMode.Robbery);
+		Round();
 		foreach (string id in LevelScene.extras)
 			Own(id, 1);
 		EncryptedPlayerPrefs.SetString("Primary", "Revolver");
@@ -322,8 +322,8 @@ public class RoundTests
 	[Fact]
 	public void C4PlantedAtTheMoneyTruckBlowsItUpUnlessAnEnemyDefusesIt()
 	{
-		Round(GameMode.Attack);
-		Begin();
+		Round();
+		Begin(GameMode.Attack);
 		MoneyTruck truck = MoneyTruck.instance;
 		C4 bomb = C4.instance;
 
@@ -365,13 +365,8 @@ public class RoundTests
 	[Fact]
 	public void PauseByZoneEscapeOrTheAppAndQuitOrReplayThroughTheConfirmation()
 	{
-		Action<string> lives = name =>
-		{
-			if (!LifeTimeController.instance)
-				new GameObject("LifeTime").AddComponent<LifeTimeController>();
-		};
-		Round(GameMode.Robbery, extra: lives);
-		EncryptedPlayerPrefs.SetInt("PlayerLives", 3);
+		Round();
+		EncryptedPlayerPrefs.SetInt("PlayerLives", 4);
 		Begin();
 		Game game = Game.instance;
 
@@ -379,7 +374,7 @@ public class RoundTests
 		TapAt(new Vector2(790f, 470f));
 		Assert.True(game.pause && PauseMenu.instance.enabled);
 		Assert.Equal(0f, Time.timeScale);
-		TapAt(LevelScene.PauseButton(2));
+		TapAt(PauseButton(2));
 		Assert.False(game.pause || PauseMenu.instance.enabled);
 		Assert.Equal(1f, Time.timeScale);
 		Engine.PressKey(KeyCode.Escape);
@@ -392,14 +387,14 @@ public class RoundTests
 		Play.Frames(2);
 		Assert.True(game.pause);
 
-		// Quit asks first: no stays paused, yes leaves for the map; the life spent on the round is not given back.
-		TapAt(LevelScene.PauseButton(0));
+		// Quit asks first: no stays paused, yes leaves for the map; the life the round cost is not given back.
+		TapAt(PauseButton(0));
 		Assert.True(PopUpController.isActive);
 		TapAt(new Vector2(490f, 230f));
 		Play.Frames(20);
 		Assert.False(PopUpController.isActive);
 		Assert.True(game.pause);
-		TapAt(LevelScene.PauseButton(0));
+		TapAt(PauseButton(0));
 		TapAt(new Vector2(310f, 230f));
 		Play.Until(() => Application.loadedLevelName == "Selectlevel", 5f);
 		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("IsPlaying", 1));
@@ -408,12 +403,12 @@ public class RoundTests
 		// Replay costs a life and starts the level again; with no life left it quits instead.
 		foreach (int left in new[] { 2, 0 })
 		{
-			Round(GameMode.Robbery, extra: lives);
-			EncryptedPlayerPrefs.SetInt("PlayerLives", left);
+			Round();
+			EncryptedPlayerPrefs.SetInt("PlayerLives", left + 1);
 			Begin();
 			Engine.PressKey(KeyCode.Escape);
 			Play.Frames(2);
-			TapAt(LevelScene.PauseButton(1));
+			TapAt(PauseButton(1));
 			TapAt(new Vector2(310f, 230f));
 			Play.Until(() => Application.loadedLevelName != "Location1", 5f);
 			Assert.Equal(left > 0 ? "LoadingGame" : "Selectlevel", Application.loadedLevelName);
@@ -427,7 +422,7 @@ public class RoundTests
 	public void TheVipOfferGoesUnpaidAndTheFirstPlayTipsGiveWayToTheIcons()
 	{
 		// An unbought weapon fired brings the VIP panel; billing answers unpaid and the round goes on with a loaded weapon.
-		Round(GameMode.Robbery);
+		Round();
 		Begin();
 		Game game = Game.instance;
 		TapIcon(HUDController.instance.primaryWeaponIcon);
@@ -443,7 +438,7 @@ public class RoundTests
 		Assert.False(EncryptedPlayerPrefs.HasKey("vipbuy"));
 
 		// A first round shows the extra-weapon tip, then the weapon tip, each freezing the game until its icon is touched.
-		Round(GameMode.Robbery, tips: true);
+		Round(tips: true);
 		Begin();
 		game = Game.instance;
 		Play.Until(() => game.m_guideTip0.activeSelf, 3f);

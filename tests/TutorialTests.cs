@@ -1,4 +1,4 @@
-// Issue 8: the tutorial scene (job 55), started as a player starts it: Play on the main menu on a first run.
+// The tutorial scene, started as a player starts it: Play on the main menu on a first run.
 using System;
 using UnityEngine;
 using Xunit;
@@ -9,20 +9,7 @@ public class TutorialTests
 	/// <summary>A first run of the game from its first scene to the tutorial, through Play on the main menu.</summary>
 	static Tutorial3 FirstPlay()
 	{
-		Level.curentLevelNumber = 1;
-		SelectLevelScreen.selectedLevelName = null;
-		GameManager.m_isGuideScene = false;
-		MainMenu.hudTouched = false;
-		ButtonAnimation.isHudTouched = false;
-		LivesEndWindow.isActive = false;
-		AchievmentsChecker.tutrialisdone = false;
-		Game.gameFreezed = false;
-		Time.timeScale = 1f;
-		Play.Fresh();
-		Play.Open(Scenes.First);
-		Play.Until(() => Application.loadedLevelName == "MainMenu");
-		Play.Frames(1);
-		Object.FindObjectOfType<MainMenu>().BeginGame();
+		Play.Boot().BeginGame();
 		Play.Until(() => Application.loadedLevelName == "Tutorial");
 		Play.Frames(1);
 		return LevelScene.tutorial3;
