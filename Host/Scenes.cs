@@ -36,9 +36,6 @@ public static class Scenes
 		{ "Statistics", new[] { "buy", "cancel", "Leveling", "LevelUp" } },
 	};
 
-	/// <summary>Called after a scene's own objects are made, with the scene's name: where a test adds what its job needs.</summary>
-	public static Action<string> Extra;
-
 	public static void Build(string name)
 	{
 		List<Component> made = new List<Component>();
@@ -91,8 +88,6 @@ public static class Scenes
 			GetMore((GetMoreScreen)made[0], (GetMoreGUI)made[1], made);
 		if (name == "Customize")
 			Customize((CustomizeScreen)made[0], (MagicBall)made[1], (SuitsController)made[2]);
-		if (Extra != null)
-			Extra(name);
 		foreach (Component c in made)
 			Engine.Fill(c);
 	}

@@ -13,17 +13,6 @@ public class ServicesTests
 		return Engine.Log.FindAll(l => l == GaPost).Count;
 	}
 
-	/// <summary>A GUITexture Button with this inspector eventName, as the screens hold them.</summary>
-	static GUITexture EventButton(string eventName)
-	{
-		GameObject go = new GameObject(eventName);
-		go.transform.localScale = Vector3.zero;
-		GUITexture t = go.AddComponent<GUITexture>();
-		t.pixelInset = new Rect(700, 400, 80, 60);
-		go.AddComponent<Button>().eventName = eventName;
-		return t;
-	}
-
 	/// <summary>Taps a Button and lets its press animation end, which fires its event.</summary>
 	static void Press(GUITexture button)
 	{
@@ -47,16 +36,6 @@ public class ServicesTests
 		Play.TapCard(0);
 		Play.Until(() => Application.loadedLevelName == "Location1");
 		Engine.Step();
-	}
-
-	static void Boot(Action<string> extra, Action prefs = null)
-	{
-		Play.Fresh(extra);
-		ButtonAnimation.isHudTouched = false;
-		Button.blocked = false;
-		if (prefs != null)
-			prefs();
-		Engine.LoadScene(Scenes.First);
 	}
 
 	[Fact]
@@ -160,12 +139,11 @@ public class ServicesTests
 	public void GoogleAnalyticsPostsItsHitsOfflineWithoutAnError()
 	{
 		OnePF.Purchase bought = null;
-		Boot(null, () => EncryptedPlayerPrefs.SetInt("showTutorial", 0));
+		SelectLevelScreen map = Play.Map();
 		OnePF.OpenIAB.store = (sku, payload) => bought = new OnePF.Purchase { Sku = sku, DeveloperPayload = payload, OrderId = "GPA.12999763169054705758.7" };
 		try
 		{
 			// The visit starts (session, nine device stats) and the splash logs the MainMenu screen.
-			Engine.Run(8f);
 			Assert.Equal(11, Posts());
 			GameObject ga = GameObject.Find("GoogleAnalytics");
 			ga.SendMessage("OnApplicationPause", true);
@@ -173,12 +151,8 @@ public class ServicesTests
 			ga.SendMessage("OnApplicationPause", false);
 			Assert.Equal(13, Posts());
 
-			// A bought pack: the GetMore screen (reached by the menu's Play and the map's button), the "Trying to buy" event,
-			// the transaction and its item.
-			UnityEngine.Object.FindObjectOfType<MainMenu>().BeginGame();
-			Play.Until(() => Application.loadedLevelName == "Selectlevel");
-			Engine.Step();
-			UnityEngine.Object.FindObjectOfType<SelectLevelScreen>().LoadGetmore();
+			// A bought pack: the GetMore screen (reached by the map's button), the "Trying to buy" event, the transaction and its item.
+			map.LoadGetmore();
 			Play.Until(() => Application.loadedLevelName == "GetMore");
 			Engine.Run(1.5f);
 			Assert.Equal(14, Posts());
