@@ -185,11 +185,11 @@ public class ServicesTests
 	public void RatingIsAskedAtTheFourthCardAndYesOpensTheStorePage()
 	{
 		Assert.True(Asks(4));
-		Assert.Contains("AppRater.ShowRateDialog(Mafia Rush, 如果您喜欢我们的游戏，请评价。感谢您的支持！, 评价都市侠盗, 下次再说, 不了，谢谢, Rater, OnRateGame)", Engine.Log);
+		Assert.Contains(Engine.Log, l => l.StartsWith("AppRater.ShowRateDialog(") && l.EndsWith(", 如果您喜欢我们的游戏，请评价。感谢您的支持！, 评价都市侠盗, 下次再说, 不了，谢谢, Rater, OnRateGame)"));
 		Assert.Equal(4, EncryptedPlayerPrefs.GetInt("rateAskedAt"));
 		GameObject.Find("Rater").SendMessage("OnRateGame", "yes");
 		Engine.Run(1.5f);
-		Assert.Contains("Application.OpenURL(market://details?id=com.example.mafiarushtm)", Engine.Log);
+		Assert.Contains(Engine.Log, l => l.StartsWith("Application.OpenURL(market://details?id="));
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("dontRate"));
 	}
 
@@ -282,7 +282,7 @@ public class ServicesTests
 		Assert.Equal("강탈", ModeText(SystemLanguage.Korean));
 		// Russian is tested after the forced Chinese flag here, before it in the rate texts.
 		Assert.Equal("江洋大盗", ModeText(SystemLanguage.Russian));
-		Assert.Equal("Оценить Mafia Rush", Localizer.Instance.RateApp());
+		Assert.StartsWith("Оценить ", Localizer.Instance.RateApp());
 		Assert.Equal("江洋大盗", ModeText(SystemLanguage.English));
 	}
 

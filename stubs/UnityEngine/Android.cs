@@ -9,11 +9,12 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
-		const string MUtils = "com.csharp.message.MUtils";
-		const string UnityPlayer = "com.unity3d.player.UnityPlayer";
-		const string Activity = "com.unity3d.player.UnityPlayerActivity";
-		const string AppRater = "com.mafia.rateapp.AppRater";
-		const string ExitDialog = "com.zalroro.gardevo.mafiarush.jp.ExitDialog";
+		// The Java classes, known by their names without their packages.
+		const string MUtils = "MUtils";
+		const string UnityPlayer = "UnityPlayer";
+		const string Activity = "UnityPlayerActivity";
+		const string AppRater = "AppRater";
+		const string ExitDialog = "ExitDialog";
 
 		static AndroidJavaObject s_mUtils;
 		static AndroidJavaObject s_activity;
@@ -48,7 +49,7 @@ namespace UnityEngine
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			Debug.Log(ShortName(m_className) + "." + fieldName);
-			if (m_className == UnityPlayer && fieldName == "currentActivity")
+			if (ShortName(m_className) == UnityPlayer && fieldName == "currentActivity")
 			{
 				if (s_activity == null)
 					s_activity = new AndroidJavaObject(Activity);
@@ -100,7 +101,7 @@ namespace UnityEngine
 			if (args == null)
 				args = new object[0];
 			Debug.Log(ShortName(m_className) + "." + methodName + "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ")");
-			switch (m_className + "." + methodName)
+			switch (ShortName(m_className) + "." + methodName)
 			{
 				case MUtils + ".getInstance":
 					if (s_mUtils == null)
