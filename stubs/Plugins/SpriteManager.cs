@@ -1,13 +1,10 @@
 // Stand-in for the SpriteManager plugin (a sprite atlas drawn as one mesh) and its Sprite: no mesh is built; the manager
-// keeps its sprites and their values, and turns atlas pixels into UV coordinates from the size of its material's texture.
-using System.Collections.Generic;
+// gives each sprite its UV coordinates, turned from atlas pixels by the size of its material's texture.
 using UnityEngine;
 
 public class SpriteManager : MonoBehaviour
 {
 	public Material material;
-
-	List<Sprite> sprites = new List<Sprite>();
 
 	// The plugin builds its mesh here; the stand-in has none to build.
 	public void AwakeIt()
@@ -16,11 +13,9 @@ public class SpriteManager : MonoBehaviour
 
 	public Sprite AddSprite(GameObject client, float width, float height, int leftPixelX, int bottomPixelY, int pixelWidth, int pixelHeight, bool billboarded)
 	{
-		Sprite sprite = new Sprite(client);
+		Sprite sprite = new Sprite();
 		sprite.lowerLeftUV = PixelCoordToUVCoord(new Vector2(leftPixelX, bottomPixelY));
 		sprite.uvDimensions = PixelSpaceToUVSpace(pixelWidth, pixelHeight);
-		sprite.SetSizeXY(width, height);
-		sprites.Add(sprite);
 		return sprite;
 	}
 
@@ -31,7 +26,6 @@ public class SpriteManager : MonoBehaviour
 
 	public void RemoveSprite(Sprite sprite)
 	{
-		sprites.Remove(sprite);
 	}
 
 	// Pixel coordinates count from the texture's top-left corner, UV coordinates from its bottom-left.
@@ -54,7 +48,7 @@ public class SpriteManager : MonoBehaviour
 	}
 }
 
-// SpriteManager's sprite: a quad of the atlas on its client object. It holds its values; nothing is drawn.
+// SpriteManager's sprite: a quad of the atlas on its client object. It holds the values the game reads; nothing is drawn.
 public class Sprite
 {
 	public bool hidden;
@@ -63,31 +57,17 @@ public class Sprite
 	public Vector2 lowerLeftUV;
 	public Vector2 uvDimensions;
 
-	GameObject client;
-	float width;
-	float height;
-	Color color = Color.white;
-	int drawLayer;
-
-	internal Sprite(GameObject client)
-	{
-		this.client = client;
-	}
-
+	// Colour, draw layer and size only shape the plugin's mesh; the stand-in has none.
 	public void SetColor(Color c)
 	{
-		color = c;
 	}
 
 	public void SetDrawLayer(int v)
 	{
-		drawLayer = v;
 	}
 
 	public void SetSizeXY(float width, float height)
 	{
-		this.width = width;
-		this.height = height;
 	}
 
 	// The plugin moves the quad's vertices to the client's transform here; the stand-in has no vertices.

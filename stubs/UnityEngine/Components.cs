@@ -160,7 +160,7 @@ namespace UnityEngine
 		// Renderers in the main camera's view at the last frame.
 		static HashSet<Renderer> seen = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
 
-		public float fieldOfView { get; set; } = 60f;
+		const float fieldOfView = 60f; // Unity's default
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public int pixelWidth { get { return Screen.width; } }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> s_deferredAwake = new List<MonoBehaviour>();
 		static int s_deferDepth;
 		static readonly List<Action> s_later = new List<Action>();
-		static readonly List<KeyValuePair<Object, float>> s_toDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_toDestroy = new List<Object>();
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly Dictionary<string, Object> s_prefabs = new Dictionary<string, Object>();
@@ -303,7 +303,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 					if (mb.m_awoken && mb.m_enabled)
 						SendTo(mb, "OnDisable", null, false);
 				}
@@ -323,23 +323,19 @@ namespace UnityEngine
 
 		// ---- destroy ----
 
-		internal static void DestroyLater(Object obj, float delay)
+		internal static void DestroyLater(Object obj)
 		{
 			if (obj is null)
 				return;
-			s_toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			s_toDestroy.Add(obj);
 		}
 
 		static void RunDestroys()
 		{
-			KeyValuePair<Object, float>[] due = s_toDestroy.ToArray();
-			foreach (KeyValuePair<Object, float> d in due)
-			{
-				if (d.Value > Time.time)
-					continue;
-				s_toDestroy.Remove(d);
-				DestroyNow(d.Key);
-			}
+			Object[] due = s_toDestroy.ToArray();
+			s_toDestroy.Clear();
+			foreach (Object d in due)
+				DestroyNow(d);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -375,7 +371,7 @@ namespace UnityEngine
 				return;
 			if (c is MonoBehaviour mb)
 			{
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 				CancelInvoke(mb, null);
 				if (mb.m_awoken && active && mb.m_enabled)
 					SendTo(mb, "OnDisable", null, false);
@@ -784,17 +780,16 @@ namespace UnityEngine
 		{
 			Coroutine co = new Coroutine();
 			co.m_owner = mb;
-			co.m_root = routine;
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
-				if (co.m_owner == (object)mb && (routine == null || co.m_root == routine))
+				if (co.m_owner == (object)mb)
 				{
 					co.m_done = true;
 					s_coroutines.Remove(co);
@@ -873,7 +868,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		internal object m_wait;

@@ -73,12 +73,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			Engine.DestroyLater(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			Engine.DestroyLater(obj, t);
+			Engine.DestroyLater(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -127,10 +122,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -139,12 +130,6 @@ namespace UnityEngine
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);
 			Engine.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		public Transform transform => m_transform;
@@ -322,20 +307,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
 		}
 
 		public T GetComponentInChildren<T>()
@@ -346,11 +320,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_gameObject.GetComponentsInChildren<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_gameObject.SendMessage(methodName);
 		}
 
 		public void SendMessage(string methodName, object value)
@@ -434,14 +403,9 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, routine);
-		}
-
 		public void StopAllCoroutines()
 		{
-			Engine.StopCoroutines(this, null);
+			Engine.StopCoroutines(this);
 		}
 	}
 
@@ -488,13 +452,6 @@ namespace UnityEngine
 					t = t.m_parent;
 				return t;
 			}
-		}
-
-		public int childCount => m_children.Count;
-
-		public Transform GetChild(int index)
-		{
-			return m_children[index];
 		}
 
 		public Transform Find(string name)

@@ -112,15 +112,6 @@ namespace UnityEngine
 		}
 	}
 
-	public static partial class Engine
-	{
-		/// <summary>Sets the device's screen size in pixels.</summary>
-		public static void SetScreen(int width, int height)
-		{
-			Screen.Set(width, height);
-		}
-	}
-
 	public static class Resources
 	{
 		public static Object Load(string path, Type systemTypeInstance)
@@ -186,17 +177,6 @@ namespace UnityEngine
 			return s_values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			s_values[key] = value;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return s_values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			s_values[key] = value;
@@ -230,11 +210,6 @@ namespace UnityEngine
 		public static void Log(object message)
 		{
 			Write(message == null ? "Null" : message.ToString());
-		}
-
-		public static void LogWarning(object message)
-		{
-			Write("Warning: " + message);
 		}
 
 		public static void LogError(object message)

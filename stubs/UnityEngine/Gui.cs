@@ -21,20 +21,15 @@ namespace UnityEngine
 	{
 		UpperLeft = 0,
 		UpperCenter = 1,
-		UpperRight = 2,
 		MiddleLeft = 3,
 		MiddleCenter = 4,
 		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
 		LowerRight = 8
 	}
 
 	public enum TextAlignment
 	{
-		Left = 0,
-		Center = 1,
-		Right = 2
+		Center = 1
 	}
 
 	public class GUIElement : Behaviour

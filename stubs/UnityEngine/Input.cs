@@ -9,14 +9,12 @@ namespace UnityEngine
 	{
 		Began = 0,
 		Moved = 1,
-		Stationary = 2,
 		Ended = 3,
 		Canceled = 4
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 
@@ -35,10 +33,6 @@ namespace UnityEngine
 		class FrameInput
 		{
 			public readonly List<Touch> touches = new List<Touch>();
-			public bool hasMousePosition;
-			public Vector3 mousePosition;
-			public readonly HashSet<int> mouseDown = new HashSet<int>();
-			public readonly HashSet<int> mouseUp = new HashSet<int>();
 			public readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		}
 
@@ -91,16 +85,6 @@ namespace UnityEngine
 			Put(framesAhead, f => f.touches.Add(new Touch { fingerId = fingerId, tapCount = 1, phase = phase, position = position }));
 		}
 
-		internal static void PutMouse(int framesAhead, Vector2 position, int button, bool down)
-		{
-			Put(framesAhead, f =>
-			{
-				f.hasMousePosition = true;
-				f.mousePosition = position;
-				(down ? f.mouseDown : f.mouseUp).Add(button);
-			});
-		}
-
 		internal static void PutKey(KeyCode key)
 		{
 			Put(0, f => f.keysDown.Add(key));
@@ -129,12 +113,7 @@ namespace UnityEngine
 			currentTouches = now;
 
 			for (int b = 0; b < 3; b++)
-			{
-				mouseDownNow[b] = f.mouseDown.Contains(b);
-				mouseUpNow[b] = f.mouseUp.Contains(b);
-			}
-			if (f.hasMousePosition)
-				currentMousePosition = f.mousePosition;
+				mouseDownNow[b] = mouseUpNow[b] = false;
 
 			// The first touch drives the mouse, as Input.simulateMouseWithTouches does on the device.
 			if (now.Length > 0)
@@ -174,13 +153,6 @@ namespace UnityEngine
 		{
 			Input.PutTouch(0, position, TouchPhase.Began, 0);
 			Input.PutTouch(1, position, TouchPhase.Ended, 0);
-		}
-
-		// Mouse button 0 goes down at position next frame and up the frame after.
-		public static void Click(Vector2 position)
-		{
-			Input.PutMouse(0, position, 0, true);
-			Input.PutMouse(1, position, 0, false);
 		}
 
 		// The key is down (GetKeyDown) in the next frame.

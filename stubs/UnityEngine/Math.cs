@@ -414,11 +414,6 @@ namespace UnityEngine
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
@@ -553,16 +548,13 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		Vector3 m_Origin;
 		Vector3 m_Direction;
 
 		public Ray(Vector3 origin, Vector3 direction)
 		{
-			m_Origin = origin;
 			m_Direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_Origin; } }
 		public Vector3 direction { get { return m_Direction; } }
 	}
 
