@@ -574,11 +574,7 @@ public static partial class LevelScene
 
 	static GUITexture HudTexture(string name, Transform parent, Rect inset)
 	{
-		GameObject go = Child(name, parent, false);
-		go.transform.localScale = Vector3.zero;
-		GUITexture t = go.AddComponent<GUITexture>();
-		t.pixelInset = inset;
-		return t;
+		return Scenes.Gui(name, inset.x, inset.y, inset.width, inset.height, parent);
 	}
 
 	/// <summary>A joystick; centre, touch zone and radius on a 480 x 320 screen, as Joystick.Start scales them.</summary>

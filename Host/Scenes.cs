@@ -146,7 +146,7 @@ public static class Scenes
 
 	/// <summary>A screen's GUITexture button: a blank texture and its pixel rect (screen origin bottom-left) as the scene holds it,
 	/// all of its area (some screens scale it in Start).</summary>
-	static GUITexture Gui(string name, float x, float y, float width, float height, Transform parent = null)
+	internal static GUITexture Gui(string name, float x, float y, float width, float height, Transform parent = null)
 	{
 		GUITexture button = new GameObject(name).AddComponent<GUITexture>();
 		button.transform.SetParent(parent);
