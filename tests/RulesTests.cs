@@ -1,4 +1,4 @@
-// The rules of the game's own missing classes (spec/missing.md §1): events, the pool, lives, missions, the save store.
+// The rules of the classes the game calls and the first commit lacked: events, the pool, lives, missions, the save store.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
