@@ -199,7 +199,7 @@ public static class Scenes
 			float y = 220 - 30 * i;
 			GameObject bars = new GameObject(types[i].ToString());
 			for (int c = 1; c <= 5; c++)
-				Gui("cube" + c, 35 + 25 * c, y + 3, 20, 20).transform.SetParent(bars.transform);
+				Gui("cube" + c, 35 + 25 * c, y + 3, 20, 20, bars.transform);
 			screen.stats[i] = new Stat { type = types[i], barParent = bars, minus = Gui(types[i] + "Minus", 20, y, 30, 25), plus = Gui(types[i] + "Plus", 190, y, 30, 25) };
 		}
 		screen.toinapp = Gui("toinapp", 400, 120, 60, 30);
