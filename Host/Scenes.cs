@@ -100,6 +100,8 @@ public static class Scenes
 	{
 		map.background = new GameObject("background").AddComponent<GUITexture>();
 		map.background.texture = new Texture2D(960, 640);
+		// The mode cards take their width from the card art's portrait shape: side by side, apart.
+		map.clubs = new Texture2D(128, 192) { name = "clubs" };
 		map.levels = new LevelIconButton[5];
 		for (int i = 0; i < 5; i++)
 			map.levels[i] = new LevelIconButton { levelName = "Location" + (i + 1), levelNumber = i + 1, needCards = 4 * i };
