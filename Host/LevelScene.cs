@@ -248,7 +248,8 @@ public static partial class LevelScene
 		flame.flame.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		flame.flame.emit = false;
 		flame.flame.reach = 5f;
-		Primary<RocketLauncher>("RocketLauncher", 60, 30, 1, rocket, 15000);
+		// The launcher throws out no shells: it has no shells emitter.
+		Primary<RocketLauncher>("RocketLauncher", 60, 30, 1, rocket, 15000).shells = null;
 		Primary<TommyGun>("HolyGun", 25, 200, 6, holyBullet, 20000);
 		MakeExtras();
 

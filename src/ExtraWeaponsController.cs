@@ -64,8 +64,7 @@ public class ExtraWeaponsController : MonoBehaviour
         {
             NextWeaponWithAmmo();
         }
-
-        if (curentWeapon.weaponID != WeaponController.secondEquiped) NextWeaponWithAmmo();
+        else if (curentWeapon.weaponID != WeaponController.secondEquiped) NextWeaponWithAmmo();
 
         // setup events
         EventManager.AddListener("GameOver", new EventHandler(EndGame));
@@ -74,6 +73,7 @@ public class ExtraWeaponsController : MonoBehaviour
     public bool IsThisWeaponMaximum(GameObject weaponPrefab)
     {
         ExtraWeapon weapon = weaponPrefab.GetComponent<MonoBehaviour>() as ExtraWeapon;
+        weapon = WeaponController.allPrefabs[weapon.weaponID].GetComponent<MonoBehaviour>() as ExtraWeapon;
 
         return weapon.curentAmmoAmount >= weapon.maximumAmmo;
     }
@@ -85,6 +85,7 @@ public class ExtraWeaponsController : MonoBehaviour
 
         // The prefab registered under the pickup's ID, not the object passed in, becomes current.
         GameObject gameWeaponPrefab = WeaponController.allPrefabs[weapon.weaponID];
+        weapon = gameWeaponPrefab.GetComponent<MonoBehaviour>() as ExtraWeapon;
 
         StopAllCoroutines();
         StartCoroutine(HUDController.instance.PulsarExtraGlow());          

@@ -147,7 +147,7 @@ public class PlayerController : MonoBehaviour {
 		
 
 		if(moveDirection != Vector3.zero){
-			curentSpeed = isCaringBag && !isSpeedBoost? slowMoveSpeed + speedStat : isSpeedBoost ? boostedSpeed + speedStat : moveSpeed + speedStat;
+			curentSpeed = isCaringBag && !isSpeedBoost? slowMoveSpeed + speedStat : isSpeedBoost ? boostedSpeed + speedStat : moveSpeed;
 			
 			moveDirection *= curentSpeed;
 			thisTransform.position +=  moveDirection * Time.deltaTime;
@@ -247,7 +247,7 @@ public class PlayerController : MonoBehaviour {
 		EventManager.RemoveListener("FreezGame", Freez);
 		EventManager.RemoveListener("Quit", OnQuit);
 		animator.Stop("shootUpperBody");
-		animator.Stop("shoot");
+		animator.Stop("Shoot");
 		Destroy(GetComponent<Rigidbody>());
 		Destroy(GetComponent<Collider>());
 		StopAllCoroutines();

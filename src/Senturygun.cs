@@ -85,9 +85,9 @@ public class Senturygun : ExtraWeapon
 
             head.rotation = Quaternion.Lerp(head.rotation, Quaternion.LookRotation(rotTarget), rotateSpeed * Time.deltaTime);
 
-            // The angle is measured from the turret base, not the head, to the target. isShooting
+            // The angle is measured on the horizontal plane the head turns in. isShooting
             // prevents a second coroutine from starting.
-            if (!isShooting && Vector3.Angle(head.forward, target.position - thisTransform.position) < 10f)
+            if (!isShooting && Vector3.Angle(head.forward, rotTarget) < 10f)
             {
                 shells.emit = true;
 

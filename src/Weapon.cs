@@ -163,7 +163,7 @@ public void playShootMusic()
 	}
 
     public virtual void Activate() {
-        shells.emit = true;
+        if(shells) shells.emit = true;
         foreach(GameObject g in activeParts)
             g.active = true;
 
@@ -171,7 +171,7 @@ public void playShootMusic()
     }
 
     public virtual void Deactivate() {
-        shells.emit = false;
+        if(shells) shells.emit = false;
         foreach(GameObject g in activeParts)
             g.active = false;
     }

@@ -119,7 +119,7 @@ public class WeaponController : MonoBehaviour {
         }
         else {
             Debug.Log("The weapon" + weaponID + " is absent");
-            return weaponParams;
+            return new WeaponParams();
         }
         return weaponParams;
     }

@@ -165,6 +165,7 @@ public class RoundTests
 		EncryptedPlayerPrefs.SetInt("Suit_playerSpeed", 2);
 		Begin();
 		Assert.True(Walk(new Vector2(60f, 0f)) > walk + 0.4f);
+		Assert.Equal(6.5f, Walk(new Vector2(-60f, 0f)), 1);
 	}
 
 	[Fact]
@@ -223,6 +224,7 @@ public class RoundTests
 			Away(target);
 			Away(beside);
 		}
+		Assert.Equal("", Play.Exceptions());
 
 		// An empty clip brings the VIP offer; closed, the round goes on with a weapon that has ammo.
 		Round();
@@ -279,6 +281,13 @@ public class RoundTests
 		TapIcon(hud.secondWeaponIcon);
 		Assert.Equal("Mines", ExtraIcon());
 		Assert.Equal("2/5", hud.extraAmmo.text);
+
+		// An empty equipped extra weapon gives way to the next one with ammo.
+		Round();
+		Own("Grenades", 0);
+		EncryptedPlayerPrefs.SetString("Secondary", "Grenades");
+		Begin();
+		Assert.Equal("Mines", ExtraIcon());
 	}
 
 	[Fact]
@@ -318,6 +327,9 @@ public class RoundTests
 				Assert.True(CameraControll.shakeInt > 0f);
 			Away(e);
 		}
+		// Close by, the turret also shoots an enemy that stands higher than its base.
+		EnemyOne high = Enemy(PlayerController.instance.transform.position + new Vector3(1.5f, 0.4f, 0f));
+		Play.Until(() => high.health < 1000, 5f);
 	}
 
 	[Fact]
