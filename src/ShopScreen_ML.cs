@@ -365,7 +365,7 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		}
 		bool flag = !selectedWeapon.isBought;
 		bool num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-		buyButton.texture = ((!flag) ? buyAmmoTexture : buylockedtw);
+		buyButton.texture = ((!flag) ? buyAmmoTexture : lockbuybutTexture);
 		if (num)
 		{
 			m_toMaxTip.gameObject.SetActive(true);
@@ -405,7 +405,7 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 				selectedWeapon.isBought = true;
 				WeaponController.SetWeaponIsBaught(selectedWeapon.weaponID);
 				playerHasMoney -= selectedWeapon.price;
-				moneyText.Text = playerHasMoney.ToString();
+				moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
 				EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
 				if (selectedWeapon.weapon.isPrimary)
 				{

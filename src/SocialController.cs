@@ -151,6 +151,7 @@ public class SocialController : MonoBehaviour {
 	void OnFacebookPostedH(string error, object result){
 		if (error != null){
 			Debug.LogError ("error facebook posting: "+error);
+			OnFacebookPostedFailed(error);
 		}
 		else{
 			Debug.Log ("success facebook posting!");
@@ -167,6 +168,7 @@ public class SocialController : MonoBehaviour {
 		EncryptedPlayerPrefs.SetInt("fbPostedDate",CurentUnixTime());
 		AddMoney(500);
 		ShowPopup("Facebook", Localizer.Instance.StatusUpdated());
+		UnMask();
 	}
 	
 	void OnFacebookPostedFailed(string msg){
@@ -215,8 +217,13 @@ public class SocialController : MonoBehaviour {
 	}
 
 	public static void ShowPopup(string title, string text){
+		if (Application.platform == RuntimePlatform.Android){
 		using(AndroidJavaClass entryPoint = new AndroidJavaClass("com.zalroro.gardevo.mafiarush.jp.ExitDialog")){
 			entryPoint.CallStatic("ShowInfo", title, text);
+		}
+		}
+		else {
+			_ShowPopUp(title, text);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class SysFontPositioner : MonoBehaviour {
         if (cam == null)
         cam = PixelPerfectResizer.instance.cam;
         float mw = (cam.orthographicSize*2000) * cam.aspect / cam.pixelWidth / 1000 * 3.43f;
-        float mh = (cam.orthographicSize*2000) * cam.aspect / cam.pixelHeight / 1000 * 3.43f;
+        float mh = (cam.orthographicSize*2000) / cam.pixelHeight / 1000 * 3.43f;
 
         switch (anchor) {
             // Offset is in tenths of the screen, e.g. width 1000 and offset.x 1 gives (-500 + 100)

@@ -297,6 +297,10 @@ public class EconomyTests
 		Tap(UnityEngine.Object.FindObjectOfType<ShopScreen_ML>().onebuyButton);
 		Goes("GetMore");
 		Assert.True(GetMoreScreen.m_showMoneyTip);
+
+		// On a Russian device an unbought weapon's button is the Russian one.
+		shop = Shop(0, () => Engine.language = SystemLanguage.Russian);
+		Assert.Same(shop.buylockedru, shop.buyButton.texture);
 	}
 
 	[Fact]

@@ -233,8 +233,10 @@ public class ServicesTests
 		// Facebook keeps its own day.
 		social.SendMessage("OnFacebook");
 		Assert.DoesNotContain("ExitDialog.ShowInfo(Facebook, 每天只能分享一次)", Engine.Log);
+		Engine.Log.Clear();
 		social.SendMessage("OnFacebookPosted");
 		Assert.Equal(2000, EncryptedPlayerPrefs.GetInt("playerMoney"));
+		Assert.Contains("UnityPlayerActivity.UnlockScreen()", Engine.Log); // the post unlocks the screen
 		social.SendMessage("OnFacebook");
 		Assert.Contains("ExitDialog.ShowInfo(Facebook, 每天只能分享一次)", Engine.Log);
 
