@@ -534,10 +534,12 @@ using UnityEngine.UI;
             string class_name = "com.csharp.message.MUtils";
             string stic_name = "getInstance";
             string fun_name = "setLevelState";
-            AndroidJavaClass option = new AndroidJavaClass(class_name);
-            AndroidJavaObject javaobj = 
-                option.CallStatic<AndroidJavaObject>(stic_name,new object[0]);
+            using (AndroidJavaClass option = new AndroidJavaClass(class_name))
+            using (AndroidJavaObject javaobj = 
+                option.CallStatic<AndroidJavaObject>(stic_name,new object[0]))
+            {
             javaobj.Call(fun_name,begin,level);
+            }
         }
 
         private static void CalcStatistics()

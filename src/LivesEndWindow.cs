@@ -55,7 +55,7 @@ public sealed class LivesEndWindow : MonoBehaviour
 		string str = string.Format("00:{0}:{1}", minStr, secStr);
 		timeDisplay.text = str;
 		
-		if(leftTime >= 0)
+		if(leftTime <= 0)
 			OnTimeOut();
 	}
 	

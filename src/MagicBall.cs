@@ -229,6 +229,7 @@ public class MagicBall : MonoBehaviour
 			Color _c = _suitIcon.GetComponent<GUITexture>().color;
 			
 			_c.a = Mathf.Clamp(0.7f - (___f * 4f),scalestep,1f);
+			_suitIcon.GetComponent<GUITexture>().color = _c;
 			if( _f > -0.05f && _f < 0.05f ) {
 				selectedSuit = _suitIcon.suit;
 				EncryptedPlayerPrefs.SetFloat("lastByClose", scrollValue);

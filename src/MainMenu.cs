@@ -642,9 +642,11 @@ public class MainMenu : MonoBehaviour
 	}
 	public void moreGame()
 	{
-		AndroidJavaClass player = new AndroidJavaClass(m_packageName);
-		AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname);
+		using (AndroidJavaClass player = new AndroidJavaClass(m_packageName))
+		using (AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname))
+		{
 		jo.Call("moreGame");
+		}
 	}
 	
 	public bool getMusicEnable()
@@ -660,19 +662,23 @@ public class MainMenu : MonoBehaviour
 	public bool enableMoreGame()
 	{
 		Debug.Log("enableMoreGame");
-		AndroidJavaClass player = new AndroidJavaClass(m_packageName);
-		AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname);
+		using (AndroidJavaClass player = new AndroidJavaClass(m_packageName))
+		using (AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname))
+		{
 		int ret = jo.Call<int>("showMoreGame");
 		Debug.LogError("music state=" + ret);
 		if(ret == 1)return true;
 		else return false;
+		}
 	}
 	
 	public void exitGame()
 	{
-		AndroidJavaClass player = new AndroidJavaClass(m_packageName);
-		AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname);
+		using (AndroidJavaClass player = new AndroidJavaClass(m_packageName))
+		using (AndroidJavaObject jo = player.CallStatic<AndroidJavaObject>(m_getObjFunname))
+		{
 		jo.Call("exitGame");
+		}
 	}
 	#endregion
 }

@@ -595,7 +595,7 @@ public class SelectLevelScreen : BaseGUI
 	public void disTip()
     {
         m_tipText.gameObject.SetActive(false);
-        ShowSelectMode();
+        ToggleTexts(selectedlevel != null);
     }
 	public void showByLives(){
         HideCards();
@@ -677,9 +677,11 @@ public class SelectLevelScreen : BaseGUI
         string className = "com.csharp.message.MUtils";
         string getInstance = "getInstance";
         string methodName = "setLevelState";
-        AndroidJavaClass _mNatvieActivity = new AndroidJavaClass(className);
-        AndroidJavaObject _mUtilsClass = _mNatvieActivity.CallStatic<AndroidJavaObject>(getInstance);
+        using (AndroidJavaClass _mNatvieActivity = new AndroidJavaClass(className))
+        using (AndroidJavaObject _mUtilsClass = _mNatvieActivity.CallStatic<AndroidJavaObject>(getInstance))
+        {
         _mUtilsClass.Call(methodName,new System.Object[]{begin,leves});
+        }
     }
 
     void OnTimeout()
@@ -778,10 +780,12 @@ public class SelectLevelScreen : BaseGUI
         }
         String className = "com.csharp.message.MUtils";
         String getInstance = "getInstance";
-        AndroidJavaClass _mNatvieActivity = new AndroidJavaClass(className);
-        AndroidJavaObject _mUtilsClass = _mNatvieActivity.CallStatic<AndroidJavaObject>(getInstance);
+        using (AndroidJavaClass _mNatvieActivity = new AndroidJavaClass(className))
+        using (AndroidJavaObject _mUtilsClass = _mNatvieActivity.CallStatic<AndroidJavaObject>(getInstance))
+        {
 
         _mUtilsClass.Call("NewRequestExchangeCode", new object[] { test, "GetCode", s });
+        }
     }
     public void GetCode(string code)
     {

@@ -269,7 +269,7 @@ public class ShopScreen : BaseWithBottomBarGUI
                     selectedWeapon.isBought = true;
                     WeaponController.SetWeaponIsBaught(selectedWeapon.weaponID);
                     playerHasMoney -= selectedWeapon.price;
-                    moneyText.text = playerHasMoney.ToString();
+                    moneyText.text = Mathfx.ConvertMoney(playerHasMoney.ToString());
                     EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
 
                     if (selectedWeapon.weapon.isPrimary)

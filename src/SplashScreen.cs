@@ -17,7 +17,7 @@ public class SplashScreen : MonoBehaviour {
 		}
 		if (Darkness.instance != null)
 			Darkness.instance.FadeIn();
-		Invoke("End", showtime*0.5f); 
+		Invoke("Next", showtime*0.5f); 
 	}
 	void Next(){
 		Darkness.instance.FadeOut(new Callback(ShowLogo));

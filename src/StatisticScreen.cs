@@ -121,7 +121,7 @@ class StatisticScreen : BaseGUI {
     if( Game.gameMode == GameMode.Endless ){
       EventManager.AddListener("ShowLeaders", ShowLeaders);
       lvcompleted.Text = "游戏结束";
-      if(Localizer.Instance.isrus && Localizer.Instance.isko && Localizer.Instance.istw)
+      if(Localizer.Instance.isrus || Localizer.Instance.isko || Localizer.Instance.istw)
       {
         lvcompleted.transform.Translate(0, -0.02f, 0);
       }
