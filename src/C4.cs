@@ -36,6 +36,7 @@ public class C4 : MonoBehaviour
         if (instance)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
 
@@ -62,8 +63,9 @@ public class C4 : MonoBehaviour
         timerText.gameObject.active = true;
         timerText.text = curentTime.ToString();
 
-        // Cancelling first keeps a restarted bomb from running two countdowns at once.
+        // Cancelling and stopping first keeps a restarted bomb from running two countdowns or pulses at once.
         CancelInvoke();
+        StopAllCoroutines();
 
         InvokeRepeating("CountDown", 1f, 1f);
 

@@ -143,17 +143,17 @@ public class EnemyEmmiter : MonoBehaviour
 
                 if (Game.gameMode != GameMode.Endless)
                 {
-                    enemy.maxHealth = (int)(enemy.defaultHealth * increaseHealth);
-                    enemy.moveSpeed = enemy.defaultSpeed * increaseSpeed;
+                    enemy.maxHealth = (int)((wave.maxHealth != 0 ? enemy.maxHealth : enemy.defaultHealth) * increaseHealth);
+                    enemy.moveSpeed = (wave.moveSpeed != 0 ? enemy.moveSpeed : enemy.defaultSpeed) * increaseSpeed;
                     enemy.slowMoveSpeed = enemy.defaultSlowSpeed * increaseSpeed;
-                    enemy.damage = (int)(enemy.defaultDamage * increaseDamage);
+                    enemy.damage = (int)((wave.damage != 0 ? enemy.damage : enemy.defaultDamage) * increaseDamage);
                 }
                 else
                 {
-                    enemy.maxHealth = (int)(enemy.defaultHealth * e_increaseHealth);
-                    enemy.moveSpeed = enemy.defaultSpeed * e_increaseSpeed;
+                    enemy.maxHealth = (int)((wave.maxHealth != 0 ? enemy.maxHealth : enemy.defaultHealth) * e_increaseHealth);
+                    enemy.moveSpeed = (wave.moveSpeed != 0 ? enemy.moveSpeed : enemy.defaultSpeed) * e_increaseSpeed;
                     enemy.slowMoveSpeed = enemy.defaultSlowSpeed * e_increaseSpeed;
-                    enemy.damage = (int)(enemy.defaultDamage * e_increaseDamage);
+                    enemy.damage = (int)((wave.damage != 0 ? enemy.damage : enemy.defaultDamage) * e_increaseDamage);
                 }
 
                 enemy.Init();
@@ -210,11 +210,11 @@ public class EnemyEmmiter : MonoBehaviour
             {
                 if (curentWave % 2 == 0)
                 {
-                    e_increaseHealth += e_increaseHealthEachwave;
+                    e_increaseHealth *= e_increaseHealthEachwave;
                 }
                 else
                 {
-                    e_increaseSpeed += e_increaseSpeedEachwave;
+                    e_increaseSpeed *= e_increaseSpeedEachwave;
                 }
             }
             HUDController.instance.SetWaveCount(curentWave, totalwaves);

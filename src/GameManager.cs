@@ -113,6 +113,7 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void GameOver()
 	{
+		if ((bool)((UnityEngine.Object)Darkness.instance))
 			((Behaviour)Darkness.instance).enabled = true;
 		Application.LoadLevel("GameOver");
 	}

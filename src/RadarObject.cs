@@ -34,6 +34,7 @@ public class RadarObject : MonoBehaviour
     }
     public void OnDisable()
     {
-        OnBecameVisible();
+        if (sprite != null)
+            Radar.instance.RemoveObject(this);
     }
 }

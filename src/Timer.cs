@@ -10,6 +10,8 @@ public class Timer : MonoBehaviour
 
 	private bool m_pauseTime;
 
+	private bool m_timeStarted;
+
 	private float modeDuration = 180f;
 
 	private int min;
@@ -92,8 +94,12 @@ public class Timer : MonoBehaviour
 			return;
 		}
 		HUDController.instance.timerText.gameObject.SetActiveRecursively(state: true);
-		min = (int)(modeDuration / 60f);
-		sec = modeDuration - (float)(min * 60);
+		if (!m_timeStarted)
+		{
+			min = (int)(modeDuration / 60f);
+			sec = modeDuration - (float)(min * 60);
+		}
+		m_timeStarted = true;
 		InvokeRepeating("CountDown", 1f, 1f);
 		m_pauseTime = false;
 	}
@@ -102,8 +108,12 @@ public class Timer : MonoBehaviour
 	{
 		if (IsInvoking("CountUp")) return;
 		HUDController.instance.timerText.gameObject.SetActiveRecursively(state: true);
-		min = 0;
-		sec = 0f;
+		if (!m_timeStarted)
+		{
+			min = 0;
+			sec = 0f;
+		}
+		m_timeStarted = true;
 		InvokeRepeating("CountUp", 1f, 1f);
 	}
 

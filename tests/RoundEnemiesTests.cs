@@ -155,12 +155,14 @@ public class RoundEnemiesTests
 			EncryptedPlayerPrefs.SetInt("playerLevel", 3);
 			EncryptedPlayerPrefs.SetInt("playerHasCards", 2);
 		});
-		// One of each kind, each sure to drop its loot.
+		// One of each kind, each sure to drop its loot; the dogs' wave sets its own speed and health.
 		foreach (EnemyWave w in Emmiter().ewaves)
 		{
 			w.maximumAtTime = 1;
 			w.enemyPrefab.GetComponent<Enemy>().lootDropRate = 100;
 		}
+		Emmiter().ewaves[2].moveSpeed = 6f;
+		Emmiter().ewaves[2].maxHealth = 40;
 		Play.Until(() => EnemiesManager.instance.enemyCount == 4, 5f);
 		Engine.Step();
 		Enemy[] enemies = Alive();
@@ -173,6 +175,7 @@ public class RoundEnemiesTests
 		Play.Until(() => far.radarScript.sprite != null, 3f);
 		Enemy dog = Array.Find(enemies, e => e.type == 4);
 		float speed = dog.moveSpeed;
+		Assert.Equal(new[] { 6f, 40f }, new[] { speed, dog.maxHealth });
 		Hit(dog, 10);
 		Assert.Equal(speed * 0.75f, dog.moveSpeed, 3);
 		Engine.Run(0.3f);
@@ -400,6 +403,11 @@ public class RoundEnemiesTests
 		Assert.Equal(new[] { 210, 121, 1, 1, 1 }, new[] { EncryptedPlayerPrefs.GetInt("playerMoney"), EncryptedPlayerPrefs.GetInt("playerExp"),
 			EncryptedPlayerPrefs.GetInt("Location1"), EncryptedPlayerPrefs.GetInt("Location1Robbery"), EncryptedPlayerPrefs.GetInt("playerHasCards") });
 		Assert.Equal("任务完成", Ends(game));
+
+		// The countdown keeps its time across the first-play tips' freezes (2 s to 5 s, 7 s to 10 s): 12 s in, 5 s are gone.
+		Round(GameMode.Robbery, tips: true);
+		Engine.Run(12f);
+		Assert.Equal("1:55", HUDController.instance.timerText.text);
 	}
 
 	[Fact]
@@ -461,5 +469,14 @@ public class RoundEnemiesTests
 		Assert.Equal(new[] { 50, 0, 0, 0 }, new[] { EncryptedPlayerPrefs.GetInt("playerMoney"), EncryptedPlayerPrefs.GetInt("playerExp"),
 			EncryptedPlayerPrefs.GetInt("playerGotExp"), EncryptedPlayerPrefs.GetInt("playerHasCards") });
 		Assert.Equal("游戏失败", Ends(game));
+
+		// With the first-play tips the count-up keeps its time across their freezes; the first knife men, held back past the
+		// second wave, come 5% stronger.
+		Round(GameMode.Endless, tips: true);
+		Emmiter().ewaves[0].pauseBeforEmmit = 40;
+		Play.Until(() => Alive().Length > 0, 45f);
+		Assert.Equal("0:34", HUDController.instance.timerText.text);
+		Assert.Equal("Wave 2", HUDController.instance.wave.text);
+		Assert.InRange(Alive()[0].maxHealth, 62, 63);
 	}
 }
