@@ -86,6 +86,7 @@ public class BonusManager : MonoBehaviour
             // give bonuses[0].
             bonuses[rndInt] = bonuses[0];
             bonusObject = bonuses[0];
+            bt = bonusObject.GetComponent<Bonus>().bonusType;
         }
 
         // If the pick matches the newest type still in the scene, the pick is retried in 0.5

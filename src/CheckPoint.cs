@@ -31,7 +31,7 @@ public class CheckPoint : MonoBehaviour
 	
 	void OnTriggerEnter(Collider trigger)
 	{
-        if (trigger.gameObject.layer != 12)
+        if ((_layerChecker & (1 << trigger.gameObject.layer)) == 0)
             return;
         EventManager.Invoke(eventName);
         Destroy(this.gameObject);

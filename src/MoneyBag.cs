@@ -89,10 +89,11 @@ public class MoneyBag : MonoBehaviour
         bag.parent = null;
         isBusy = false;
         isInBase = false;
+        Vector3 from = bag.position, fromAngles = bag.eulerAngles;
         bag.rotation = angle;
         bag.position = to;
-        StartCoroutine_Auto(TransformTo(this, bag.position, to, 7));
-        StartCoroutine_Auto(RotateTo(this, bag.eulerAngles, angle.eulerAngles, 8));
+        StartCoroutine_Auto(TransformTo(this, from, to, 7));
+        StartCoroutine_Auto(RotateTo(this, fromAngles, angle.eulerAngles, 8));
     }
 
     private static IEnumerator TransformTo(MoneyBag mb, Transform from, Transform to, float speed = 2f)

@@ -101,7 +101,7 @@ class Radar : MonoBehaviour
 
             wTsPos.z = 20;
 
-            obj.sprite.transform.localScale = new Vector2(scalef, scalef);
+            obj.sprite.transform.localScale = new Vector3(scalef, scalef, 1f) * iconScale;
             obj.sprite.transform.position = vec3 + wTsPos;
             obj.sprite.sprite.Transform();
         }

@@ -158,6 +158,7 @@ public class Tutorial : MonoBehaviour
 	private void CloseTutor()
 	{
 		Debug.Log("T0");
+		CancelInvoke("CloseTutor");
 		Invoke("DestroyThis", showTitleTime);
 		EventManager.Invoke("GameStarted");
 		invoked = true;
