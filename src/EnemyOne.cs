@@ -67,7 +67,7 @@ public class EnemyOne : Enemy
 			moneyBag = Base.instance.GetNearestBag(thisTransform.position);
             if (Game.instance.playerIsDead && moneyBag == null)
             {
-                if (target.name == "_")
+                if (target != null && target.name == "_")
                     return;
                 target = ObjectPoolManager.CreatePooled(Game.instance.justObjectPrefab, startPos, Quaternion.identity).transform;
                 target.name = "_";

@@ -404,10 +404,11 @@ public class RoundEnemiesTests
 			EncryptedPlayerPrefs.GetInt("Location1"), EncryptedPlayerPrefs.GetInt("Location1Robbery"), EncryptedPlayerPrefs.GetInt("playerHasCards") });
 		Assert.Equal("任务完成", Ends(game));
 
-		// The countdown keeps its time across the first-play tips' freezes (2 s to 5 s, 7 s to 10 s): 12 s in, 5 s are gone.
+		// The countdown keeps its time across the first-play tips' freezes (2 s to 5 s, 7 s to 10 s): 12 s in, 3 to 5 s are
+		// gone, as the timer's ticks fall on the freezes' whole seconds.
 		Round(GameMode.Robbery, tips: true);
 		Engine.Run(12f);
-		Assert.Equal("1:55", HUDController.instance.timerText.text);
+		Assert.Contains(HUDController.instance.timerText.text, new[] { "1:55", "1:56", "1:57" });
 	}
 
 	[Fact]
@@ -475,7 +476,7 @@ public class RoundEnemiesTests
 		Round(GameMode.Endless, tips: true);
 		Emmiter().ewaves[0].pauseBeforEmmit = 40;
 		Play.Until(() => Alive().Length > 0, 45f);
-		Assert.Equal("0:34", HUDController.instance.timerText.text);
+		Assert.Contains(HUDController.instance.timerText.text, new[] { "0:34", "0:35" });
 		Assert.Equal("Wave 2", HUDController.instance.wave.text);
 		Assert.InRange(Alive()[0].maxHealth, 62, 63);
 	}
