@@ -19,8 +19,8 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void MainMenu()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		GoogleAnalytics.LogScreen("MainMenu");
 		Application.LoadLevel ("MainMenu");
@@ -28,8 +28,8 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void AboutScreen()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		Application.LoadLevel ("About");
 	}
@@ -37,16 +37,16 @@ public sealed class GameManager : MonoBehaviour
 	public static void SelectLevel()
 	{
         m_isGuideScene = false;
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-            ((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+            Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		Application.LoadLevel ("Selectlevel");
 	}
 
 	public static void Shop()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 			GoogleAnalytics.LogScreen("Shop");
 		Application.LoadLevel ("Shop");
@@ -54,8 +54,8 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void InAPScreen()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		GoogleAnalytics.LogScreen("GetMore Screen");
 		Application.LoadLevel ("GetMore");
@@ -63,16 +63,16 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void Levelling()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		Application.LoadLevel ("Levelling");
 	}
 
 	public static void Customize()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		lastscene = Application.loadedLevelName;
 		Application.LoadLevel ("Customize");
 	}
@@ -86,8 +86,8 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void PreviouseLevel()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		Application.LoadLevel (lastscene);
 	}
 
@@ -98,8 +98,8 @@ public sealed class GameManager : MonoBehaviour
     }
 
 	public static void StartNewGame (string sceneName) {
-        if ((bool)((UnityEngine.Object)Darkness.instance))
-            ((Behaviour)Darkness.instance).enabled = true;
+        if (Darkness.instance)
+            Darkness.instance.enabled = true;
         if ("Tutorial" != sceneName)
         {
             LifeTimeController.ReduceLive();
@@ -113,8 +113,8 @@ public sealed class GameManager : MonoBehaviour
 
 	public static void GameOver()
 	{
-		if ((bool)((UnityEngine.Object)Darkness.instance))
-			((Behaviour)Darkness.instance).enabled = true;
+		if (Darkness.instance)
+			Darkness.instance.enabled = true;
 		Application.LoadLevel("GameOver");
 	}
 
