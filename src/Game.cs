@@ -53,7 +53,7 @@ using UnityEngine.UI;
                     return;
                 Game.playedLevelTime = Time.time - Game.startLeveTime;
                 EventManager.Invoke("GameOver");
-                EventManager.Invoke("FreezGame", (object)true);
+                EventManager.Invoke("FreezGame", true);
                 CameraControll.camControll.target =
                     PlayerController.instance.shadow;
                 CameraControll.camControll.Zooming();
@@ -104,11 +104,11 @@ using UnityEngine.UI;
 				_baseIsEmpty = value;
 				if (!value)
 					return;
-				Debug.Log ((object)"base is empty");
+				Debug.Log ("base is empty");
 				PlayerController.isImmortal = true;
 				Game.playedLevelTime = Time.time - Game.startLeveTime;
 				EventManager.Invoke("GameOver");
-				EventManager.Invoke("FreezGame", (object)true);
+				EventManager.Invoke("FreezGame", true);
 				CameraControll.camControll.target =
 					PlayerController.instance.shadow;
 				CameraControll.camControll.Zooming();
@@ -133,7 +133,7 @@ using UnityEngine.UI;
                 Game.isMissionComplited = true;
                 Game.playedLevelTime = Time.time - Game.startLeveTime;
                 EventManager.Invoke("GameOver");
-                EventManager.Invoke("FreezGame", (object)true);
+                EventManager.Invoke("FreezGame", true);
                 CameraControll.camControll.Zooming();
                 Game.allowPause = false;
                 this.Invoke("StopMusic", 2f);
@@ -261,7 +261,7 @@ using UnityEngine.UI;
             }
         }
         public void showTip0() {
-            EventManager.Invoke("FreezGame", (object)true);
+            EventManager.Invoke("FreezGame", true);
             Game.gameFreezed = true;
             instance.m_guideTip0.SetActive(true);
             Invoke("hideTip0",3f);
@@ -273,14 +273,14 @@ using UnityEngine.UI;
                 return;
             }
             EncryptedPlayerPrefs.SetInt("ExtraUsed0",1);
-            EventManager.Invoke("FreezGame", (object)false);
+            EventManager.Invoke("FreezGame", false);
             Game.gameFreezed = false;
             instance.m_guideTip0.SetActive(false);
             Invoke("showTip1",2f);
             Debug.Log("showTip1");
         }
         public void showTip1() {
-            EventManager.Invoke("FreezGame", (object)true);
+            EventManager.Invoke("FreezGame", true);
             Game.gameFreezed = true;
             instance.m_guideTip1.SetActive(true);
             Invoke("hideTip1",3f);
@@ -288,7 +288,7 @@ using UnityEngine.UI;
 
         public void hideTip1() {
             EncryptedPlayerPrefs.SetInt("ExtraUsed1",1);
-            EventManager.Invoke("FreezGame", (object)false);
+            EventManager.Invoke("FreezGame", false);
             Game.gameFreezed = false;
             instance.m_guideTip1.SetActive(false);
             instance.m_guideTip0.SetActive(false);
@@ -314,16 +314,16 @@ using UnityEngine.UI;
                     ObjectPoolManager.CreatePooled(this.preallocatingObjects[index],
                         new Vector3(0.0f, 0.0f, -4f), Quaternion.identity);
                 MonoBehaviour monobeh = this.allocatedObjects[index]
-                    .GetComponent<MonoBehaviour>() as MonoBehaviour;
-                if ((bool)(UnityEngine.Object)monobeh)
+                    .GetComponent<MonoBehaviour>();
+                if (monobeh)
                     monobeh.enabled = false;
             }
-            yield return (object)new WaitForEndOfFrame();
+            yield return new WaitForEndOfFrame();
             for (int index = 0; index < this.allocatedObjects.Length; ++index)
             {
                 ObjectPoolManager.DestroyPooled(this.allocatedObjects[index]);
             }
-            yield return (object)new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(0.5f);
             Darkness.instance.FadeIn(new Callback(Darkness.instance.Disable), 0.0f);
         }
 
@@ -333,8 +333,8 @@ using UnityEngine.UI;
             {
                 ObjectPoolManager.DestroyPooled(this.allocatedObjects[index]);
                 MonoBehaviour monobeh = this.allocatedObjects[index]
-                    .GetComponent<MonoBehaviour>() as MonoBehaviour;
-                if ((bool)(UnityEngine.Object)monobeh)
+                    .GetComponent<MonoBehaviour>();
+                if (monobeh)
                     monobeh.enabled = true;
             }
         }
@@ -348,10 +348,10 @@ using UnityEngine.UI;
         public void AddScores(int value)
         {
             this.scores +=
-                (int)Base.instance.totalBags == 0 ?
-                    value : value * (int)Base.instance.totalBags;
+                Base.instance.totalBags == 0 ?
+                    value : value * Base.instance.totalBags;
             HUDController.instance.SetScore(this.scores);
-            EventManager.Invoke("ScoreUpdate", (object)this.scores);
+            EventManager.Invoke("ScoreUpdate", this.scores);
         }
         public void PauseGame()
         {
@@ -359,7 +359,7 @@ using UnityEngine.UI;
 
             if (!Game.allowPause)
                 return;
-            if ((UnityEngine.Object)Darkness.instance != (UnityEngine.Object)null && 
+            if (Darkness.instance != null && 
                 !Darkness.instance.isFaded)
                     return;
             pause = !pause;
@@ -367,11 +367,10 @@ using UnityEngine.UI;
 				System.GC.Collect();
             }
             Game.justExitedFromPause = !pause;
-            if ((UnityEngine.Object)PlayerController.instance.crossfire !=
-                (UnityEngine.Object)null)
+            if (PlayerController.instance.crossfire != null)
                 PlayerController.instance.crossfire.gameObject.active = 
                     !this.pause;
-            EventManager.Invoke ("Pause", (object)this.pause);
+            EventManager.Invoke ("Pause", this.pause);
 
 
             if (pause) {
@@ -549,8 +548,7 @@ using UnityEngine.UI;
                 EncryptedPlayerPrefs.GetInt(SelectLevelScreen.selectedLevelName,
                     0);
 			if (gameMode == GameMode.Endless) {
-				int x2 = RewardsController.collectedLoots;
-				Game.gotMoney = GameCalculator.moneyForLoot * x2;
+				Game.gotMoney = GameCalculator.moneyForLoot * RewardsController.collectedLoots;
 				Game.totalMoney = EncryptedPlayerPrefs.GetInt("playerMoney");
 				EncryptedPlayerPrefs.SetInt("playerMoney", Game.totalMoney + gotMoney);
                 Game.totalMoney = EncryptedPlayerPrefs.GetInt("playerMoney");
@@ -598,13 +596,13 @@ using UnityEngine.UI;
         }
         private static void LoadGameOverScreen()
         {
-            ((Behaviour)Darkness.instance).enabled = true;
+            Darkness.instance.enabled = true;
             Application.LoadLevel ("GameOver");
         }
 
         private static void LoadStatisticsScreen()
         {
-            ((Behaviour)Darkness.instance).enabled = true;
+            Darkness.instance.enabled = true;
             Application.LoadLevel ("Statistics");
         }
 
@@ -620,13 +618,13 @@ using UnityEngine.UI;
         public void showHpEffect(int hp,Vector3 pos,Quaternion rotation,GameObject obj){
             Canvas canvasObj = Instantiate(m_canves) as Canvas;
 
-            Transform cv = obj.GetComponent<Transform>() as Transform;
-            Transform cvCanves = canvasObj.GetComponent<Transform>() as Transform;
+            Transform cv = obj.GetComponent<Transform>();
+            Transform cvCanves = canvasObj.GetComponent<Transform>();
             cvCanves.SetParent(cv);
             canvasObj.gameObject.SetActive(true);
             canvasObj.gameObject.transform.localPosition = Vector3.zero;
 
-            Text hpText = (Text)canvasObj.GetComponentInChildren<Text>();
+            Text hpText = canvasObj.GetComponentInChildren<Text>();
             if (hp > 0){
                 hpText.text = "+" + hp;
                 hpText.color = new Color(0,1,0,1.0f);
