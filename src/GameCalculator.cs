@@ -141,51 +141,41 @@ public sealed class GameCalculator
 
   public static int PlayerHealth(int base_health)
   {
-    int num1 = EncryptedPlayerPrefs.GetInt("playerHealth") + EncryptedPlayerPrefs.GetInt("Suit_playerHealth", 0);
-    int num2 = base_health + num1 * 50;
-    return num2;
+    int points = EncryptedPlayerPrefs.GetInt("playerHealth") + EncryptedPlayerPrefs.GetInt("Suit_playerHealth", 0);
+    return base_health + points * 50;
   }
 
     public static int PlayerFireRate(int base_rate)
     {
-      int num1 = EncryptedPlayerPrefs.GetInt("playerPower") + EncryptedPlayerPrefs.GetInt("Suit_playerPower", 0);
-      int num2 = base_rate + (int) ((float) num1 * 0.4f);
-      return num2;
+      int points = EncryptedPlayerPrefs.GetInt("playerPower") + EncryptedPlayerPrefs.GetInt("Suit_playerPower", 0);
+      return base_rate + (int) (points * 0.4f);
     }
 
   public static float PlayerSpeed(float base_speed)
   {
-    int num = EncryptedPlayerPrefs.GetInt("playerSpeed") + EncryptedPlayerPrefs.GetInt("Suit_playerSpeed", 0);
-    float num1 = base_speed + (float) num * 0.1f;
-    return num1;
+    int points = EncryptedPlayerPrefs.GetInt("playerSpeed") + EncryptedPlayerPrefs.GetInt("Suit_playerSpeed", 0);
+    return base_speed + points * 0.1f;
   }
 
   public static int PlayerDamage(int base_damage)
   {
-    int num1 = EncryptedPlayerPrefs.GetInt("playerUron") + EncryptedPlayerPrefs.GetInt("Suit_playerUron", 0);
-    int num2 = base_damage + (int) ((double) num1 * 6.0);
-    return num2;
+    int points = EncryptedPlayerPrefs.GetInt("playerUron") + EncryptedPlayerPrefs.GetInt("Suit_playerUron", 0);
+    return base_damage + (int) (points * 6.0);
   }
 
   public static int EnemyDamage(int base_dmage)
   {
-    int playerLevel = Game.playerLevel;
-    int num = base_dmage;
-    return num;
+    return base_dmage;
   }
 
   public static float EnemySpeed(float base_speed)
   {
-    int playerLevel = Game.playerLevel;
-     float num = base_speed;
-    return num;
+    return base_speed;
   }
 
   public static int EnemyHealth(int base_health)
   {
-    int playerLevel = Game.playerLevel;
-    int num = base_health;
-    return num;
+    return base_health;
   }
 
   public static int moneyForLoot
@@ -210,8 +200,7 @@ public sealed class GameCalculator
     if (!Game.isMissionComplited || Game.playerWasDead)
       return collectedLoots * GameCalculator.moneyForLoot;
     int bagsInTruck = Base.bagsInTruck;
-    int num = bagsInTruck * GameCalculator.moneyForOneBag + collectedLoots * GameCalculator.moneyForLoot + RewardsController.moneyFromTruck * GameCalculator.moneyForOneBag;
-    return num;
+    return bagsInTruck * GameCalculator.moneyForOneBag + collectedLoots * GameCalculator.moneyForLoot + RewardsController.moneyFromTruck * GameCalculator.moneyForOneBag;
   }
 
   public static int expFromOneEnemy
@@ -225,13 +214,13 @@ public sealed class GameCalculator
   public static int GotExp()
   {
     int totalKilledEnemies = RewardsController.totalKilledEnemies;
-    int num = totalKilledEnemies * GameCalculator.expFromOneEnemy;
+    int exp = totalKilledEnemies * GameCalculator.expFromOneEnemy;
     if (Game.isMissionComplited)
     {
-        num += UnityEngine.Mathf.RoundToInt((float) GameCalculator
+        exp += Mathf.RoundToInt(GameCalculator
             .GotMoney()/ 10f);
-        num += 100;
+        exp += 100;
     }
-    return num;
+    return exp;
   }
 }
