@@ -21,13 +21,13 @@ public class BaseGUI : MonoBehaviour {
 		Rect newInset = new Rect(0,0,0,0);
 		if (screenAspect < backgroundAspect) {
 			float zoom = Screen.height / (float)background.texture.height;
-			float h = (zoom * (float)background.texture.width - Screen.width) / 2;
-			newInset = new Rect (-h, 0, zoom * (float)background.texture.width, Screen.height);
+			float h = (zoom * background.texture.width - Screen.width) / 2;
+			newInset = new Rect (-h, 0, zoom * background.texture.width, Screen.height);
 		}
 		else {
 			float zoom = Screen.width / (float)background.texture.width;
-			float w = (zoom * (float)background.texture.height - Screen.height) / 2;
-			newInset = new Rect(0 , -w, Screen.width , zoom * (float)background.texture.height );
+			float w = (zoom * background.texture.height - Screen.height) / 2;
+			newInset = new Rect(0 , -w, Screen.width , zoom * background.texture.height );
 		}
 
 		background.pixelInset = newInset;
@@ -39,7 +39,7 @@ public class BaseGUI : MonoBehaviour {
 		float texHeight = statusForm.texture.height;
 		
 		float height = Screen.height * 0.3f;
-		float heightCoef = (float)((float)height/texHeight);
+		float heightCoef = height/texHeight;
 		float width = (texWidth * heightCoef);
 		
 		statusForm.pixelInset = new Rect(Screen.width - width - Screen.width*statusFormHorizontalPadding, Screen.height - height - Screen.height*statusFormVerticalPadding, width, height);

@@ -64,7 +64,7 @@ public class BaseWithBottomBarGUI : BaseGUI
 	protected void SetBalancedPixelInsectToTexture(GUITexture texture, float heightPercent, float leftPercent, float bottomPercent)
 	{
 		float height = Screen.height * heightPercent;
-		float heightCoef = (float)((float)height/texture.texture.height);
+		float heightCoef = height/texture.texture.height;
 		float width = (texture.texture.width * heightCoef);
 		
 		float x = Screen.width * leftPercent;

@@ -10,7 +10,7 @@ public class GuiRatioFixer :  MonoBehaviour
         Debug.LogError("GuiRatioFixer start ");
         percenty = (float)Screen.height / 320f;
 
-        percenty = Mathf.Clamp((float)percenty, 0f, 2f);
+        percenty = Mathf.Clamp(percenty, 0f, 2f);
 
         GUITexture[] allTextures = UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)) as GUITexture[];
         foreach (GUITexture texture in allTextures)

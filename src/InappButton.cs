@@ -33,22 +33,22 @@ public class InappButton : MonoBehaviour
         //JP
         if (Localizer.Instance.isjp)
         {
-            GetComponent<GUITexture>().texture = (Texture)jp;
+            GetComponent<GUITexture>().texture = jp;
         }
 
         if (Localizer.Instance.isko)
         {
-            GetComponent<GUITexture>().texture = (Texture)ko;
+            GetComponent<GUITexture>().texture = ko;
         }
 
         if (Localizer.Instance.istw)
         {
-            GetComponent<GUITexture>().texture = (Texture)tw;
+            GetComponent<GUITexture>().texture = tw;
         }
 
         if (Localizer.Instance.isrus && ru != null)
         {
-            GetComponent<GUITexture>().texture = (Texture)ru;
+            GetComponent<GUITexture>().texture = ru;
         }
 	}
 	
