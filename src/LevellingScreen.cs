@@ -112,34 +112,34 @@ public class LevellingScreen : BaseWithBottomBarGUI
             statstexture.texture = statsTexture_ru;
         }
 
-        int cc = 0;
-        int bb = 0;
+        int statPoints = 0;
+        int spentPoints = 0;
 
         foreach (var s in stats)
         {
             switch (s.type)
             {
-                case StatType.Power: cc = EncryptedPlayerPrefs.GetInt("playerPower"); break;
-                case StatType.Health: cc = EncryptedPlayerPrefs.GetInt("playerHealth"); break;
-                case StatType.Speed: cc = EncryptedPlayerPrefs.GetInt("playerSpeed"); break;
-                case StatType.Uron: cc = EncryptedPlayerPrefs.GetInt("playerUron"); break;
+                case StatType.Power: statPoints = EncryptedPlayerPrefs.GetInt("playerPower"); break;
+                case StatType.Health: statPoints = EncryptedPlayerPrefs.GetInt("playerHealth"); break;
+                case StatType.Speed: statPoints = EncryptedPlayerPrefs.GetInt("playerSpeed"); break;
+                case StatType.Uron: statPoints = EncryptedPlayerPrefs.GetInt("playerUron"); break;
             }
 
-            bb += cc;
+            spentPoints += statPoints;
 
             s.bars = new GUITexture[5];
 
             for (int i = 1; i <= s.bars.Length; i++)
             {
-                s.bars[i - 1] = GameObject.Find(s.barParent.name + "/cube" + i).GetComponent<GUITexture>() as GUITexture;
-                s.bars[i - 1].texture = (i <= cc) ? fullbar : emptybar;
+                s.bars[i - 1] = GameObject.Find(s.barParent.name + "/cube" + i).GetComponent<GUITexture>();
+                s.bars[i - 1].texture = (i <= statPoints) ? fullbar : emptybar;
                 s.bars[i - 1].color = Color.grey;
             }
         }
 
         int levelLocal = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
 
-        EncryptedPlayerPrefs.SetInt("playerExpPoints", levelLocal - bb - 1);
+        EncryptedPlayerPrefs.SetInt("playerExpPoints", levelLocal - spentPoints - 1);
 
         UpdateMoney();
 
@@ -306,7 +306,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
         }
 
         GUITexture curBar;
-        bool not_have_point = false;
+        bool added = false;
         bool changed = false;
 
         if (point < 0 && (got + perm) > 0)
@@ -325,7 +325,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
         {
             hasBars -= point;
 
-            not_have_point = true;
+            added = true;
             changed = true;
 
             curBar = stat.bars[got + perm];
@@ -343,7 +343,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
             case StatType.Uron: up = perm; break;
         }
 
-        if (not_have_point == false && changed == false)
+        if (added == false && changed == false)
         {
             if (point > 0)
             {
