@@ -48,12 +48,11 @@ public sealed class LivesEndWindow : MonoBehaviour
 	{
 		leftTime = LifeTimeController.TimeToWait();
 		Debug.Log("leftTime is =!"+leftTime);
-		int min = (int)(leftTime / 60);
+		int min = leftTime / 60;
 		int sec = leftTime - min * 60;
 		string minStr = min < 10 ? "0" + min : min.ToString();
 		string secStr = sec < 10 ? "0" + sec : sec.ToString();
-		string str = string.Format("00:{0}:{1}", minStr, secStr);
-		timeDisplay.text = str;
+		timeDisplay.text = string.Format("00:{0}:{1}", minStr, secStr);
 		
 		if(leftTime <= 0)
 			OnTimeOut();
