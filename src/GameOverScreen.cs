@@ -90,23 +90,23 @@ class GameOverScreen : MonoBehaviour
 
 		GUI.contentColor = Color.white;
 		socialStatsPos = new Rect(scoreRect.x, scoreRect.y, scoreRect.width, scoreRect.height);
-		bool noPinch = Input.touchCount > 1;
+		bool pinch = Input.touchCount > 1;
 		if (GUI.Button(lead, leaders, GUIStyle.none))
 		{
-			if (darkness.isFaded && !noPinch)
+			if (darkness.isFaded && !pinch)
 			{
 			} 
 		}
 		if (GUI.Button(retr, retry, GUIStyle.none))
 		{
-			if (darkness.isFaded && !noPinch)
+			if (darkness.isFaded && !pinch)
 			{
 				darkness.FadeOut(new Callback(GameManager.ReplayScene));
 			} 
 		}
 		if (GUI.Button(qui, quit, GUIStyle.none))
 		{
-			if (darkness.isFaded && !noPinch)
+			if (darkness.isFaded && !pinch)
 			{
 				darkness.FadeOut(new Callback(GameManager.SelectLevel));
 			}			
