@@ -44,7 +44,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
     public Material bigtextmatBlue;
     public AudioSource levelingSound;
 
-    private float healthBarWidth;
+    private float expBarWidth;
     private Vector2 resolution;
     private Vector2 percent;
     private Darkness darkness;
@@ -149,7 +149,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
         hp = 0;
         up = 0;
 
-        healthBarWidth = expBar.pixelInset.width;
+        expBarWidth = expBar.pixelInset.width;
         resolution = new Vector2(Screen.width, Screen.height);
         percent = new Vector2(resolution.x / 960, resolution.y / 640);
 
@@ -500,7 +500,7 @@ public class LevellingScreen : BaseWithBottomBarGUI
     public void SetExpBar(float perc)
     {
         perc = Mathf.Clamp01(perc);
-        expBar.pixelInset = new Rect(expBar.pixelInset.x, expBar.pixelInset.y, healthBarWidth * perc, expBar.pixelInset.height);
+        expBar.pixelInset = new Rect(expBar.pixelInset.x, expBar.pixelInset.y, expBarWidth * perc, expBar.pixelInset.height);
     }
 
     void UpdateMoney()
