@@ -25,7 +25,6 @@ public class MassiveWeapon : ExtraWeapon
 
     private void DamageAround()
     {
-        string name = weaponID;
 		Collider[] hitColliders = Physics.OverlapSphere(transform.position, damageRadius, 1024);
         foreach (Collider col in hitColliders)
         {
@@ -34,14 +33,14 @@ public class MassiveWeapon : ExtraWeapon
             param.from = transform.position;
 
             col.transform.SendMessage("Damage", param, SendMessageOptions.DontRequireReceiver);
-            Debug.Log("DamageAround + name " + name);
+            Debug.Log("DamageAround + name " + weaponID);
             // The sound plays once for each collider hit: several times for several targets, and
             // not at all when nothing is in range.
-            if (name == "Sentrygun")
+            if (weaponID == "Sentrygun")
             {
 				MusicPlay.getInstance().setAudioSourceVol("ManyShots", 0, 1);
             }
-            else if (name == "Mines")
+            else if (weaponID == "Mines")
             {
 				MusicPlay.getInstance().setAudioSourceVol("Boom2", 0, 1);
             }

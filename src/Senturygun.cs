@@ -65,10 +65,10 @@ public class Senturygun : ExtraWeapon
 
             for (int i = 0; i < 10; i++)
             {
-                GameObject temp = Instantiate(bullet, new Vector3(200, 200, 200), bullet.transform.rotation) as GameObject;
-                Bullet temp2 = temp.GetComponent<Bullet>();
+                GameObject bulletObject = Instantiate(bullet, new Vector3(200, 200, 200), bullet.transform.rotation) as GameObject;
+                Bullet newBullet = bulletObject.GetComponent<Bullet>();
 
-                bullets.Enqueue(temp2);
+                bullets.Enqueue(newBullet);
             }
         }
 
@@ -132,7 +132,7 @@ public class Senturygun : ExtraWeapon
 			}
 
             // For example, 30 of 40 bullets left shows the bar at 0.75.
-            statusBar.UpdateHealthShow((float)curentBullets / (float)totalBullets);
+            statusBar.UpdateHealthShow((float)curentBullets / totalBullets);
 
             // With firerate 4, each loop waits for the end of the frame plus 0.25 s, so it fires
             // slightly under four shots a second.
@@ -172,8 +172,7 @@ public class Senturygun : ExtraWeapon
             }
             else
             {
-                string name = col.gameObject.name;
-                Debug.Log("CheckAround name = " + name);
+                Debug.Log("CheckAround name = " + col.gameObject.name);
             }
            
         }

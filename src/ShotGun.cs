@@ -22,10 +22,10 @@ public class ShotGun : TommyGun
 
         for (int i = 0; i < (numberofdrops * 2); i++)
         {
-            GameObject temp = Instantiate(bullet, new Vector3(200, 200, 200), bullet.transform.rotation) as GameObject;
-            Bullet temp2 = temp.GetComponent<Bullet>();
+            GameObject bulletObject = Instantiate(bullet, new Vector3(200, 200, 200), bullet.transform.rotation) as GameObject;
+            Bullet newBullet = bulletObject.GetComponent<Bullet>();
 
-            bullets.Enqueue(temp2);
+            bullets.Enqueue(newBullet);
         }
 
         vhalfRandomRange = new Vector3(halfRandomRange, 0f, halfRandomRange);

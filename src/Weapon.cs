@@ -36,8 +36,7 @@ public class Weapon : MonoBehaviour, IWeapon{
 		// 播放 射击音乐
 public void playShootMusic()
     {
-        string m_weaponID = weaponID;
-        switch (m_weaponID)
+        switch (weaponID)
         {
             case "Revolver":
                 MusicPlay.getInstance().setAudioSourceVol("TinyShot2", 0, 1);
