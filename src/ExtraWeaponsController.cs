@@ -160,25 +160,25 @@ public class ExtraWeaponsController : MonoBehaviour
             Debug.Log("count == 0");
             return;
         }
-        int ii = 0;
+        int rotations = 0;
         // A cap on rotations keeps an all-empty queue from spinning forever. With three weapons,
         // at most five NextWeapon calls run before the loop gives up.
         int total = WeaponController.purchasedSecondaryWeapons.Count + 1;
 
         NextWeapon();
-        ii++;
+        rotations++;
 
         while (ammoAmount == 0)
         {
             NextWeapon();
 
-            if (ii >= total)
+            if (rotations >= total)
             {
                 StopAllCoroutines();
                 Debug.Log("count == 0 end");
                 break;
             }
-            ii++;
+            rotations++;
         }
     }
 
@@ -224,11 +224,11 @@ public class ExtraWeaponsController : MonoBehaviour
         curentWeapon.curentAmmoAmount = quantity;
         HUDController.instance.extraAmmo.text = quantity + "/" + maximum;
 
-        float b = HUDController.instance.extraAmmo.text.Length;
+        float textLength = HUDController.instance.extraAmmo.text.Length;
 
         // The backing bar widens with the text length. "3/99" has 4 characters and gives an x
         // scale of -0.02; "10/99" gives 0.005.
-        HUDController.instance.sammoback.transform.localScale = new Vector3(-0.12F + ((b / 4) * 0.1F), 0, 0);
+        HUDController.instance.sammoback.transform.localScale = new Vector3(-0.12F + ((textLength / 4) * 0.1F), 0, 0);
     }
 
     public void Shoot()
@@ -251,18 +251,18 @@ public class ExtraWeaponsController : MonoBehaviour
         }
 
         Vector3 pos = new Vector3(transform.position.x, curentWeaponPrefab.transform.position.y, transform.position.z);
-        GameObject newMine = null;
+        GameObject spawned = null;
 
         if (curentWeapon.dontCacheIt)
         {
-            newMine = Instantiate(grenade, transform.position, Quaternion.identity) as GameObject;
+            spawned = Instantiate(grenade, transform.position, Quaternion.identity) as GameObject;
         }
         else
         {
-            newMine = ObjectPoolManager.CreatePooled(curentWeaponPrefab, pos, Quaternion.identity);
+            spawned = ObjectPoolManager.CreatePooled(curentWeaponPrefab, pos, Quaternion.identity);
         }
 
-        newMine.GetComponent<ExtraWeapon>().Shoot(transform.position, transform.forward);
+        spawned.GetComponent<ExtraWeapon>().Shoot(transform.position, transform.forward);
 
         // Switching away after the last unit is used means the next press fires if any weapon
         // still has ammo.
