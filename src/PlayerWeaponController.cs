@@ -49,8 +49,8 @@ public class PlayerWeaponController : MonoBehaviour {
 		splashLight.active = false;
 		needtochangeweapon = false;
 
-		foreach(string weaponPrefab in WeaponController.purchasedPrimaryWeapons){
-			SetWeapon(WeaponController.allPrefabs[weaponPrefab]);
+		foreach(string weaponId in WeaponController.purchasedPrimaryWeapons){
+			SetWeapon(WeaponController.allPrefabs[weaponId]);
 		}
 
 		defaultWeapon = SetWeapon(WeaponController.instance.defaultWeapon);
@@ -160,16 +160,16 @@ public class PlayerWeaponController : MonoBehaviour {
 		}
 		WeaponController.SetWeaponAmmo(primaryWeapon.weaponID, primaryWeapon.ammo);
 		if(WeaponController.purchasedPrimaryWeapons.Count == 1) return;
-		string weaponPrefab;
+		string weaponId;
 		do {
 			changingWeapon = true;
-			weaponPrefab = WeaponController.purchasedPrimaryWeapons.Dequeue();
+			weaponId = WeaponController.purchasedPrimaryWeapons.Dequeue();
 			
-			WeaponController.purchasedPrimaryWeapons.Enqueue(weaponPrefab);
-		} while(WeaponController.purchasedPrimaryWeapons.Count > 1 && weaponPrefab == primaryWeapon.weaponID);
+			WeaponController.purchasedPrimaryWeapons.Enqueue(weaponId);
+		} while(WeaponController.purchasedPrimaryWeapons.Count > 1 && weaponId == primaryWeapon.weaponID);
 		primaryWeapon.StopShoot();
 		primaryWeapon.isShooting = false;
-		SetWeapon(WeaponController.allPrefabs[weaponPrefab]);
+		SetWeapon(WeaponController.allPrefabs[weaponId]);
 		primaryWeapon.ammo = WeaponController.GetWeaponAmmo(primaryWeapon.weaponID);
 		HUDController.instance.SetAmmoAmount(primaryWeapon.ammo);
 	}
