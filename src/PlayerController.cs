@@ -39,7 +39,7 @@ public class PlayerController : MonoBehaviour {
 	Animation animator;
 
 	bool inBase = false;
-	bool isCaringBag;
+	bool isCarryingBag;
 	float curentSpeed;
 
 	AnimationState walk;
@@ -147,7 +147,7 @@ public class PlayerController : MonoBehaviour {
 		
 
 		if(moveDirection != Vector3.zero){
-			curentSpeed = isCaringBag && !isSpeedBoost? slowMoveSpeed + speedStat : isSpeedBoost ? boostedSpeed + speedStat : moveSpeed;
+			curentSpeed = isCarryingBag && !isSpeedBoost? slowMoveSpeed + speedStat : isSpeedBoost ? boostedSpeed + speedStat : moveSpeed;
 			
 			moveDirection *= curentSpeed;
 			thisTransform.position +=  moveDirection * Time.deltaTime;
@@ -183,7 +183,7 @@ public class PlayerController : MonoBehaviour {
 			animator.Stop("Shoot");
 			isShooting = false;
 		}
-		if(isCaringBag || PlayerBonusController.hasC4) 
+		if(isCarryingBag || PlayerBonusController.hasC4) 
 			animator.CrossFade("carebag");
 		else animator.Stop("carebag");
 
@@ -215,7 +215,7 @@ public class PlayerController : MonoBehaviour {
 		Vector3 pos = gameObject.transform.position;
 		Game.instance.showHpEffect(addhealth, pos, gameObject.transform.rotation, gameObject);
 		health = Mathf.Clamp(health + addhealth, 0, maxHealth);
-		HUDController.instance.SetHealth((float)health/(float)maxHealth);
+		HUDController.instance.SetHealth((float)health/maxHealth);
 		HUDController.instance.SetHpNumber(health, maxHealth);
 	}
 
@@ -230,7 +230,7 @@ public class PlayerController : MonoBehaviour {
 		Game.instance.showHpEffect(-damage, pos, gameObject.transform.rotation, gameObject);
 		EventManager.Invoke("PlayerAttacked", damage);
 		MusicPlay.getInstance().setAudioSourceVol("PlayerHurt");
-		HUDController.instance.SetHealth((float)health/(float)maxHealth);
+		HUDController.instance.SetHealth((float)health/maxHealth);
 		HUDController.instance.SetHpNumber(health, maxHealth);
 		StartCoroutine(Mathfx.LerpColor(damageColor,defColor , 1.2f, mat, defColor));
 		if(moneyBag != null) DropMoneyBag();
@@ -300,7 +300,7 @@ public class PlayerController : MonoBehaviour {
 		moneyBag.isBusy = false;
 		moneyBag.shadow.gameObject.active = false;
 
-		isCaringBag = true;
+		isCarryingBag = true;
 	}
 
 	void ReturnBagToBase(){
@@ -325,7 +325,7 @@ public class PlayerController : MonoBehaviour {
 				moneyBag.WasDroped(-thisTransform.forward, (hit.distance < 2.25f) ? -0.5f : Mathf.Clamp(hit.distance, 0, bagDropDistace) - 0.5f);
 				
 		} else moneyBag.WasDroped(-thisTransform.forward, bagDropDistace);
-		isCaringBag = false;
+		isCarryingBag = false;
 		moneyBag = null;
 	}
 
@@ -334,7 +334,7 @@ public class PlayerController : MonoBehaviour {
 		direct.Normalize();
 		moneyBag.isBusy = false;
 		moneyBag.DropedToTruck(thisTransform.position, direct, 1.8f + Random.Range(0f,0.6f));
-		isCaringBag = false;
+		isCarryingBag = false;
 		moneyBag = null;
 	}
 }
