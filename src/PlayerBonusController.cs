@@ -28,10 +28,10 @@ public class PlayerBonusController : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider trigger){
-		GameObject getbonus = trigger.gameObject;
+		GameObject bonusObject = trigger.gameObject;
 
-		if(getbonus.layer == 16){
-			Bonus bonus = getbonus.GetComponent<Bonus>();
+		if(bonusObject.layer == 16){
+			Bonus bonus = bonusObject.GetComponent<Bonus>();
 
 			if(bonus.bonusType == BonusType.c4 && hasC4) return;
 			MusicPlay.getInstance().setAudioSourceVol("GetItem");
