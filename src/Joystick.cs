@@ -39,7 +39,7 @@ public class Joystick : MonoBehaviour
         center.y = (center.y / 320) * Screen.height;
 
         Vector2 screenRes = new Vector2(Screen.width, Screen.height);
-        Vector2 percent = new Vector2(screenRes.x / 480, screenRes.y / 320);
+        Vector2 scale = new Vector2(screenRes.x / 480, screenRes.y / 320);
 
         //fix for 1024
         if (Screen.height == 768)
@@ -55,8 +55,8 @@ public class Joystick : MonoBehaviour
 
         RlastTimeTouch = 20.0f;
 
-        touchZone = new Rect(touchZone.x * percent.x, touchZone.y * percent.y, touchZone.width * percent.x, touchZone.height * percent.y);
-        radius *= percent.x;
+        touchZone = new Rect(touchZone.x * scale.x, touchZone.y * scale.y, touchZone.width * scale.x, touchZone.height * scale.y);
+        radius *= scale.x;
 
         pauseZone = new Rect(Screen.width - (Screen.width * 0.1f), Screen.height - (Screen.height * 0.14f), Screen.width * 0.1f, Screen.height * 0.14f);
     }
@@ -86,7 +86,7 @@ public class Joystick : MonoBehaviour
     }
 
     private static float LlastTimeTouch, RlastTimeTouch;
-    private bool extratouched = false;
+    private bool pauseTouched = false;
 
     void Update()
     {
@@ -100,18 +100,18 @@ public class Joystick : MonoBehaviour
                 if (touch.phase == TouchPhase.Ended)
                 {
                     Game.justExitedFromPause = false;
-                    extratouched = false;
+                    pauseTouched = false;
                 }
 
                 if (!Game.instance.pause && touch.phase == TouchPhase.Began && pauseZone.Contains(touch.position))
                 {
-                    extratouched = true;
+                    pauseTouched = true;
                     Game.instance.PauseGame();
                     return;
                 }
             }
 
-            if (Game.justExitedFromPause || extratouched)
+            if (Game.justExitedFromPause || pauseTouched)
                 return;
         }
 
