@@ -55,7 +55,7 @@ public class CameraControll : MonoBehaviour
         }
         if (shakeInt != 0)
         {
-            shakeInt -= 1 * decrease * shakeInt * Time.deltaTime;
+            shakeInt -= decrease * shakeInt * Time.deltaTime;
         }
         if (shakeInt > 0)
         {

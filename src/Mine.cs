@@ -19,7 +19,7 @@ public class Mine : MassiveWeapon
 
     public override void Shoot(Vector3 fromPosition, Vector3 direction)
     {
-        base.transform.position = new Vector3(fromPosition.x, base.transform.position.y, fromPosition.z);
+        transform.position = new Vector3(fromPosition.x, transform.position.y, fromPosition.z);
     }
     void Start()
     {
