@@ -14,13 +14,13 @@ public class Rocket : SimpleBullet
     {
         EventManager.Invoke("BulletHit");
 
-        Explose();
+        Explode();
         DamageAround();
 
 		MusicPlay.getInstance().setAudioSourceVol("Rocket1Boom2", 0, 1);
     }
 
-    private void Explose()
+    private void Explode()
     {
         if (explosionPrefab)
         {
