@@ -142,8 +142,7 @@ public class WeaponController : MonoBehaviour {
 	
 	public static int GetWeaponAmmo (string weaponID)
 	{
-		int ammo = EncryptedPlayerPrefs.GetInt (weaponID + "ammo",0);
-		return ammo;
+		return EncryptedPlayerPrefs.GetInt (weaponID + "ammo",0);
 	}
 	
 	public static void SetWeaponAmmo(string weaponID, int amount){
