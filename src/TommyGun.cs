@@ -22,9 +22,9 @@ public class TommyGun : Weapon{
 		damage = GameCalculator.PlayerDamage(damage);
 		for(int i = 0; i < 6; i++){
 			GameObject damageBulletObj = Instantiate(bullet, new Vector3(200, 200, 200), bullet.transform.rotation) as GameObject;
-			Bullet _bullet = damageBulletObj.GetComponent<Bullet>();
-			_bullet.damage = damage;
-			bullets.Enqueue(_bullet);
+			Bullet newBullet = damageBulletObj.GetComponent<Bullet>();
+			newBullet.damage = damage;
+			bullets.Enqueue(newBullet);
 		}
 		
 		vhalfRandomRange = new Vector3(halfRandomRange, 0, halfRandomRange);
