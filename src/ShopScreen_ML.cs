@@ -194,11 +194,11 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 	{
 		MusicPlay.getInstance().setAudioSourceVol("Main Camera", 1, 0);
 		scrollValue = EncryptedPlayerPrefs.GetFloat("scrollValue", 0f);
-		resolution = new Vector2((float)Screen.width, (float)Screen.height);
+		resolution = new Vector2(Screen.width, Screen.height);
 		percent = new Vector2(resolution.x / 960f, resolution.y / 640f);
 		OnTouched();
-		ratio = (float)Screen.width / 480f;
-		int val = Mathf.RoundToInt((float)Screen.height * 0.05f + 2f);
+		ratio = Screen.width / 480f;
+		int fontSize = Mathf.RoundToInt(Screen.height * 0.05f + 2f);
 		if (Localizer.Instance.isjp)
 		{
 			statusForm.texture = status_jp;
@@ -236,12 +236,12 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		accuracyNum.font = jpfont;
 		damageText.font = jpfont;
 		damageText.material.color = blueColor;
-		ammo.fontSize = val;
-		accuracy.fontSize = val;
-		rateNum.fontSize = val;
-		damageNum.fontSize = val;
-		accuracyNum.fontSize = val;
-		damageText.fontSize = val;
+		ammo.fontSize = fontSize;
+		accuracy.fontSize = fontSize;
+		rateNum.fontSize = fontSize;
+		damageNum.fontSize = fontSize;
+		accuracyNum.fontSize = fontSize;
+		damageText.fontSize = fontSize;
 		damageTextS.Text = Localizer.Instance.Damage();
 		firerateTextS.Text = Localizer.Instance.FireRate();
 		ammoS.Text = Localizer.Instance.Ammo();
@@ -281,20 +281,19 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		darkness = Darkness.instance;
 		if (darkness != null)
 		{
-			Darkness.instance.FadeIn(null, 0f);
+			Darkness.instance.FadeIn();
 		}
 		useGUILayout = false;
 		defsizebar1 = fill1.pixelInset.width;
 		defsizebar2 = fill2.pixelInset.width;
 		defxpfillsize = xpfill.pixelInset.width;
-		int num = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
-		int num2 = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
-		int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - num;
-		if (num2 != GameCalculator.level.Length)
+		int gotExp = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
+		int level = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
+		int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - gotExp;
+		if (level != GameCalculator.level.Length)
 		{
-			int val2 = GameCalculator.level[num2];
-			float val3 = (float)exp / (float)val2;
-			SetFillBar(val3, xpfill, defxpfillsize);
+			int needExp = GameCalculator.level[level];
+			SetFillBar((float)exp / needExp, xpfill, defxpfillsize);
 		}
 		InvokeRepeating("UpdateMoney", 0f, 0.5f);
 		Update();
@@ -307,36 +306,36 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 
 	private void GenerateIcons()
 	{
-		int num = 0;
+		int i = 0;
 		weapons = new List<WeaponIcon>();
 		foreach (GameObject weaponPrefab in WeaponController.instance.weaponPrefabs)
 		{
 			IWeapon weapon = weaponPrefab.GetComponent(typeof(MonoBehaviour)) as IWeapon;
-			if (!(weapon.weaponID == WeaponController.instance.defaultWeapon.GetComponent<Weapon>().weaponID))
+			if (weapon.weaponID != WeaponController.instance.defaultWeapon.GetComponent<Weapon>().weaponID)
 			{
-				GameObject gameObject = new GameObject(weapon.weaponID);
+				GameObject iconObject = new GameObject(weapon.weaponID);
 				WeaponIcon weaponIcon = new WeaponIcon();
 				weaponIcon.upgradeStats = WeaponController.LoadWeaponSettingsFor(weapon.weaponID);
 				weaponIcon.weapon = weapon;
-				weaponIcon._transform = gameObject.transform;
-				float val = scrollValue - (float)num * 0.025f;
-				Vector3 vector = new Vector3(val, val, 0f);
-				weaponIcon._transform.localScale = vector;
+				weaponIcon._transform = iconObject.transform;
+				float scale = scrollValue - i * scalestep;
+				Vector3 scaleVector = new Vector3(scale, scale, 0f);
+				weaponIcon._transform.localScale = scaleVector;
 				weaponIcon._transform.localScale = Vector3.zero;
-				GUITexture gUITexture = gameObject.AddComponent<GUITexture>();
-				weaponIcon.guiTexture = gUITexture;
-				gUITexture.pixelInset = new Rect((0f - gunIconSize.x) / 2f, (0f - gunIconSize.y) / 2f, gunIconSize.x, gunIconSize.y);
-				gUITexture.texture = weapon.icon;
+				GUITexture iconTexture = iconObject.AddComponent<GUITexture>();
+				weaponIcon.guiTexture = iconTexture;
+				iconTexture.pixelInset = new Rect(-gunIconSize.x / 2f, -gunIconSize.y / 2f, gunIconSize.x, gunIconSize.y);
+				iconTexture.texture = weapon.icon;
 				weapons.Add(weaponIcon);
-				GameObject gameObject2 = new GameObject(weapon.weaponID + "lock");
-				weaponIcon.lockIcon = gameObject2.AddComponent<GUITexture>();
+				GameObject lockObject = new GameObject(weapon.weaponID + "lock");
+				weaponIcon.lockIcon = lockObject.AddComponent<GUITexture>();
 				weaponIcon.lockIcon.texture = lockTexture;
 				weaponIcon.lockIcon.pixelInset = weaponIcon.guiTexture.pixelInset;
 				if (weaponIcon.isBought)
 				{
 					weaponIcon.lockIcon.enabled = false;
 				}
-				num++;
+				i++;
 			}
 		}
 	}
