@@ -348,24 +348,23 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 
 	private void Buttons()
 	{
-		Vector2 vector = Vector2.zero;
+		Vector2 touchPos = Vector2.zero;
 		int touchCount = Input.touchCount;
 		for (int i = 0; i < touchCount; i++)
 		{
 			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Began)
 			{
-				vector = touch.position;
+				touchPos = touch.position;
 			}
 		}
 		if (selectedWeapon == null)
 		{
 			return;
 		}
-		bool flag = !selectedWeapon.isBought;
-		bool num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-		buyButton.texture = ((!flag) ? buyAmmoTexture : lockbuybutTexture);
-		if (num)
+		bool weaponFull = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+		buyButton.texture = selectedWeapon.isBought ? buyAmmoTexture : lockbuybutTexture;
+		if (weaponFull)
 		{
 			m_toMaxTip.gameObject.SetActive(true);
 			onebuyButton.gameObject.SetActive(false);
@@ -377,26 +376,26 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 			onebuyButton.gameObject.SetActive(true);
 			buyButton.gameObject.SetActive(true);
 		}
-		if (CheckButtonTouch(buyButton, vector))
+		if (CheckButtonTouch(buyButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			if (num)
+			if (weaponFull)
 			{
 				return;
 			}
-			if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+			if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !weaponFull)
 			{
 				playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
 				moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
 				EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
-				int num2 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-				num2 += selectedWeapon.weapon.getAmmoPack;
-				num2 = Mathf.Clamp(num2, 0, selectedWeapon.weapon.maxAmmoAmount);
-				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num2);
+				int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+				ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 				Debug.Log("weaponId = " + selectedWeapon.weaponID);
-				string eventId = "itemName";
-				string text = "ammo_for_" + selectedWeapon.weaponID;
-				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+				string paramName = "itemName";
+				string paramValue = "ammo_for_" + selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
 			}
 			else if (!selectedWeapon.isBought && playerHasMoney >= selectedWeapon.price)
 			{
@@ -415,103 +414,103 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 					WeaponController.EquipSecondary(selectedWeapon.weaponID);
 				}
 				Debug.Log("weaponId = " + selectedWeapon.weaponID);
-				int num3 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-				num3 += selectedWeapon.weapon.getAmmoPack;
-				num3 = Mathf.Clamp(num3, 0, selectedWeapon.weapon.maxAmmoAmount);
-				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num3);
+				int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+				ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 				if (EncryptedPlayerPrefs.GetInt("uniqueBoughtWeapon", 0) == 0)
 				{
 					LogFlurryEvent("uniqueBoughtWeapon");
 				}
 				EncryptedPlayerPrefs.SetInt("uniqueBoughtWeapon", 1);
-				string eventId = "itemName";
-				string text = selectedWeapon.weaponID;
-				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
-				int num4 = EncryptedPlayerPrefs.GetInt("playerLevel");
-				int num5 = EncryptedPlayerPrefs.GetInt("playerMoney");
-				int num6 = EncryptedPlayerPrefs.GetInt("playerHasCards");
-				eventId = "playerLevel, playerCash, numAces";
-				text = num4 + ", " + num5 + ", " + num6;
+				string paramName = "itemName";
+				string paramValue = selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
+				int level = EncryptedPlayerPrefs.GetInt("playerLevel");
+				int money = EncryptedPlayerPrefs.GetInt("playerMoney");
+				int cards = EncryptedPlayerPrefs.GetInt("playerHasCards");
+				paramName = "playerLevel, playerCash, numAces";
+				paramValue = level + ", " + money + ", " + cards;
 				if (selectedWeapon.weaponID == "Magnum")
 				{
-					LogFlurryEventWithParam("statsBought.Magnum", eventId, text);
+					LogFlurryEventWithParam("statsBought.Magnum", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "Shotgun")
 				{
-					LogFlurryEventWithParam("statsBought.Shotgun", eventId, text);
+					LogFlurryEventWithParam("statsBought.Shotgun", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "TommyGun")
 				{
-					LogFlurryEventWithParam("statsBought.TommyGun", eventId, text);
+					LogFlurryEventWithParam("statsBought.TommyGun", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "RocketLauncher")
 				{
-					LogFlurryEventWithParam("statsBought.RocketLauncher", eventId, text);
+					LogFlurryEventWithParam("statsBought.RocketLauncher", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "Flamethrower")
 				{
-					LogFlurryEventWithParam("statsBought.Flamethrower", eventId, text);
+					LogFlurryEventWithParam("statsBought.Flamethrower", paramName, paramValue);
 				}
 			}
 			else
 			{
-				darkness.FadeOut(GameManager.InAPScreen, 0f);
+				darkness.FadeOut(GameManager.InAPScreen);
 				GetMoreScreen.m_showMoneyTip = true;
 			}
 		}
-		if (CheckButtonTouch(onebuyButton, vector))
+		if (CheckButtonTouch(onebuyButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			bool flag2 = true;
-			while (flag2)
+			bool keepBuying = true;
+			while (keepBuying)
 			{
-				if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+				if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !weaponFull)
 				{
 					playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
 					moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
 					EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
-					int num7 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-					num7 += selectedWeapon.weapon.getAmmoPack;
-					num7 = Mathf.Clamp(num7, 0, selectedWeapon.weapon.maxAmmoAmount);
-					WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num7);
+					int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+					ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+					ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+					WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 					Debug.Log("weaponId = " + selectedWeapon.weaponID);
-					num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-					flag2 = true;
-					string eventId = "itemName";
-					string text = "ammo_for_" + selectedWeapon.weaponID;
-					LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+					weaponFull = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+					keepBuying = true;
+					string paramName = "itemName";
+					string paramValue = "ammo_for_" + selectedWeapon.weaponID;
+					LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
 				}
 				else
 				{
-					flag2 = false;
+					keepBuying = false;
 					if (playerHasMoney < selectedWeapon.weapon.getAmmoPackPrice)
 					{
 						GetMoreScreen.m_showMoneyTip = true;
-						darkness.FadeOut(GameManager.InAPScreen, 0f);
+						darkness.FadeOut(GameManager.InAPScreen);
 					}
 				}
 			}
 		}
-		if (CheckButtonTouch(characterbut, vector))
+		if (CheckButtonTouch(characterbut, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.Levelling, 0f);
+			darkness.FadeOut(GameManager.Levelling);
 		}
-		if (CheckButtonTouch(customize, vector))
+		if (CheckButtonTouch(customize, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.Customize, 0f);
+			darkness.FadeOut(GameManager.Customize);
 		}
-		if (toinapp.HitTest(vector))
+		if (toinapp.HitTest(touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
 			GetMoreScreen.m_showMoneyTip = false;
-			darkness.FadeOut(GameManager.InAPScreen, 0f);
+			darkness.FadeOut(GameManager.InAPScreen);
 		}
-		if (CheckButtonTouch(mapButton, vector))
+		if (CheckButtonTouch(mapButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.SelectLevel, 0f);
+			darkness.FadeOut(GameManager.SelectLevel);
 		}
 	}
 
