@@ -528,50 +528,49 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		}
 		Buttons();
 		TapControll();
-		float num = scrollLenght * 0.5f;
-		num *= 2f;
-		scrollValue = Mathf.Clamp(scrollValue, 0f, (float)(weapons.Count - 1) * distance);
-		int num2 = 0;
-		foreach (WeaponIcon weapon in weapons)
+		float clamp = scrollLenght * 0.5f;
+		clamp *= 2f;
+		scrollValue = Mathf.Clamp(scrollValue, 0f, (weapons.Count - 1) * distance);
+		int i = 0;
+		foreach (WeaponIcon wIcon in weapons)
 		{
-			float num4 = Mathf.Clamp(distance * (float)num2 - scrollValue, 0f - num, num);
-			float num5 = center.position.y - num4 * caruselSize;
-			int num6 = ((num4 > 0.05f) ? (-num2) : num2);
-			float num7 = center.position.z + (float)num6 - 10f;
-			num7 = ((num2 > 5) ? (num7 + 10f) : ((num2 < 5) ? (num7 + 5f) : (num7 + 7f)));
-			Vector3 vector = new Vector3(center.position.x, num5, num7);
-			weapon._transform.position = vector;
-			float num8 = Mathf.SmoothStep(0f, -1f, Mathf.PingPong(num4, num));
-			if (num8 < -0.1f)
+			float x = Mathf.Clamp(distance * i - scrollValue, -clamp, clamp);
+			float height = center.position.y - x * caruselSize;
+			int zOrder = (x > 0.05f) ? -i : i;
+			float z = center.position.z + zOrder - 10f;
+			z = ((i > 5) ? (z + 10f) : ((i < 5) ? (z + 5f) : (z + 7f)));
+			Vector3 position = new Vector3(center.position.x, height, z);
+			wIcon._transform.position = position;
+			float scale = Mathf.SmoothStep(0f, -1f, Mathf.PingPong(x, clamp));
+			if (scale < -0.1f)
 			{
-				num8 = -0.1f;
+				scale = -0.1f;
 			}
-			Vector3 vector2 = new Vector3(num8, num8, 0f);
-			weapon._transform.localScale = vector2;
-			weapon.guiTexture.texture = weapon.weapon.icon;
-			vector.z += 0.02f;
-			weapon.lockIcon.transform.position = vector;
-			weapon.lockIcon.transform.localScale = vector2;
-			if (weapon.isBought)
+			Vector3 scaleVector = new Vector3(scale, scale, 0f);
+			wIcon._transform.localScale = scaleVector;
+			wIcon.guiTexture.texture = wIcon.weapon.icon;
+			position.z += 0.02f;
+			wIcon.lockIcon.transform.position = position;
+			wIcon.lockIcon.transform.localScale = scaleVector;
+			if (wIcon.isBought)
 			{
-				weapon.lockIcon.enabled = false;
+				wIcon.lockIcon.enabled = false;
 			}
-			num2++;
+			i++;
 		}
-		int num9 = (int)((scrollValue + distance * 0.5f) / distance);
-		num9 = Mathf.Clamp(num9, 0, weapons.Count - 1);
-		IWeapon weapon2 = weapons[num9].weapon;
-		float num10 = (float)num9 * distance - distance * 0.5f;
-		EncryptedPlayerPrefs.SetFloat("scrollValue", num10);
-		selectedWeapon = weapons[num9];
+		int indexOfSelectedWeapon = (int)((scrollValue + distance * 0.5f) / distance);
+		indexOfSelectedWeapon = Mathf.Clamp(indexOfSelectedWeapon, 0, weapons.Count - 1);
+		IWeapon valuesOfSelectedWeapon = weapons[indexOfSelectedWeapon].weapon;
+		EncryptedPlayerPrefs.SetFloat("scrollValue", indexOfSelectedWeapon * distance - distance * 0.5f);
+		selectedWeapon = weapons[indexOfSelectedWeapon];
 		if (lastWeapon != selectedWeapon)
 		{
-			nameText.Text = Localizer.Instance.WeaponName(weapon2.weaponID);
+			nameText.Text = Localizer.Instance.WeaponName(valuesOfSelectedWeapon.weaponID);
 		}
 		lastWeapon = selectedWeapon;
-		rateNum.text = weapon2.fireRate.ToString();
-		damageNum.text = weapon2.weaponDamage.ToString();
-		ammoNum.Text = ((weapon2.ammoAmount < 0) ? "---" : (WeaponController.GetWeaponAmmo(weapon2.weaponID) + "/" + weapon2.maxAmmoAmount));
+		rateNum.text = valuesOfSelectedWeapon.fireRate.ToString();
+		damageNum.text = valuesOfSelectedWeapon.weaponDamage.ToString();
+		ammoNum.Text = ((valuesOfSelectedWeapon.ammoAmount < 0) ? "---" : (WeaponController.GetWeaponAmmo(valuesOfSelectedWeapon.weaponID) + "/" + valuesOfSelectedWeapon.maxAmmoAmount));
 		if (!selectedWeapon.isBought)
 		{
 			costDig.Text = "$" + Mathfx.ConvertMoney(selectedWeapon.price.ToString());
@@ -584,14 +583,12 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 				costDig.FontColor = new Color(1f, 0f, 0f, 1f);
 			}
 			costText.Text = Localizer.Instance.Cost();
-			bool enabled = (costText.enabled = true);
-			costDig.enabled = enabled;
+			costDig.enabled = costText.enabled = true;
 			purchaseText.enabled = false;
 		}
 		else if (selectedWeapon.weapon.ammoAmount < 0)
 		{
-			bool enabled2 = (costText.enabled = false);
-			costDig.enabled = enabled2;
+			costDig.enabled = costText.enabled = false;
 			purchaseText.enabled = true;
 			if (playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice)
 			{
@@ -604,8 +601,7 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		}
 		else
 		{
-			bool enabled3 = (costText.enabled = true);
-			costDig.enabled = enabled3;
+			costDig.enabled = costText.enabled = true;
 			purchaseText.enabled = false;
 			costDig.Text = "$" + selectedWeapon.weapon.getAmmoPackPrice;
 			costText.Text = "+" + selectedWeapon.weapon.getAmmoPack + " " + Localizer.Instance.Ammo();
@@ -619,13 +615,13 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 			}
 		}
 		preview.texture = selectedWeapon.guiTexture.texture;
-		float num11 = Mathf.Clamp01((float)selectedWeapon.weapon.fireRate / 8f);
-		SetFillBar(num11, fill1, defsizebar1);
-		num11 = Mathf.Clamp01((float)selectedWeapon.weapon.weaponDamage / 75f);
-		SetFillBar(num11, fill2, defsizebar2);
+		float per = Mathf.Clamp01(selectedWeapon.weapon.fireRate / 8f);
+		SetFillBar(per, fill1, defsizebar1);
+		per = Mathf.Clamp01(selectedWeapon.weapon.weaponDamage / 75f);
+		SetFillBar(per, fill2, defsizebar2);
 		if (Input.touchCount == 0)
 		{
-			scrollValue = Mathf.Lerp(scrollValue, (float)num9 * distance, Time.deltaTime * 4f);
+			scrollValue = Mathf.Lerp(scrollValue, indexOfSelectedWeapon * distance, Time.deltaTime * 4f);
 		}
 	}
 
@@ -666,19 +662,18 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 	private void CalcWeaponInfoRect()
 	{
 		ramka2.transform.position = new Vector3(0f, 0f, -2f);
-		float num = (float)Screen.height * 0.5f;
-		float num2 = (float)Screen.width * 0.635f;
-		float y = changer.pixelInset.y + changer.pixelInset.height + (((float)Screen.height - (changer.pixelInset.y + changer.pixelInset.height)) / 2f - num / 2f);
-		ramka2.pixelInset = new Rect((float)Screen.width * 0.045f, y, num2, num);
-		string name = ramka2.gameObject.name;
-		Debug.Log("name = " + name);
-		float num3 = ramka2.pixelInset.height * 0.8f * 0.28f;
+		float frameHeight = Screen.height * 0.5f;
+		float frameWidth = Screen.width * 0.635f;
+		float y = changer.pixelInset.y + changer.pixelInset.height + ((Screen.height - (changer.pixelInset.y + changer.pixelInset.height)) / 2f - frameHeight / 2f);
+		ramka2.pixelInset = new Rect(Screen.width * 0.045f, y, frameWidth, frameHeight);
+		Debug.Log("name = " + ramka2.gameObject.name);
+		float rowHeight = ramka2.pixelInset.height * 0.8f * 0.28f;
 		ammo.transform.position = new Vector3(0f, 0f, 4f);
 		damageText.transform.position = new Vector3(0f, 0f, 4f);
 		firerateText.transform.position = new Vector3(0f, 0f, 4f);
-		ammo.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + num3 * 0.8f);
-		damageText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ammo.pixelOffset.y + num3);
-		firerateText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, damageText.pixelOffset.y + num3);
+		ammo.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + rowHeight * 0.8f);
+		damageText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ammo.pixelOffset.y + rowHeight);
+		firerateText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, damageText.pixelOffset.y + rowHeight);
 		bar1.transform.localPosition = new Vector3(0f, 0f, 2f);
 		bar1.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, firerateText.pixelOffset.y - bar1.pixelInset.height / 2f, bar1.pixelInset.width, bar1.pixelInset.height);
 		fill1.transform.localPosition = new Vector3(0f, 0f, 3f);
@@ -696,11 +691,10 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		bars.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, (firerateText.pixelOffset.y + damageText.pixelOffset.y) * 0.5f - height * 0.52f, ramka2.pixelInset.width / 3f * 0.91f, height);
 		SetFonts(jpfont);
 		preview.transform.position = new Vector3(0f, 0f, 4f);
-		float x = ramka2.pixelInset.x + 0.004f * (float)Screen.width;
-		float y2 = ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + ramka2.pixelInset.height * 0.8f * 0.5f - preview.pixelInset.height * 0.5f;
-		preview.pixelInset = new Rect(x, y2, preview.pixelInset.width, preview.pixelInset.height);
-		name = preview.gameObject.name;
-		Debug.Log("name = " + name);
+		float previewX = ramka2.pixelInset.x + 0.004f * Screen.width;
+		float previewY = ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + ramka2.pixelInset.height * 0.8f * 0.5f - preview.pixelInset.height * 0.5f;
+		preview.pixelInset = new Rect(previewX, previewY, preview.pixelInset.width, preview.pixelInset.height);
+		Debug.Log("name = " + preview.gameObject.name);
 	}
 
 	private void SetFonts(Font _font)
