@@ -152,9 +152,9 @@ public class MagicBall : MonoBehaviour
 		
 		for( int l = 0; l < totalIcons; l++) {
 			
-			int m = (int)Mathf.Repeat( l, suitsController.suits.Length);
+			int suitIndex = (int)Mathf.Repeat( l, suitsController.suits.Length);
 			
-			GameObject icon = new GameObject("icon" + suitsController.suits[m].id);
+			GameObject icon = new GameObject("icon" + suitsController.suits[suitIndex].id);
 			
             SuitIcon suitIcon = icon.AddComponent<SuitIcon>();
 			
@@ -164,7 +164,7 @@ public class MagicBall : MonoBehaviour
 			
             icon.layer = 14; // set layer for Gameobject
 			
-            suitIcon.suit = suitsController.suits[m];
+            suitIcon.suit = suitsController.suits[suitIndex];
 			
             GUITexture gunIcon = icon.AddComponent<GUITexture>();
 			
@@ -185,57 +185,57 @@ public class MagicBall : MonoBehaviour
 		
 		TapControll();
 		
-		float j = scrollLenght * 0.5f;
+		float clamp = scrollLenght * 0.5f;
 		
 		foreach( SuitIcon suitIcon in suits ) {
 			suitIcon.GetComponent<GUITexture>().enabled = false;
 		}
 		
 		int viewIcon = 5;
-		float f = (distance * viewIcon) * 0.5f;
+		float halfView = (distance * viewIcon) * 0.5f;
 		
-		int k = (int)(scrollValue / distance) + viewIcon;
-		int l = k - viewIcon;
+		int last = (int)(scrollValue / distance) + viewIcon;
+		int first = last - viewIcon;
 		
 		if( scrollValue < 0 ) {
-			l--;
-			k--;
+			first--;
+			last--;
 		}
 		
 		int count = suits.Count;
 		
-		int nn = 0;
+		int slot = 0;
 		
-		for( int m = l; m <= k; m++ ) {
+		for( int m = first; m <= last; m++ ) {
 			
 			SuitIcon _suitIcon = suits[(int)Mathf.Repeat((m - 2) + ofsset,count)];
 			_suitIcon.GetComponent<GUITexture>().enabled = true;		
 			
-			float f1 = Mathf.Repeat( scrollValue, distance);
-			float _f = (distance * nn - f) + (distance * 0.5f);
-			_f = Mathf.Clamp(_f - f1,-j,j);
-			float _x = center.position.x - (_f * caruselSize);
+			float phase = Mathf.Repeat( scrollValue, distance);
+			float offset = (distance * slot - halfView) + (distance * 0.5f);
+			offset = Mathf.Clamp(offset - phase,-clamp,clamp);
+			float _x = center.position.x - (offset * caruselSize);
 			
-			int _z = _f > 0.05f ? -nn : nn;
-			Vector3 vector3 = new Vector3(_x, center.position.y, center.position.z + _z);
+			int _z = offset > 0.05f ? -slot : slot;
+			Vector3 position = new Vector3(_x, center.position.y, center.position.z + _z);
 			
-			_suitIcon.transform.position = vector3;
+			_suitIcon.transform.position = position;
 
-			float __f = Mathf.SmoothStep(0,-5,Mathf.PingPong(_f,j));
-			Vector3 _vector3 = new Vector3( __f, __f * 1.5f, 0);
-			_suitIcon.transform.localScale = _vector3;
+			float scale = Mathf.SmoothStep(0,-5,Mathf.PingPong(offset,clamp));
+			Vector3 scaleVector = new Vector3( scale, scale * 1.5f, 0);
+			_suitIcon.transform.localScale = scaleVector;
 			
-			float ___f = Mathf.Abs(__f);
+			float size = Mathf.Abs(scale);
 			Color _c = _suitIcon.GetComponent<GUITexture>().color;
 			
-			_c.a = Mathf.Clamp(0.7f - (___f * 4f),scalestep,1f);
+			_c.a = Mathf.Clamp(0.7f - (size * 4f),scalestep,1f);
 			_suitIcon.GetComponent<GUITexture>().color = _c;
-			if( _f > -0.05f && _f < 0.05f ) {
+			if( offset > -0.05f && offset < 0.05f ) {
 				selectedSuit = _suitIcon.suit;
 				EncryptedPlayerPrefs.SetFloat("lastByClose", scrollValue);
 			}
 			
-			nn++;
+			slot++;
 		}
 		
         Debug.Log ("cur suit id = " + selectedSuit.id);
@@ -280,15 +280,15 @@ public class MagicBall : MonoBehaviour
 		
 		add_gun_text.text = string.Format("射速+{0}  伤害+{1}  生命+{2}  跑动+{3}",  selectedSuit.shot_speed,  selectedSuit.hurt, selectedSuit.health, selectedSuit.run);
 		
-		int hp = 0;
+		int nearest = 0;
 		if( scrollValue < 0f ) {
-			hp = (int)((scrollValue - (distance * 0.5f)) / distance);
+			nearest = (int)((scrollValue - (distance * 0.5f)) / distance);
 		} else {
-			hp = (int)((scrollValue + (distance * 0.5f)) / distance);
+			nearest = (int)((scrollValue + (distance * 0.5f)) / distance);
 		}
 		
 		if( Input.touchCount == 0 ) {
-			scrollValue = Mathf.Lerp( scrollValue, hp * distance, Time.deltaTime * 4f);
+			scrollValue = Mathf.Lerp( scrollValue, nearest * distance, Time.deltaTime * 4f);
 		}
 		
 	}
@@ -333,16 +333,16 @@ public class MagicBall : MonoBehaviour
 	private void TapControll() {
         if (Input.touchCount != 0)
         {
-            Touch touch2 = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
             Debug.Log("magicball TapControll");
             RectTransform rt = tab_rect.GetComponent<RectTransform>();
             Debug.Log("magicball TapControll, " + rt.rect.ToString());
-            Debug.Log("magicball touch.position, " + touch2.position.ToString());
-            Vector2 scrPos = touch2.position;
+            Debug.Log("magicball touch.position, " + touch.position.ToString());
+            Vector2 scrPos = touch.position;
             Debug.Log("x=" + scrPos.x + "y=" + scrPos.y);
             if (tapRect.Contains(scrPos))
             {
-                scrollValue += touch2.deltaPosition.x * scrollSpeed;
+                scrollValue += touch.deltaPosition.x * scrollSpeed;
             }
         }
 		
@@ -354,7 +354,7 @@ public class MagicBall : MonoBehaviour
             return false;
         if (backButtonDown == false)
         {
-            backButtonDown = button.HitTest(touchPos) ? true : false;
+            backButtonDown = button.HitTest(touchPos);
             if (backButtonDown)
             {
                 this.Invoke("OnTouched", 0.3f);
