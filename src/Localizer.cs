@@ -330,25 +330,25 @@ public sealed class Localizer : ScriptableObject {
 		// The lookup runs before any language test, so it needs a valid level for every language.
 		// curentLevelNumber counts from 1, so level 1 reads index 0 of the current mode's table.
 		// Only the Russian and English texts use the count.
-		int num = GameCalculator.levels_params[ Game.gameMode ][ Level.curentLevelNumber-1 ].bags;
+		int bags = GameCalculator.levels_params[ Game.gameMode ][ Level.curentLevelNumber-1 ].bags;
 		if(isjp){ return "金を盗んで生き残れ。";}
 		if(isko){ return "돈가방을 획득하고 살아남으세요.";}
 		if(istw){ return "好好去抢一些钱回来吧!";}
 		// Russian picks the noun form by count. Below 5, for example 3, it uses "мешка"; at 5 or
 		// above, for example 7, it uses "мешков".
-		if(isrus){ return num<5 ? "Укради "+num+" мешка с деньгами и выживи":"Укради "+num+" мешков с деньгами и выживи";}
-		return "Get "+num+" money bags and stay alive.";
+		if(isrus){ return bags<5 ? "Укради "+bags+" мешка с деньгами и выживи":"Укради "+bags+" мешков с деньгами и выживи";}
+		return "Get "+bags+" money bags and stay alive.";
 	}
 
 	public string DefendTask()
 	{
 		// Uses the same level lookup and the same count-based Russian noun form as RoberryTask.
-		int num = GameCalculator.levels_params[ Game.gameMode ][ Level.curentLevelNumber-1 ].bags;
+		int bags = GameCalculator.levels_params[ Game.gameMode ][ Level.curentLevelNumber-1 ].bags;
 		if(isjp){ return "金を守りながら生き残れ。";}
 		if(isko){ return "돈가방을 지키고 살아남으세요.";}
 		if(istw){ return "别让敌人轻易抢走你的钱!";}
-		if(isrus){ return num<5 ? "Защити "+num+" мешка с деньгами и выживи":"Защити "+num+" мешков с деньгами и выживи";}
-		return "Defend "+num+" money bags and stay alive.";
+		if(isrus){ return bags<5 ? "Защити "+bags+" мешка с деньгами и выживи":"Защити "+bags+" мешков с деньгами и выживи";}
+		return "Defend "+bags+" money bags and stay alive.";
 	}
 
 	public string AttackTask()
