@@ -137,13 +137,13 @@ public class ShopScreen : BaseWithBottomBarGUI
         defsizebar1 = fill1.pixelInset.width; defsizebar2 = fill2.pixelInset.width;
         defxpfillsize = xpfill.pixelInset.width;
 
-        int healthUp = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
-        int l = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
-        int h = EncryptedPlayerPrefs.GetInt("playerExp", 0) - healthUp;
-        if (l != GameCalculator.level.Length)
+        int gotExp = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
+        int level = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
+        int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - gotExp;
+        if (level != GameCalculator.level.Length)
         {
-            int h2 = GameCalculator.level[l];
-            float per = (float)h / (float)h2;
+            int needExp = GameCalculator.level[level];
+            float per = (float)exp / needExp;
             SetFillBar(per, xpfill, defxpfillsize);
         }
 
