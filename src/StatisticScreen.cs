@@ -127,14 +127,14 @@ class StatisticScreen : BaseGUI {
       }
 
 
-      var killstext = GameObject.Instantiate(lvcompleted.gameObject) as GameObject;
-      killstext.transform.Translate(0, -0.21f, 0);
-      var st = killstext.GetComponent<SysFontText>();
-      int i = (int)(RewardsController.totalKilledEnemies * Game.playedLevelTime);
-      st.Text = i.ToString();
-      var killstxt = GameObject.Instantiate (lvcompleted.gameObject) as GameObject;
-      killstxt.GetComponent<SysFontText> ().Text = Localizer.Instance.Score();
-      killstxt.transform.Translate(0, -0.12f, 0);
+      var scoreText = GameObject.Instantiate(lvcompleted.gameObject) as GameObject;
+      scoreText.transform.Translate(0, -0.21f, 0);
+      var st = scoreText.GetComponent<SysFontText>();
+      int score = (int)(RewardsController.totalKilledEnemies * Game.playedLevelTime);
+      st.Text = score.ToString();
+      var scoreTitle = GameObject.Instantiate (lvcompleted.gameObject) as GameObject;
+      scoreTitle.GetComponent<SysFontText> ().Text = Localizer.Instance.Score();
+      scoreTitle.transform.Translate(0, -0.12f, 0);
       lvcompleted.enabled = false;
       l1.enabled = l2.enabled = false;
       expBar.enabled = expramka.enabled = false;
@@ -472,8 +472,8 @@ class StatisticScreen : BaseGUI {
   }
   public void showByLives(){
 
-    LivesEndWindow shop = liveWindow.GetComponent<LivesEndWindow>();
-    shop.Show();
+    LivesEndWindow win = liveWindow.GetComponent<LivesEndWindow>();
+    win.Show();
   }
    
   bool backButtonDown;
