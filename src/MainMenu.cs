@@ -355,8 +355,8 @@ public class MainMenu : MonoBehaviour
 	
 	void ShowCredits()
 	{
-		Rect creditsTextRect = new Rect(pos.x + resolution.x * 0.039f, 400 * (float)mainMenuScaleCoeff + pos.y - resolution.y * 0.1f, creditsText.width * mainMenuScaleCoeff, creditsText.height * mainMenuScaleCoeff);
-		Rect backToMenuRect = new Rect(pos.x + resolution.x * 0.056f, 400 * (float)mainMenuScaleCoeff + pos.y + resolution.y * 0.425f, backToMenu.width * mainMenuScaleCoeff, backToMenu.height * mainMenuScaleCoeff);
+		Rect creditsTextRect = new Rect(pos.x + resolution.x * 0.039f, 400 * mainMenuScaleCoeff + pos.y - resolution.y * 0.1f, creditsText.width * mainMenuScaleCoeff, creditsText.height * mainMenuScaleCoeff);
+		Rect backToMenuRect = new Rect(pos.x + resolution.x * 0.056f, 400 * mainMenuScaleCoeff + pos.y + resolution.y * 0.425f, backToMenu.width * mainMenuScaleCoeff, backToMenu.height * mainMenuScaleCoeff);
 		
 		GUI.DrawTexture(creditsTextRect, creditsText);
 		if (Button(backToMenuRect, backToMenu, true))

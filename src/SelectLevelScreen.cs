@@ -703,14 +703,14 @@ public class SelectLevelScreen : BaseGUI
 
         if (screenAspectRatio < aspectRatio)
         {
-            scaleCoeff = (float)(Screen.height / (float)background.texture.height);
+            scaleCoeff = Screen.height / (float)background.texture.height;
 
             delta = new Vector2(-(background.texture.width * scaleCoeff - Screen.width) / 2f, 0f);
             scaleSize = new Vector2(background.texture.width * scaleCoeff, Screen.height);
         }
         else
         {
-            scaleCoeff = (float)((float)Screen.width / (float)background.texture.width);
+            scaleCoeff = Screen.width / (float)background.texture.width;
 
             delta = new Vector2(0f, -(background.texture.height * scaleCoeff - Screen.height) / 2f);
             scaleSize = new Vector2(Screen.width, background.texture.width * scaleCoeff);
