@@ -23,9 +23,9 @@ public class Rater : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         playerHasCards = EncryptedPlayerPrefs.GetInt("playerHasCards");
 
-        bool dnRate = EncryptedPlayerPrefs.GetInt("dontRate", 0) == 0 ? false : true;
+        bool dontRate = EncryptedPlayerPrefs.GetInt("dontRate", 0) != 0;
 
-        if (!dnRate && playerHasCards % 6 == 4)
+        if (!dontRate && playerHasCards % 6 == 4)
         {
             Invoke("AskRating", 3f);
         }
