@@ -194,11 +194,11 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 	{
 		MusicPlay.getInstance().setAudioSourceVol("Main Camera", 1, 0);
 		scrollValue = EncryptedPlayerPrefs.GetFloat("scrollValue", 0f);
-		resolution = new Vector2((float)Screen.width, (float)Screen.height);
+		resolution = new Vector2(Screen.width, Screen.height);
 		percent = new Vector2(resolution.x / 960f, resolution.y / 640f);
 		OnTouched();
-		ratio = (float)Screen.width / 480f;
-		int val = Mathf.RoundToInt((float)Screen.height * 0.05f + 2f);
+		ratio = Screen.width / 480f;
+		int fontSize = Mathf.RoundToInt(Screen.height * 0.05f + 2f);
 		if (Localizer.Instance.isjp)
 		{
 			statusForm.texture = status_jp;
@@ -236,12 +236,12 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		accuracyNum.font = jpfont;
 		damageText.font = jpfont;
 		damageText.material.color = blueColor;
-		ammo.fontSize = val;
-		accuracy.fontSize = val;
-		rateNum.fontSize = val;
-		damageNum.fontSize = val;
-		accuracyNum.fontSize = val;
-		damageText.fontSize = val;
+		ammo.fontSize = fontSize;
+		accuracy.fontSize = fontSize;
+		rateNum.fontSize = fontSize;
+		damageNum.fontSize = fontSize;
+		accuracyNum.fontSize = fontSize;
+		damageText.fontSize = fontSize;
 		damageTextS.Text = Localizer.Instance.Damage();
 		firerateTextS.Text = Localizer.Instance.FireRate();
 		ammoS.Text = Localizer.Instance.Ammo();
@@ -281,20 +281,19 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		darkness = Darkness.instance;
 		if (darkness != null)
 		{
-			Darkness.instance.FadeIn(null, 0f);
+			Darkness.instance.FadeIn();
 		}
 		useGUILayout = false;
 		defsizebar1 = fill1.pixelInset.width;
 		defsizebar2 = fill2.pixelInset.width;
 		defxpfillsize = xpfill.pixelInset.width;
-		int num = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
-		int num2 = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
-		int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - num;
-		if (num2 != GameCalculator.level.Length)
+		int gotExp = EncryptedPlayerPrefs.GetInt("playerGotExp", 0);
+		int level = EncryptedPlayerPrefs.GetInt("playerLevel", 1);
+		int exp = EncryptedPlayerPrefs.GetInt("playerExp", 0) - gotExp;
+		if (level != GameCalculator.level.Length)
 		{
-			int val2 = GameCalculator.level[num2];
-			float val3 = (float)exp / (float)val2;
-			SetFillBar(val3, xpfill, defxpfillsize);
+			int needExp = GameCalculator.level[level];
+			SetFillBar((float)exp / needExp, xpfill, defxpfillsize);
 		}
 		InvokeRepeating("UpdateMoney", 0f, 0.5f);
 		Update();
@@ -307,36 +306,36 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 
 	private void GenerateIcons()
 	{
-		int num = 0;
+		int i = 0;
 		weapons = new List<WeaponIcon>();
 		foreach (GameObject weaponPrefab in WeaponController.instance.weaponPrefabs)
 		{
 			IWeapon weapon = weaponPrefab.GetComponent(typeof(MonoBehaviour)) as IWeapon;
-			if (!(weapon.weaponID == WeaponController.instance.defaultWeapon.GetComponent<Weapon>().weaponID))
+			if (weapon.weaponID != WeaponController.instance.defaultWeapon.GetComponent<Weapon>().weaponID)
 			{
-				GameObject gameObject = new GameObject(weapon.weaponID);
+				GameObject iconObject = new GameObject(weapon.weaponID);
 				WeaponIcon weaponIcon = new WeaponIcon();
 				weaponIcon.upgradeStats = WeaponController.LoadWeaponSettingsFor(weapon.weaponID);
 				weaponIcon.weapon = weapon;
-				weaponIcon._transform = gameObject.transform;
-				float val = scrollValue - (float)num * 0.025f;
-				Vector3 vector = new Vector3(val, val, 0f);
-				weaponIcon._transform.localScale = vector;
+				weaponIcon._transform = iconObject.transform;
+				float scale = scrollValue - i * scalestep;
+				Vector3 scaleVector = new Vector3(scale, scale, 0f);
+				weaponIcon._transform.localScale = scaleVector;
 				weaponIcon._transform.localScale = Vector3.zero;
-				GUITexture gUITexture = gameObject.AddComponent<GUITexture>();
-				weaponIcon.guiTexture = gUITexture;
-				gUITexture.pixelInset = new Rect((0f - gunIconSize.x) / 2f, (0f - gunIconSize.y) / 2f, gunIconSize.x, gunIconSize.y);
-				gUITexture.texture = weapon.icon;
+				GUITexture iconTexture = iconObject.AddComponent<GUITexture>();
+				weaponIcon.guiTexture = iconTexture;
+				iconTexture.pixelInset = new Rect(-gunIconSize.x / 2f, -gunIconSize.y / 2f, gunIconSize.x, gunIconSize.y);
+				iconTexture.texture = weapon.icon;
 				weapons.Add(weaponIcon);
-				GameObject gameObject2 = new GameObject(weapon.weaponID + "lock");
-				weaponIcon.lockIcon = gameObject2.AddComponent<GUITexture>();
+				GameObject lockObject = new GameObject(weapon.weaponID + "lock");
+				weaponIcon.lockIcon = lockObject.AddComponent<GUITexture>();
 				weaponIcon.lockIcon.texture = lockTexture;
 				weaponIcon.lockIcon.pixelInset = weaponIcon.guiTexture.pixelInset;
 				if (weaponIcon.isBought)
 				{
 					weaponIcon.lockIcon.enabled = false;
 				}
-				num++;
+				i++;
 			}
 		}
 	}
@@ -349,24 +348,23 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 
 	private void Buttons()
 	{
-		Vector2 vector = Vector2.zero;
+		Vector2 touchPos = Vector2.zero;
 		int touchCount = Input.touchCount;
 		for (int i = 0; i < touchCount; i++)
 		{
 			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Began)
 			{
-				vector = touch.position;
+				touchPos = touch.position;
 			}
 		}
 		if (selectedWeapon == null)
 		{
 			return;
 		}
-		bool flag = !selectedWeapon.isBought;
-		bool num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-		buyButton.texture = ((!flag) ? buyAmmoTexture : lockbuybutTexture);
-		if (num)
+		bool weaponFull = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+		buyButton.texture = selectedWeapon.isBought ? buyAmmoTexture : lockbuybutTexture;
+		if (weaponFull)
 		{
 			m_toMaxTip.gameObject.SetActive(true);
 			onebuyButton.gameObject.SetActive(false);
@@ -378,26 +376,26 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 			onebuyButton.gameObject.SetActive(true);
 			buyButton.gameObject.SetActive(true);
 		}
-		if (CheckButtonTouch(buyButton, vector))
+		if (CheckButtonTouch(buyButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			if (num)
+			if (weaponFull)
 			{
 				return;
 			}
-			if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+			if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !weaponFull)
 			{
 				playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
 				moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
 				EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
-				int num2 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-				num2 += selectedWeapon.weapon.getAmmoPack;
-				num2 = Mathf.Clamp(num2, 0, selectedWeapon.weapon.maxAmmoAmount);
-				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num2);
+				int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+				ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 				Debug.Log("weaponId = " + selectedWeapon.weaponID);
-				string eventId = "itemName";
-				string text = "ammo_for_" + selectedWeapon.weaponID;
-				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+				string paramName = "itemName";
+				string paramValue = "ammo_for_" + selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
 			}
 			else if (!selectedWeapon.isBought && playerHasMoney >= selectedWeapon.price)
 			{
@@ -416,103 +414,103 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 					WeaponController.EquipSecondary(selectedWeapon.weaponID);
 				}
 				Debug.Log("weaponId = " + selectedWeapon.weaponID);
-				int num3 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-				num3 += selectedWeapon.weapon.getAmmoPack;
-				num3 = Mathf.Clamp(num3, 0, selectedWeapon.weapon.maxAmmoAmount);
-				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num3);
+				int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+				ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+				ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+				WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 				if (EncryptedPlayerPrefs.GetInt("uniqueBoughtWeapon", 0) == 0)
 				{
 					LogFlurryEvent("uniqueBoughtWeapon");
 				}
 				EncryptedPlayerPrefs.SetInt("uniqueBoughtWeapon", 1);
-				string eventId = "itemName";
-				string text = selectedWeapon.weaponID;
-				LogFlurryEventWithParam("gameShopPurchase", eventId, text);
-				int num4 = EncryptedPlayerPrefs.GetInt("playerLevel");
-				int num5 = EncryptedPlayerPrefs.GetInt("playerMoney");
-				int num6 = EncryptedPlayerPrefs.GetInt("playerHasCards");
-				eventId = "playerLevel, playerCash, numAces";
-				text = num4 + ", " + num5 + ", " + num6;
+				string paramName = "itemName";
+				string paramValue = selectedWeapon.weaponID;
+				LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
+				int level = EncryptedPlayerPrefs.GetInt("playerLevel");
+				int money = EncryptedPlayerPrefs.GetInt("playerMoney");
+				int cards = EncryptedPlayerPrefs.GetInt("playerHasCards");
+				paramName = "playerLevel, playerCash, numAces";
+				paramValue = level + ", " + money + ", " + cards;
 				if (selectedWeapon.weaponID == "Magnum")
 				{
-					LogFlurryEventWithParam("statsBought.Magnum", eventId, text);
+					LogFlurryEventWithParam("statsBought.Magnum", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "Shotgun")
 				{
-					LogFlurryEventWithParam("statsBought.Shotgun", eventId, text);
+					LogFlurryEventWithParam("statsBought.Shotgun", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "TommyGun")
 				{
-					LogFlurryEventWithParam("statsBought.TommyGun", eventId, text);
+					LogFlurryEventWithParam("statsBought.TommyGun", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "RocketLauncher")
 				{
-					LogFlurryEventWithParam("statsBought.RocketLauncher", eventId, text);
+					LogFlurryEventWithParam("statsBought.RocketLauncher", paramName, paramValue);
 				}
 				if (selectedWeapon.weaponID == "Flamethrower")
 				{
-					LogFlurryEventWithParam("statsBought.Flamethrower", eventId, text);
+					LogFlurryEventWithParam("statsBought.Flamethrower", paramName, paramValue);
 				}
 			}
 			else
 			{
-				darkness.FadeOut(GameManager.InAPScreen, 0f);
+				darkness.FadeOut(GameManager.InAPScreen);
 				GetMoreScreen.m_showMoneyTip = true;
 			}
 		}
-		if (CheckButtonTouch(onebuyButton, vector))
+		if (CheckButtonTouch(onebuyButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			bool flag2 = true;
-			while (flag2)
+			bool keepBuying = true;
+			while (keepBuying)
 			{
-				if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !num)
+				if (selectedWeapon.isBought && selectedWeapon.weapon.ammoAmount >= 0 && playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice && !weaponFull)
 				{
 					playerHasMoney -= selectedWeapon.weapon.getAmmoPackPrice;
 					moneyText.Text = Mathfx.ConvertMoney(playerHasMoney.ToString());
 					EncryptedPlayerPrefs.SetInt("playerMoney", playerHasMoney);
-					int num7 = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
-					num7 += selectedWeapon.weapon.getAmmoPack;
-					num7 = Mathf.Clamp(num7, 0, selectedWeapon.weapon.maxAmmoAmount);
-					WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, num7);
+					int ammoInWeapon = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID);
+					ammoInWeapon += selectedWeapon.weapon.getAmmoPack;
+					ammoInWeapon = Mathf.Clamp(ammoInWeapon, 0, selectedWeapon.weapon.maxAmmoAmount);
+					WeaponController.SetWeaponAmmo(selectedWeapon.weaponID, ammoInWeapon);
 					Debug.Log("weaponId = " + selectedWeapon.weaponID);
-					num = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-					flag2 = true;
-					string eventId = "itemName";
-					string text = "ammo_for_" + selectedWeapon.weaponID;
-					LogFlurryEventWithParam("gameShopPurchase", eventId, text);
+					weaponFull = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
+					keepBuying = true;
+					string paramName = "itemName";
+					string paramValue = "ammo_for_" + selectedWeapon.weaponID;
+					LogFlurryEventWithParam("gameShopPurchase", paramName, paramValue);
 				}
 				else
 				{
-					flag2 = false;
+					keepBuying = false;
 					if (playerHasMoney < selectedWeapon.weapon.getAmmoPackPrice)
 					{
 						GetMoreScreen.m_showMoneyTip = true;
-						darkness.FadeOut(GameManager.InAPScreen, 0f);
+						darkness.FadeOut(GameManager.InAPScreen);
 					}
 				}
 			}
 		}
-		if (CheckButtonTouch(characterbut, vector))
+		if (CheckButtonTouch(characterbut, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.Levelling, 0f);
+			darkness.FadeOut(GameManager.Levelling);
 		}
-		if (CheckButtonTouch(customize, vector))
+		if (CheckButtonTouch(customize, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.Customize, 0f);
+			darkness.FadeOut(GameManager.Customize);
 		}
-		if (toinapp.HitTest(vector))
+		if (toinapp.HitTest(touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
 			GetMoreScreen.m_showMoneyTip = false;
-			darkness.FadeOut(GameManager.InAPScreen, 0f);
+			darkness.FadeOut(GameManager.InAPScreen);
 		}
-		if (CheckButtonTouch(mapButton, vector))
+		if (CheckButtonTouch(mapButton, touchPos))
 		{
 			MusicPlay.getInstance().setAudioSourceVol("_Customize", 0, 1);
-			darkness.FadeOut(GameManager.SelectLevel, 0f);
+			darkness.FadeOut(GameManager.SelectLevel);
 		}
 	}
 
@@ -530,50 +528,49 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		}
 		Buttons();
 		TapControll();
-		float num = scrollLenght * 0.5f;
-		num *= 2f;
-		scrollValue = Mathf.Clamp(scrollValue, 0f, (float)(weapons.Count - 1) * distance);
-		int num2 = 0;
-		foreach (WeaponIcon weapon in weapons)
+		float clamp = scrollLenght * 0.5f;
+		clamp *= 2f;
+		scrollValue = Mathf.Clamp(scrollValue, 0f, (weapons.Count - 1) * distance);
+		int i = 0;
+		foreach (WeaponIcon wIcon in weapons)
 		{
-			float num4 = Mathf.Clamp(distance * (float)num2 - scrollValue, 0f - num, num);
-			float num5 = center.position.y - num4 * caruselSize;
-			int num6 = ((num4 > 0.05f) ? (-num2) : num2);
-			float num7 = center.position.z + (float)num6 - 10f;
-			num7 = ((num2 > 5) ? (num7 + 10f) : ((num2 < 5) ? (num7 + 5f) : (num7 + 7f)));
-			Vector3 vector = new Vector3(center.position.x, num5, num7);
-			weapon._transform.position = vector;
-			float num8 = Mathf.SmoothStep(0f, -1f, Mathf.PingPong(num4, num));
-			if (num8 < -0.1f)
+			float x = Mathf.Clamp(distance * i - scrollValue, -clamp, clamp);
+			float height = center.position.y - x * caruselSize;
+			int zOrder = (x > 0.05f) ? -i : i;
+			float z = center.position.z + zOrder - 10f;
+			z = ((i > 5) ? (z + 10f) : ((i < 5) ? (z + 5f) : (z + 7f)));
+			Vector3 position = new Vector3(center.position.x, height, z);
+			wIcon._transform.position = position;
+			float scale = Mathf.SmoothStep(0f, -1f, Mathf.PingPong(x, clamp));
+			if (scale < -0.1f)
 			{
-				num8 = -0.1f;
+				scale = -0.1f;
 			}
-			Vector3 vector2 = new Vector3(num8, num8, 0f);
-			weapon._transform.localScale = vector2;
-			weapon.guiTexture.texture = weapon.weapon.icon;
-			vector.z += 0.02f;
-			weapon.lockIcon.transform.position = vector;
-			weapon.lockIcon.transform.localScale = vector2;
-			if (weapon.isBought)
+			Vector3 scaleVector = new Vector3(scale, scale, 0f);
+			wIcon._transform.localScale = scaleVector;
+			wIcon.guiTexture.texture = wIcon.weapon.icon;
+			position.z += 0.02f;
+			wIcon.lockIcon.transform.position = position;
+			wIcon.lockIcon.transform.localScale = scaleVector;
+			if (wIcon.isBought)
 			{
-				weapon.lockIcon.enabled = false;
+				wIcon.lockIcon.enabled = false;
 			}
-			num2++;
+			i++;
 		}
-		int num9 = (int)((scrollValue + distance * 0.5f) / distance);
-		num9 = Mathf.Clamp(num9, 0, weapons.Count - 1);
-		IWeapon weapon2 = weapons[num9].weapon;
-		float num10 = (float)num9 * distance - distance * 0.5f;
-		EncryptedPlayerPrefs.SetFloat("scrollValue", num10);
-		selectedWeapon = weapons[num9];
+		int indexOfSelectedWeapon = (int)((scrollValue + distance * 0.5f) / distance);
+		indexOfSelectedWeapon = Mathf.Clamp(indexOfSelectedWeapon, 0, weapons.Count - 1);
+		IWeapon valuesOfSelectedWeapon = weapons[indexOfSelectedWeapon].weapon;
+		EncryptedPlayerPrefs.SetFloat("scrollValue", indexOfSelectedWeapon * distance - distance * 0.5f);
+		selectedWeapon = weapons[indexOfSelectedWeapon];
 		if (lastWeapon != selectedWeapon)
 		{
-			nameText.Text = Localizer.Instance.WeaponName(weapon2.weaponID);
+			nameText.Text = Localizer.Instance.WeaponName(valuesOfSelectedWeapon.weaponID);
 		}
 		lastWeapon = selectedWeapon;
-		rateNum.text = weapon2.fireRate.ToString();
-		damageNum.text = weapon2.weaponDamage.ToString();
-		ammoNum.Text = ((weapon2.ammoAmount < 0) ? "---" : (WeaponController.GetWeaponAmmo(weapon2.weaponID) + "/" + weapon2.maxAmmoAmount));
+		rateNum.text = valuesOfSelectedWeapon.fireRate.ToString();
+		damageNum.text = valuesOfSelectedWeapon.weaponDamage.ToString();
+		ammoNum.Text = ((valuesOfSelectedWeapon.ammoAmount < 0) ? "---" : (WeaponController.GetWeaponAmmo(valuesOfSelectedWeapon.weaponID) + "/" + valuesOfSelectedWeapon.maxAmmoAmount));
 		if (!selectedWeapon.isBought)
 		{
 			costDig.Text = "$" + Mathfx.ConvertMoney(selectedWeapon.price.ToString());
@@ -586,14 +583,12 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 				costDig.FontColor = new Color(1f, 0f, 0f, 1f);
 			}
 			costText.Text = Localizer.Instance.Cost();
-			bool enabled = (costText.enabled = true);
-			costDig.enabled = enabled;
+			costDig.enabled = costText.enabled = true;
 			purchaseText.enabled = false;
 		}
 		else if (selectedWeapon.weapon.ammoAmount < 0)
 		{
-			bool enabled2 = (costText.enabled = false);
-			costDig.enabled = enabled2;
+			costDig.enabled = costText.enabled = false;
 			purchaseText.enabled = true;
 			if (playerHasMoney >= selectedWeapon.weapon.getAmmoPackPrice)
 			{
@@ -606,8 +601,7 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		}
 		else
 		{
-			bool enabled3 = (costText.enabled = true);
-			costDig.enabled = enabled3;
+			costDig.enabled = costText.enabled = true;
 			purchaseText.enabled = false;
 			costDig.Text = "$" + selectedWeapon.weapon.getAmmoPackPrice;
 			costText.Text = "+" + selectedWeapon.weapon.getAmmoPack + " " + Localizer.Instance.Ammo();
@@ -621,13 +615,13 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 			}
 		}
 		preview.texture = selectedWeapon.guiTexture.texture;
-		float num11 = Mathf.Clamp01((float)selectedWeapon.weapon.fireRate / 8f);
-		SetFillBar(num11, fill1, defsizebar1);
-		num11 = Mathf.Clamp01((float)selectedWeapon.weapon.weaponDamage / 75f);
-		SetFillBar(num11, fill2, defsizebar2);
+		float per = Mathf.Clamp01(selectedWeapon.weapon.fireRate / 8f);
+		SetFillBar(per, fill1, defsizebar1);
+		per = Mathf.Clamp01(selectedWeapon.weapon.weaponDamage / 75f);
+		SetFillBar(per, fill2, defsizebar2);
 		if (Input.touchCount == 0)
 		{
-			scrollValue = Mathf.Lerp(scrollValue, (float)num9 * distance, Time.deltaTime * 4f);
+			scrollValue = Mathf.Lerp(scrollValue, indexOfSelectedWeapon * distance, Time.deltaTime * 4f);
 		}
 	}
 
@@ -668,19 +662,18 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 	private void CalcWeaponInfoRect()
 	{
 		ramka2.transform.position = new Vector3(0f, 0f, -2f);
-		float num = (float)Screen.height * 0.5f;
-		float num2 = (float)Screen.width * 0.635f;
-		float y = changer.pixelInset.y + changer.pixelInset.height + (((float)Screen.height - (changer.pixelInset.y + changer.pixelInset.height)) / 2f - num / 2f);
-		ramka2.pixelInset = new Rect((float)Screen.width * 0.045f, y, num2, num);
-		string name = ramka2.gameObject.name;
-		Debug.Log("name = " + name);
-		float num3 = ramka2.pixelInset.height * 0.8f * 0.28f;
+		float frameHeight = Screen.height * 0.5f;
+		float frameWidth = Screen.width * 0.635f;
+		float y = changer.pixelInset.y + changer.pixelInset.height + ((Screen.height - (changer.pixelInset.y + changer.pixelInset.height)) / 2f - frameHeight / 2f);
+		ramka2.pixelInset = new Rect(Screen.width * 0.045f, y, frameWidth, frameHeight);
+		Debug.Log("name = " + ramka2.gameObject.name);
+		float rowHeight = ramka2.pixelInset.height * 0.8f * 0.28f;
 		ammo.transform.position = new Vector3(0f, 0f, 4f);
 		damageText.transform.position = new Vector3(0f, 0f, 4f);
 		firerateText.transform.position = new Vector3(0f, 0f, 4f);
-		ammo.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + num3 * 0.8f);
-		damageText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ammo.pixelOffset.y + num3);
-		firerateText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, damageText.pixelOffset.y + num3);
+		ammo.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + rowHeight * 0.8f);
+		damageText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, ammo.pixelOffset.y + rowHeight);
+		firerateText.pixelOffset = new Vector2(ramka2.pixelInset.x + ramka2.pixelInset.width / 2f, damageText.pixelOffset.y + rowHeight);
 		bar1.transform.localPosition = new Vector3(0f, 0f, 2f);
 		bar1.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, firerateText.pixelOffset.y - bar1.pixelInset.height / 2f, bar1.pixelInset.width, bar1.pixelInset.height);
 		fill1.transform.localPosition = new Vector3(0f, 0f, 3f);
@@ -698,11 +691,10 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		bars.pixelInset = new Rect(ramka2.pixelInset.x + ramka2.pixelInset.width * 2f / 3f, (firerateText.pixelOffset.y + damageText.pixelOffset.y) * 0.5f - height * 0.52f, ramka2.pixelInset.width / 3f * 0.91f, height);
 		SetFonts(jpfont);
 		preview.transform.position = new Vector3(0f, 0f, 4f);
-		float x = ramka2.pixelInset.x + 0.004f * (float)Screen.width;
-		float y2 = ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + ramka2.pixelInset.height * 0.8f * 0.5f - preview.pixelInset.height * 0.5f;
-		preview.pixelInset = new Rect(x, y2, preview.pixelInset.width, preview.pixelInset.height);
-		name = preview.gameObject.name;
-		Debug.Log("name = " + name);
+		float previewX = ramka2.pixelInset.x + 0.004f * Screen.width;
+		float previewY = ramka2.pixelInset.y + ramka2.pixelInset.height * 0.2f + ramka2.pixelInset.height * 0.8f * 0.5f - preview.pixelInset.height * 0.5f;
+		preview.pixelInset = new Rect(previewX, previewY, preview.pixelInset.width, preview.pixelInset.height);
+		Debug.Log("name = " + preview.gameObject.name);
 	}
 
 	private void SetFonts(Font _font)
