@@ -27,7 +27,7 @@ public class Timer : MonoBehaviour
 		instance = this;
 		if (Game.gameMode == GameMode.Survival)
 		{
-			base.enabled = false;
+			enabled = false;
 			HUDController.instance.HideTimer(true);
 		}
 		else
@@ -47,7 +47,7 @@ public class Timer : MonoBehaviour
 			modeDuration = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber - 1].seconds;
 		}
 		min = (int)(modeDuration / 60f);
-		sec = modeDuration - (float)(min * 60);
+		sec = modeDuration - min * 60;
 		if (Game.gameMode == GameMode.Endless)
 		{
 			modeDuration = -1f;
@@ -55,9 +55,9 @@ public class Timer : MonoBehaviour
 		HUDController.instance.SetTime(min, (int)sec);
 	}
 
-	private void OnFreeze(object boolean)
+	private void OnFreeze(object isFrozen)
 	{
-		if ((bool)boolean)
+		if ((bool)isFrozen)
 		{
 			StopTimer();
 		}
@@ -71,7 +71,7 @@ public class Timer : MonoBehaviour
 	{
 		if (modeDuration == 0f)
 		{
-			base.enabled = false;
+			enabled = false;
 		}
 		else
 		{
@@ -93,11 +93,11 @@ public class Timer : MonoBehaviour
 		{
 			return;
 		}
-		HUDController.instance.timerText.gameObject.SetActiveRecursively(state: true);
+		HUDController.instance.timerText.gameObject.SetActiveRecursively(true);
 		if (!m_timeStarted)
 		{
 			min = (int)(modeDuration / 60f);
-			sec = modeDuration - (float)(min * 60);
+			sec = modeDuration - min * 60;
 		}
 		m_timeStarted = true;
 		InvokeRepeating("CountDown", 1f, 1f);
@@ -107,7 +107,7 @@ public class Timer : MonoBehaviour
 	private void StartCountUp()
 	{
 		if (IsInvoking("CountUp")) return;
-		HUDController.instance.timerText.gameObject.SetActiveRecursively(state: true);
+		HUDController.instance.timerText.gameObject.SetActiveRecursively(true);
 		if (!m_timeStarted)
 		{
 			min = 0;
