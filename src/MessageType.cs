@@ -1,6 +1,5 @@
 /*
  * The event messages ShowEventMessages shows, sent as an int with the ShowMessage event.
- * Grenades must stay 1: Tutorial2 takes message 1 as "grenade taken".
  */
 public enum MessageType
 {

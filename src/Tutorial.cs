@@ -91,7 +91,7 @@ public class Tutorial : MonoBehaviour
 		}
 		if (!showTutor)
 		{
-			base.enabled = false;
+			enabled = false;
 			Invoke("CloseTutor", 1f);
 			EventManager.RemoveListener("Pause", Pause);
 			return;
@@ -152,7 +152,7 @@ public class Tutorial : MonoBehaviour
 		showTutor = true;
 		EventManager.AddListener("Pause", Pause);
 		invoked = false;
-		base.enabled = true;
+		enabled = true;
 	}
 
 	private void CloseTutor()
@@ -166,7 +166,7 @@ public class Tutorial : MonoBehaviour
 
 	private void Pause(object isPause)
 	{
-		base.enabled = !(bool)isPause;
+		enabled = !(bool)isPause;
 	}
 
 	private void OnDestroy()
@@ -177,7 +177,7 @@ public class Tutorial : MonoBehaviour
 	private void DestroyThis()
 	{
 		EventManager.RemoveListener("Pause", Pause);
-		base.enabled = false;
-		Object.Destroy(base.gameObject);
+		enabled = false;
+		Destroy(gameObject);
 	}
 }

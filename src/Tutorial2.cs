@@ -76,8 +76,8 @@ public class Tutorial2 : MonoBehaviour
 		player.Freez(true);
 		weapon.Freez(true);
 		StartCoroutine_Auto(EmmitEnemies(places0, interval1, Base.instance.transform));
-		yield return new WaitForSeconds(interval1 * (float)places0.Length);
-		Step0Text.SetActiveRecursively(state: true);
+		yield return new WaitForSeconds(interval1 * places0.Length);
+		Step0Text.SetActiveRecursively(true);
 		isTouched = false;
 		while (!isTouched)
 		{
@@ -86,7 +86,7 @@ public class Tutorial2 : MonoBehaviour
 		player.Freez(false);
 		weapon.Freez(false);
 		yield return new WaitForSeconds(2f);
-		Step0Text.SetActiveRecursively(state: false);
+		Step0Text.SetActiveRecursively(false);
 		isStep1 = true;
 		while (isStep1)
 		{
@@ -98,7 +98,7 @@ public class Tutorial2 : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		EventManager.Invoke("FreezGame", true);
 		StartCoroutine_Auto(EmmitEnemies(places1, interval1, Base.instance.transform));
-		yield return new WaitForSeconds(interval1 * (float)places1.Length);
+		yield return new WaitForSeconds(interval1 * places1.Length);
 		EventManager.Invoke("FreezGame", false);
 		player.Freez(true);
 		weapon.Freez(true);
@@ -110,7 +110,7 @@ public class Tutorial2 : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		player.Freez(false);
 		EventManager.Invoke("FreezGame", true);
-		Step1Text.SetActiveRecursively(state: true);
+		Step1Text.SetActiveRecursively(true);
 		isTouched = false;
 		while (!isTouched)
 		{
@@ -119,7 +119,7 @@ public class Tutorial2 : MonoBehaviour
 		EventManager.Invoke("FreezGame", false);
 		isStep1 = true;
 		yield return new WaitForSeconds(2f);
-		Step1Text.SetActiveRecursively(state: false);
+		Step1Text.SetActiveRecursively(false);
 		Invoke("StopEnemy", 3f);
 		while (isStep1)
 		{
@@ -129,7 +129,7 @@ public class Tutorial2 : MonoBehaviour
 		CancelInvoke();
 		Debug.Log("STEP 2");
 		EventManager.Invoke("FreezGame", true);
-		Step2Text.SetActiveRecursively(state: true);
+		Step2Text.SetActiveRecursively(true);
 		isTouched = false;
 		while (!isTouched)
 		{
@@ -137,7 +137,7 @@ public class Tutorial2 : MonoBehaviour
 		}
 		EventManager.Invoke("FreezGame", false);
 		yield return new WaitForSeconds(2f);
-		Step2Text.SetActiveRecursively(state: false);
+		Step2Text.SetActiveRecursively(false);
 		isStep2 = true;
 		while (isStep2)
 		{
@@ -150,7 +150,7 @@ public class Tutorial2 : MonoBehaviour
 		Vector3 place = new Vector3(BonusPlace.transform.position.x, 0.5f, BonusPlace.transform.position.z);
 		GameObject bonus = ObjectPoolManager.CreatePooled(Bonus, place, Quaternion.identity);
 		yield return new WaitForSeconds(0.5f);
-		Step3Text.SetActiveRecursively(state: true);
+		Step3Text.SetActiveRecursively(true);
 		player.Freez(false);
 		while (!grenadeWasTaken)
 		{
@@ -158,17 +158,17 @@ public class Tutorial2 : MonoBehaviour
 		}
 		player.Freez(true);
 		yield return new WaitForSeconds(0.5f);
-		Step3Text.SetActiveRecursively(state: false);
+		Step3Text.SetActiveRecursively(false);
 		StartCoroutine_Auto(EmmitEnemies(places2, interval1, bonus.transform, isStatic: true));
-		yield return new WaitForSeconds(interval1 * (float)places2.Length);
+		yield return new WaitForSeconds(interval1 * places2.Length);
 		player.Freez(true);
-		Step3_1Text.SetActiveRecursively(state: true);
+		Step3_1Text.SetActiveRecursively(true);
 		isTouched = false;
 		while (!isTouched)
 		{
 			yield return null;
 		}
-		Step3_1Text.SetActiveRecursively(state: false);
+		Step3_1Text.SetActiveRecursively(false);
 		player.Freez(false);
 		isStep1 = true;
 		while (isStep1)
@@ -179,22 +179,21 @@ public class Tutorial2 : MonoBehaviour
 		playerWeapon.isInfinityAmmo = false;
 		EventManager.Invoke("FreezGame", false);
 		playerWeapon.Reset();
-		EndText.SetActiveRecursively(state: true);
+		EndText.SetActiveRecursively(true);
 		yield return new WaitForSeconds(3f);
-		EndText.SetActiveRecursively(state: false);
+		EndText.SetActiveRecursively(false);
 		EventManager.Invoke("GameStarted");
 		Debug.Log("T2 175");
-		StartGameText.SetActiveRecursively(state: true);
+		StartGameText.SetActiveRecursively(true);
 		yield return new WaitForSeconds(3f);
-		StartGameText.SetActiveRecursively(state: false);
+		StartGameText.SetActiveRecursively(false);
 		System.GC.Collect();
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	private void Update()
 	{
-		Touch[] touches = Input.touches;
-		foreach (Touch touch in touches)
+		foreach (Touch touch in Input.touches)
 		{
 			if (touch.phase == TouchPhase.Began)
 			{
@@ -205,8 +204,8 @@ public class Tutorial2 : MonoBehaviour
 		{
 			isTouched = true;
 		}
-		int num = EnemiesManager.instance.HowMuchOfType(1);
-		if (isStep1 && num == 0)
+		int enemiesLeft = EnemiesManager.instance.HowMuchOfType(1);
+		if (isStep1 && enemiesLeft == 0)
 		{
 			isStep1 = false;
 			Debug.Log("excelent!");
@@ -239,7 +238,7 @@ public class Tutorial2 : MonoBehaviour
 
 	private void OnEvent(object messageType)
 	{
-		if ((int)messageType == 1)
+		if ((int)messageType == (int)MessageType.Grenades)
 		{
 			grenadeWasTaken = true;
 		}
@@ -267,7 +266,7 @@ public class Tutorial2 : MonoBehaviour
 	{
 		EventManager.Invoke("GameStarted");
 		Debug.Log("T2");
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	private void OnDestroy()
