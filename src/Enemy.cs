@@ -80,12 +80,12 @@ public class Enemy : GetDamage
     protected float defRotSpeed;
     #endregion
 
-    protected static bool checker = false;
-    protected static bool lachecker = false;
-    protected static bool rachecker = false;
+    protected static bool blockedAhead = false;
+    protected static bool blockedLeft = false;
+    protected static bool blockedRight = false;
 
-    protected static bool lachecker2 = false;
-    protected static bool rachecker2 = false;
+    protected static bool blockedLeftSide = false;
+    protected static bool blockedRightSide = false;
     
     protected static readonly Quaternion toaLeft = Quaternion.Euler(0, -90f, 0);
     protected static readonly Quaternion toaRight = Quaternion.Euler(0, 90f, 0);
@@ -202,12 +202,12 @@ public class Enemy : GetDamage
 
     protected static Vector3 ObstacleAvoidance(Transform transform, Vector3 direction, Vector3 rayCastFromPos, int obstacleLayers, float castDist, float acastDist)
     {   
-        checker = false;
-        lachecker = false;
-        rachecker = false;
+        blockedAhead = false;
+        blockedLeft = false;
+        blockedRight = false;
 
-        lachecker2 = false;
-        rachecker2 = false;
+        blockedLeftSide = false;
+        blockedRightSide = false;
 
         RaycastHit ahit, bhit, chit, dhit;
 
@@ -215,7 +215,7 @@ public class Enemy : GetDamage
 
         if (Physics.Raycast(rayCastFromPos, forward ,out hit ,1.6f, obstacleLayers)) 
         {
-            checker = true;
+            blockedAhead = true;
 
             rspeed = 2f;
 
@@ -234,50 +234,50 @@ public class Enemy : GetDamage
         if (Physics.Raycast(rayCastFromPos, dirL, out ahit, castDist, obstacleLayers))
         {
             rspeed = 2f;
-            lachecker = true;
+            blockedLeft = true;
         }
 
         if (Physics.Raycast(rayCastFromPos, dirR, out bhit, castDist, obstacleLayers))
         {
             rspeed = 2f;
-            rachecker = true;
+            blockedRight = true;
         }
 
         if (Physics.Raycast(rayCastFromPos - stepRight, adirL, out chit, acastDist, obstacleLayers))
         {
             rspeed = 2f;
-            lachecker2 = true;
+            blockedLeftSide = true;
         }
 
         if (Physics.Raycast(rayCastFromPos + stepRight, adirR, out dhit, acastDist, obstacleLayers))
         {
             rspeed = 2f;
-            rachecker2 = true;
+            blockedRightSide = true;
         }
 
-        if (checker) 
+        if (blockedAhead) 
         {
-            if (!rachecker && (lachecker || lachecker2))
+            if (!blockedRight && (blockedLeft || blockedLeftSide))
                 return Quaternion.Euler(0, 45, 0) * forward;
-            else if (!rachecker2 && (lachecker || lachecker2))
+            else if (!blockedRightSide && (blockedLeft || blockedLeftSide))
                 return Quaternion.Euler(0, 45, 0) * forward;
 
-            if (!lachecker && (rachecker || rachecker2))
+            if (!blockedLeft && (blockedRight || blockedRightSide))
                 return Quaternion.Euler(0, -45, 0) * forward;
-            else if (!lachecker2 && (rachecker || rachecker2))
+            else if (!blockedLeftSide && (blockedRight || blockedRightSide))
                 return Quaternion.Euler(0, -45, 0) * forward;
 
             return new Vector3(0, 0, hit.normal.z + 0.001f);
         }
 
-        if (lachecker)
+        if (blockedLeft)
             return Quaternion.Euler(0, 45, 0) * forward;
-        else if (lachecker2)
+        else if (blockedLeftSide)
             return Quaternion.Euler(0, 45, 0) * forward;
 
-        else if (rachecker)
+        else if (blockedRight)
             return Quaternion.Euler(0, -45, 0) * forward;
-        else if (rachecker2)
+        else if (blockedRightSide)
             return Quaternion.Euler(0, -45, 0) * forward;
 
         return direction;
@@ -302,11 +302,10 @@ public class Enemy : GetDamage
             return;
 
         health -= param.damage;
-        var _position = gameObject.transform.position;
-        Game.instance.showHpEffect(-param.damage, _position, gameObject.transform.rotation, gameObject);
+        Game.instance.showHpEffect(-param.damage, gameObject.transform.position, gameObject.transform.rotation, gameObject);
         if (health <= 0)
         {
-            towardsCorpse = Vector3.Angle(thisTransform.transform.forward, param.from) > 90 ? DieTowards.Forward : DieTowards.Backward;
+            towardsCorpse = Vector3.Angle(thisTransform.forward, param.from) > 90 ? DieTowards.Forward : DieTowards.Backward;
             
             Dead();
         }else
