@@ -458,7 +458,7 @@ public class Enemy : GetDamage
         {
             animator.Play("dieForward");
             shadowSlider.speed = Mathf.Abs(shadowSlider.speed);
-            shadowSlider.StartSlideVbok();
+            shadowSlider.StartSlideSideways();
         }
 
         PlayDieSound();

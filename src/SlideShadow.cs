@@ -21,7 +21,7 @@ public class SlideShadow : MonoBehaviour
         slideTowards = thisTransform.forward;
         enabled = true;
     }
-    public void StartSlideVbok()
+    public void StartSlideSideways()
     {
         thisTransform.parent = null;
         Invoke("Deactivate", stopAfter);
