@@ -15,7 +15,7 @@ public class Base : MonoBehaviour
     private int length;
     private MoneyBag nearestBag;
     private float distance;
-    private float _d;
+    private float sqrDistance;
 
 
     void Awake()
@@ -71,11 +71,11 @@ public class Base : MonoBehaviour
         length = bags.Count;
         for (int i = 0; i < length; i++)
         {
-            _d = (from - bags[i].bag.position).sqrMagnitude;
-            if (_d < distance && !bags[i].isBusy)
+            sqrDistance = (from - bags[i].bag.position).sqrMagnitude;
+            if (sqrDistance < distance && !bags[i].isBusy)
             {
                 nearestBag = bags[i];
-                distance = _d;
+                distance = sqrDistance;
             }
         }
         return nearestBag;

@@ -109,7 +109,7 @@ public class EnemyEmmiter : MonoBehaviour
 
     IEnumerator EmmitEnemyWave(EnemyWave wave)
     {
-        float mnozhitel = isEndless ? 1.5f : 1;
+        float multiplier = isEndless ? 1.5f : 1;
         int enemyType = wave.enemyPrefab.GetComponent<Enemy>().type;
         yield return new WaitForSeconds(wave.pauseBeforEmmit);
 
@@ -129,7 +129,7 @@ public class EnemyEmmiter : MonoBehaviour
                 continue;
             }
 
-            if (wave.maximumAtTime * mnozhitel > emanager.HowMuchOfType(enemyType))
+            if (wave.maximumAtTime * multiplier > emanager.HowMuchOfType(enemyType))
             {
                 Enemy enemy = ObjectPoolManager.CreatePooled(wave.enemyPrefab, false).GetComponent<Enemy>();
                 enemy.enabled = true;

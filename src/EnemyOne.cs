@@ -10,8 +10,8 @@ public class EnemyOne : Enemy
     protected bool cansteel;
     private static Vector3 c4position;
     private float rotSpeed;
-    private static float _d;
-    private static float _d2;
+    private static float sqrDistanceToPlayer;
+    private static float sqrDistanceToBag;
     private WaitForSeconds pause;
 
     void Awake()
@@ -79,9 +79,9 @@ public class EnemyOne : Enemy
 				target = player;
 				return;
 			}
-            _d = player != null && !Game.instance.playerIsDead ? (pos - player.position).sqrMagnitude : 200f;
-            _d2 = (pos - moneyBag.bag.position).sqrMagnitude;
-			if (_d2 < _d)
+            sqrDistanceToPlayer = player != null && !Game.instance.playerIsDead ? (pos - player.position).sqrMagnitude : 200f;
+            sqrDistanceToBag = (pos - moneyBag.bag.position).sqrMagnitude;
+			if (sqrDistanceToBag < sqrDistanceToPlayer)
 			{
 				target = moneyBag.bag;
 				return;
@@ -93,9 +93,9 @@ public class EnemyOne : Enemy
 		if ( Game.gameMode == GameMode.Attack && Game.c4planted )
 		{
             
-            _d = player != null && !Game.instance.playerIsDead ? (pos - player.position).sqrMagnitude : 200f;
-			var _d2 = (pos - c4position).sqrMagnitude;
-			if (_d2 < _d)
+            sqrDistanceToPlayer = player != null && !Game.instance.playerIsDead ? (pos - player.position).sqrMagnitude : 200f;
+			var sqrDistanceToC4 = (pos - c4position).sqrMagnitude;
+			if (sqrDistanceToC4 < sqrDistanceToPlayer)
 			{
 				target = C4.instance.transform;
 				return;
@@ -167,9 +167,8 @@ public class EnemyOne : Enemy
         CancelInvoke();
         
         animator.Play("attack");
-        float l = animator["attack"].length * 0.5f;
         lookToTarget = true;
-        pause = new WaitForSeconds(l);
+        pause = new WaitForSeconds(animator["attack"].length * 0.5f);
         ResetColor();
         yield return pause;
         lookToTarget = false;

@@ -117,7 +117,7 @@ public class EnemyTwo : Enemy
     
     void Shoot()
     {
-        GameObject shoot = ObjectPoolManager.CreatePooled(bullet, shootingPoint.position, Quaternion.LookRotation(forward)) as GameObject;
+        GameObject shoot = ObjectPoolManager.CreatePooled(bullet, shootingPoint.position, Quaternion.LookRotation(forward));
         shoot.GetComponent<Bullet>().Init();
         MusicPlay.getInstance().setAudioSourceVol("OneBigShoot", 0, 1);
     }
