@@ -50,11 +50,11 @@ public class BonusManager : MonoBehaviour
         {
             // In Endless mode the endless-only bonuses are added after the regular ones, which
             // keeps the regular indices unchanged.
-            GameObject[] bns = new GameObject[bonuses.Length + endlessBonuses.Length];
-            bonuses.CopyTo(bns, 0);
-            System.Array.Copy(bonuses, bns, 0);
-            System.Array.Copy(endlessBonuses, 0, bns, bonuses.Length, endlessBonuses.Length);
-            bonuses = bns;
+            GameObject[] allBonuses = new GameObject[bonuses.Length + endlessBonuses.Length];
+            bonuses.CopyTo(allBonuses, 0);
+            System.Array.Copy(bonuses, allBonuses, 0);
+            System.Array.Copy(endlessBonuses, 0, allBonuses, bonuses.Length, endlessBonuses.Length);
+            bonuses = allBonuses;
         }
 
         _interval = UnityEngine.Random.Range(emmitingIntervalRnd.x, emmitingIntervalRnd.y);
@@ -130,12 +130,12 @@ public class BonusManager : MonoBehaviour
             {
 
                 randomCircuisPosition.y = 0.5f;
-                GameObject bnos = ObjectPoolManager.CreatePooled(bonusBox, randomCircuisPosition, bonusBox.transform.rotation);
-                BonusBox bb = bnos.GetComponent<BonusBox>();
+                GameObject boxObject = ObjectPoolManager.CreatePooled(bonusBox, randomCircuisPosition, bonusBox.transform.rotation);
+                BonusBox box = boxObject.GetComponent<BonusBox>();
                 // Assigning the bonus before the crate's Start runs lets that Start and Destroy
                 // use it instead of a random pick.
-                bb.bonus = bonus;
-                bb.enabled = true;
+                box.bonus = bonus;
+                box.enabled = true;
                 _typesEmmited.Insert(0, bt);
 
                 yield return null;
