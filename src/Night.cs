@@ -51,8 +51,8 @@ public class Night : MonoBehaviour
 
     void Update()
     {
-        Vector3 wrldPosTransform = mainCamera.WorldToScreenPoint(player.position);
-        Ray ray = mainCamera.ScreenPointToRay(wrldPosTransform);
+        Vector3 playerScreenPos = mainCamera.WorldToScreenPoint(player.position);
+        Ray ray = mainCamera.ScreenPointToRay(playerScreenPos);
         Vector3 add = new Vector3(0, 0, z);
 
         thisTransform.position = mainCamera.transform.position + ray.direction * nightHeight + add;

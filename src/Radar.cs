@@ -17,7 +17,7 @@ class Radar : MonoBehaviour
     Vector2 screenSizeSubHalf;
     public float iconScale = 0.5f;
 
-    Vector3 vec3;
+    Vector3 screenToOrtho;
     float iconHalfSize;
 
     Camera mainCam;
@@ -46,15 +46,14 @@ class Radar : MonoBehaviour
 
         screenSizeSubHalf = new Vector2(screenSize.x - iconHalfSize, screenSize.y - iconHalfSize);
 
-        vec3 = orthoCamera.transform.position - halfScreenSize;
+        screenToOrtho = orthoCamera.transform.position - halfScreenSize;
     }
 
     public void AddObject(RadarObject obj)
     {
         if (obj.type == 0) return;
         radarObjets.Add(obj);        
-        int type = obj.type;
-        obj.sprite = CreateRadarIcon(typesUV[type -1]);
+        obj.sprite = CreateRadarIcon(typesUV[obj.type -1]);
     }
 
     public void RemoveObject(RadarObject obj)
@@ -102,7 +101,7 @@ class Radar : MonoBehaviour
             wTsPos.z = 20;
 
             obj.sprite.transform.localScale = new Vector3(scalef, scalef, 1f) * iconScale;
-            obj.sprite.transform.position = vec3 + wTsPos;
+            obj.sprite.transform.position = screenToOrtho + wTsPos;
             obj.sprite.sprite.Transform();
         }
     }
