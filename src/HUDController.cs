@@ -169,12 +169,12 @@ public class HUDController : MonoBehaviour
 
     public IEnumerator PulseTimer(float speed)
     {
-        WaitForSeconds yield = new WaitForSeconds(speed);
+        WaitForSeconds pause = new WaitForSeconds(speed);
 
         while(true)
         {
             StartCoroutine(MainMenu.TapZoomIN(clock, 20, null));
-            yield return yield;
+            yield return pause;
         }
     }
 	
@@ -211,8 +211,7 @@ public class HUDController : MonoBehaviour
         if (Game.gameMode == GameMode.Endless)
             return;
 
-        int bags = 3;
-        bags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber-1].bags;
+        int bags = GameCalculator.levels_params[Game.gameMode][Level.curentLevelNumber-1].bags;
 
         bagScoreText.text = number + "/" + bags;
 
@@ -431,14 +430,14 @@ public class HUDController : MonoBehaviour
         AdjustResolution(bagScoreText);
 
         Vector2 off = new Vector2(sammoback.pixelInset.width * 0.47f, sammoback.pixelInset.height * 0.57f);
-        Vector3 pos = (Vector3)sammoback.gameObject.transform.position;
+        Vector3 pos = sammoback.gameObject.transform.position;
         pos.z = 4;
 
         extraAmmo.transform.position = pos;
         extraAmmo.pixelOffset = off;
 
         off = new Vector2(pammoback.pixelInset.width * 0.47f, pammoback.pixelInset.height * 0.57f);
-        pos = (Vector3)pammoback.gameObject.transform.position;
+        pos = pammoback.gameObject.transform.position;
         pos.z = 4;
 
         ammoCount.transform.position = pos;
