@@ -37,9 +37,9 @@ public sealed class PauseMenu : MonoBehaviour
     Rect task2RectShadow;
     Rect task3RectShadow;
 
-    MyRect q;
-    MyRect rep;
-    MyRect res;
+    MyRect quitButton;
+    MyRect replayButton;
+    MyRect resumeButton;
 
     Darkness darkness;
 
@@ -100,7 +100,7 @@ public sealed class PauseMenu : MonoBehaviour
         }
 
         useGUILayout = false;
-        resolution = new Vector2((float)Screen.width, (float)Screen.height);
+        resolution = new Vector2(Screen.width, Screen.height);
         percent
 
             = new Vector2(resolution.x / 960f, resolution.y / 640f); // 960*640 is a prepared resolution
@@ -125,15 +125,15 @@ public sealed class PauseMenu : MonoBehaviour
         task3RectShadow = task2RectShadow;
         task3RectShadow.y += offset;
 
-        q = new MyRect
+        quitButton = new MyRect
         {
             rect = new Rect(pos.x, pos.y, quit.width * percent.x, quit.height * percent.y)
         };
-        rep = new MyRect
+        replayButton = new MyRect
         {
             rect = new Rect(pos.x + resolution.x * 0.3125f, pos.y, replay.width * percent.x, replay.height * percent.y)
         };
-        res = new MyRect
+        resumeButton = new MyRect
         {
             rect = new Rect(pos.x + resolution.x * 0.62f, pos.y, resume.width * percent.x, resume.height * percent.y)
         };
@@ -154,21 +154,21 @@ public sealed class PauseMenu : MonoBehaviour
 
         if (PopUpController.isActive || LivesEndWindow.isActive) return;
 
-        if (MainMenu.Button(q.rect, quit, true) && darkness.isFaded && !isPinching)
+        if (MainMenu.Button(quitButton.rect, quit, true) && darkness.isFaded && !isPinching)
         {
 			MusicPlay.getInstance().setAudioSourceVol("PauseMenu",0,1);
             if ( !Game.playerWasDead && Application.loadedLevelName!="Tutorial")
                 PopUpController.Show(Localizer.Instance.YES(), Localizer.Instance.NO(), Localizer.Instance.OnQuitLevel(), OnQUit, null);
             else OnQUit();
         }
-        if (MainMenu.Button(rep.rect, replay, true) && darkness.isFaded && !isPinching)
+        if (MainMenu.Button(replayButton.rect, replay, true) && darkness.isFaded && !isPinching)
         {
 			MusicPlay.getInstance().setAudioSourceVol("PauseMenu",0,1);
             if ( !Game.playerWasDead && Application.loadedLevelName != "Tutorial")
                 PopUpController.Show(Localizer.Instance.YES(), Localizer.Instance.NO(), Localizer.Instance.OnRestartLevel(), OnReplay, null);
             else OnReplay();
         }
-        if (MainMenu.Button(res.rect, resume, true) && !isPinching)
+        if (MainMenu.Button(resumeButton.rect, resume, true) && !isPinching)
 		{
 			MusicPlay.getInstance().setAudioSourceVol("PauseMenu",0,1);
 			Game.instance.PauseGame();
