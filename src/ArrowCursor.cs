@@ -42,11 +42,11 @@ public class ArrowCursor : MonoBehaviour {
 	void Awake(){
 		instance = this;
 		modeTargets = null;
-		foreach(ArrowTargets atrg in targets)
+		foreach(ArrowTargets entry in targets)
 		{
 			// If several entries share the current mode, the last one wins.
-			if(atrg.gameMode==Game.gameMode)
-				modeTargets = atrg.targets;
+			if(entry.gameMode==Game.gameMode)
+				modeTargets = entry.targets;
 		}
 		if(modeTargets==null || modeTargets.Length==0)
 		{

@@ -7,7 +7,7 @@ public class CheckPoint : MonoBehaviour
 	public GameMode enableInMode;
 	public Transform connectTo;
 	private Transform thisTransform;
-	private int _layerChecker;
+	private int layerMask;
 	private float checkRadius;
 	
 	void Start()
@@ -18,7 +18,7 @@ public class CheckPoint : MonoBehaviour
 		}
 		thisTransform = transform;
 		checkRadius = ((SphereCollider)GetComponent<Collider>()).radius * 0.5f;
-		_layerChecker = (1 << layerChecker);
+		layerMask = (1 << layerChecker);
 	}
 	
 	void Update()
@@ -31,7 +31,7 @@ public class CheckPoint : MonoBehaviour
 	
 	void OnTriggerEnter(Collider trigger)
 	{
-        if ((_layerChecker & (1 << trigger.gameObject.layer)) == 0)
+        if ((layerMask & (1 << trigger.gameObject.layer)) == 0)
             return;
         EventManager.Invoke(eventName);
         Destroy(this.gameObject);

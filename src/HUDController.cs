@@ -463,8 +463,8 @@ public class HUDController : MonoBehaviour
     {
         _texture.pixelInset = new Rect(_texture.pixelInset.x, yOffset, _texture.pixelInset.width, _texture.pixelInset.height);
     }
-    void SetYOffset(GUIText _texture, float yOffset)
+    void SetYOffset(GUIText _text, float yOffset)
     {
-        _texture.pixelOffset = new Vector2(_texture.pixelOffset.x, yOffset);
+        _text.pixelOffset = new Vector2(_text.pixelOffset.x, yOffset);
     }
 }

@@ -89,19 +89,19 @@ class Radar : MonoBehaviour
         for (int i = 0, count = radarObjets.Count; i < count; i++)
         {
             var obj = radarObjets[i];
-            var wTsPos = mainCam.WorldToScreenPoint(obj.mainObject.position);
+            var screenPos = mainCam.WorldToScreenPoint(obj.mainObject.position);
 
-            var oldPos = wTsPos;
+            var oldPos = screenPos;
 
-            wTsPos.x = Mathf.Clamp(wTsPos.x - iconHalfSize, iconHalfSize, screenSizeSubHalf.x);
-            wTsPos.y = Mathf.Clamp(wTsPos.y, iconHalfSize, screenSizeSubHalf.y);
+            screenPos.x = Mathf.Clamp(screenPos.x - iconHalfSize, iconHalfSize, screenSizeSubHalf.x);
+            screenPos.y = Mathf.Clamp(screenPos.y, iconHalfSize, screenSizeSubHalf.y);
 
-            var scalef = Mathf.Clamp01(defsize - Vector3.Distance(wTsPos, oldPos) * 0.001f);
+            var scalef = Mathf.Clamp01(defsize - Vector3.Distance(screenPos, oldPos) * 0.001f);
 
-            wTsPos.z = 20;
+            screenPos.z = 20;
 
             obj.sprite.transform.localScale = new Vector3(scalef, scalef, 1f) * iconScale;
-            obj.sprite.transform.position = screenToOrtho + wTsPos;
+            obj.sprite.transform.position = screenToOrtho + screenPos;
             obj.sprite.sprite.Transform();
         }
     }
