@@ -17,7 +17,7 @@ class Radar : MonoBehaviour
     Vector2 screenSizeSubHalf;
     public float iconScale = 0.5f;
 
-    Vector3 vec3;
+    Vector3 screenToOrtho;
     float iconHalfSize;
 
     Camera mainCam;
@@ -46,15 +46,14 @@ class Radar : MonoBehaviour
 
         screenSizeSubHalf = new Vector2(screenSize.x - iconHalfSize, screenSize.y - iconHalfSize);
 
-        vec3 = orthoCamera.transform.position - halfScreenSize;
+        screenToOrtho = orthoCamera.transform.position - halfScreenSize;
     }
 
     public void AddObject(RadarObject obj)
     {
         if (obj.type == 0) return;
         radarObjets.Add(obj);        
-        int type = obj.type;
-        obj.sprite = CreateRadarIcon(typesUV[type -1]);
+        obj.sprite = CreateRadarIcon(typesUV[obj.type -1]);
     }
 
     public void RemoveObject(RadarObject obj)
@@ -90,19 +89,19 @@ class Radar : MonoBehaviour
         for (int i = 0, count = radarObjets.Count; i < count; i++)
         {
             var obj = radarObjets[i];
-            var wTsPos = mainCam.WorldToScreenPoint(obj.mainObject.position);
+            var screenPos = mainCam.WorldToScreenPoint(obj.mainObject.position);
 
-            var oldPos = wTsPos;
+            var oldPos = screenPos;
 
-            wTsPos.x = Mathf.Clamp(wTsPos.x - iconHalfSize, iconHalfSize, screenSizeSubHalf.x);
-            wTsPos.y = Mathf.Clamp(wTsPos.y, iconHalfSize, screenSizeSubHalf.y);
+            screenPos.x = Mathf.Clamp(screenPos.x - iconHalfSize, iconHalfSize, screenSizeSubHalf.x);
+            screenPos.y = Mathf.Clamp(screenPos.y, iconHalfSize, screenSizeSubHalf.y);
 
-            var scalef = Mathf.Clamp01(defsize - Vector3.Distance(wTsPos, oldPos) * 0.001f);
+            var scalef = Mathf.Clamp01(defsize - Vector3.Distance(screenPos, oldPos) * 0.001f);
 
-            wTsPos.z = 20;
+            screenPos.z = 20;
 
             obj.sprite.transform.localScale = new Vector3(scalef, scalef, 1f) * iconScale;
-            obj.sprite.transform.position = vec3 + wTsPos;
+            obj.sprite.transform.position = screenToOrtho + screenPos;
             obj.sprite.sprite.Transform();
         }
     }
