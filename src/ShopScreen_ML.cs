@@ -362,8 +362,9 @@ public class ShopScreen_ML : BaseWithBottomBarGUI
 		{
 			return;
 		}
+		bool flag = !selectedWeapon.isBought;
 		bool weaponFull = WeaponController.GetWeaponAmmo(selectedWeapon.weaponID) >= selectedWeapon.weapon.maxAmmoAmount;
-		buyButton.texture = selectedWeapon.isBought ? buyAmmoTexture : lockbuybutTexture;
+		buyButton.texture = ((!flag) ? buyAmmoTexture : lockbuybutTexture);
 		if (weaponFull)
 		{
 			m_toMaxTip.gameObject.SetActive(true);
